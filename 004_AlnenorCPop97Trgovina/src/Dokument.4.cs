@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using System.Globalization;
-using Alnenor.MIVORIA.Generic;
 using System.Data.Odbc;
 using System.Data;
 using Alnenor.MIVORIA.DBService;
-using SYSDir = Alnenor.MIVORIA.Sistemski.ImenaDirektorijuma;
 
 namespace Alnenor.CPop97.Trgovina
 {
@@ -15,7 +13,7 @@ namespace Alnenor.CPop97.Trgovina
     /// Module sa DML komandama koje su potrebne za obradu dokumenata
     /// 
     /// </summary>
-    public class Dokument
+    public partial class Dokument
     {
 
         /// <summary>

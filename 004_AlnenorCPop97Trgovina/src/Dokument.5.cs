@@ -5,7 +5,7 @@ using Alnenor.MIVORIA.DBService;
 
 namespace Alnenor.CPop97.Trgovina
 {
-    public class Dokument
+    public partial class Dokument
     {
         /// <summary>
         /// Poziva SP [SP_SerBrojArtiklaStanje]  

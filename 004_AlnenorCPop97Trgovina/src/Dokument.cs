@@ -5,13 +5,8 @@ namespace Alnenor.CPop97.Trgovina
         using System.Data.Odbc;
         using Alnenor.MIVORIA.DBService;
 
-        public class Dokument
+        public partial class Dokument
         {
-                private static string Navodnici(string vrednost)
-                {
-                        return vrednost == null ? vrednost : vrednost.Replace("'", "''");
-                }
-
                 public static DataSet PodaciDokumenata(OdbcConnection dbConn, string id = "", string siftipdok = "", string prefvrstadok = "", string broj = "", string oddatuma = "", string dodatuma = "", string komitent = "", string magacin = "", string kreator = "", string valuta = "", string uslov = "")
                 {
                         string Upit = @"select operdok.operdoksk ID, tipdok.sifra TipDokSifra, vrstadok.brojbpref Prefiks, vrstadok.naziv VrstaNaziv, operdok.brojdokb BrojDOk, 

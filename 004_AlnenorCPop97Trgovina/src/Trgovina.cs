@@ -47,7 +47,7 @@ namespace Alnenor.CPop97.Trgovina
         }
     }
 
-    public class Dokument
+    public partial class Dokument
     {
         /// <summary>
         /// Returns the lines of one picking order found by its B number. Only orders from the
@@ -60,7 +60,7 @@ namespace Alnenor.CPop97.Trgovina
                                 cast(stavkaoperdok.kol as decimal(14,2)) ArticleQuantity, stavkaoperdok.stavkaoperdoksk ClientItemCode 
                                 from dba.artikal key join dba.stavkaoperdok key join dba.stavkaoperdok_operdok key join dba.operdok 
                                 join dba.anal on operdok.magacin=anal.analsk 
-                                where anal.sifra='M11' and operdok.brojdokb = '" + SqlTekst.Navodnici(brojdok) + "';";
+                                where anal.sifra='M11' and operdok.brojdokb = '" + Alnenor.CPop97.Trgovina.SqlTekst.Navodnici(brojdok) + "';";
             DBData.UpisiUDBLog(dbConn, qry);
             DataSet ds = (DBData.UzmiDataSet(dbConn, qry));
             return ds;
@@ -86,7 +86,7 @@ namespace Alnenor.CPop97.Trgovina
             // The current status is read before the transaction opens. Each UPDATE repeats the
             // expected old status in its WHERE clause, so if the row changed in between, that
             // UPDATE matches no rows and no error is raised.
-            string qstat = "select statusumag from dba.operdok where operdoksk=" + SqlTekst.Broj(IDDok) + ";";
+            string qstat = "select statusumag from dba.operdok where operdoksk=" + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDDok) + ";";
             DBData.UpisiUDBLog(dbConn, qstat);
             object stav = null;
             stav = DBData.UzmiScalar(dbConn, qstat);
@@ -111,11 +111,11 @@ namespace Alnenor.CPop97.Trgovina
                     return "Nije ispravan status dokumenta !";
                 if (status == "T")
                 {
-                    azur.CommandText = "update dba.OperDok set statusumag = '" + status + "' where statusumag = 'U' and OperDokSK = " + SqlTekst.Broj(IDDok) + ";";
+                    azur.CommandText = "update dba.OperDok set statusumag = '" + status + "' where statusumag = 'U' and OperDokSK = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDDok) + ";";
                 }
                 if (status == "S")
                 {
-                    azur.CommandText = "update dba.OperDok set statusumag = '" + status + "' where statusumag = 'T' and OperDokSK = " + SqlTekst.Broj(IDDok) + ";";
+                    azur.CommandText = "update dba.OperDok set statusumag = '" + status + "' where statusumag = 'T' and OperDokSK = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDDok) + ";";
                 }
 
                 DBData.UpisiUDBLog(dbConn, azur.CommandText);
@@ -126,13 +126,13 @@ namespace Alnenor.CPop97.Trgovina
                 // transaction as the status change, so a failure rolls back both.
                 if (status == "T")
                 {
-                    azur.CommandText = "update dba.OperDokDetalj set PoslatUWMS = Now() where OperDokSK = " + SqlTekst.Broj(IDDok) + ";";
+                    azur.CommandText = "update dba.OperDokDetalj set PoslatUWMS = Now() where OperDokSK = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDDok) + ";";
                     DBData.UpisiUDBLog(dbConn, azur.CommandText);
                     azur.ExecuteNonQuery();
                 }
                 if (status == "S")
                 {
-                    azur.CommandText = "update dba.OperDok set DatumLansiranja = Now() where OperDokSK = " + SqlTekst.Broj(IDDok) + ";";
+                    azur.CommandText = "update dba.OperDok set DatumLansiranja = Now() where OperDokSK = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDDok) + ";";
                     DBData.UpisiUDBLog(dbConn, azur.CommandText);
                     azur.ExecuteNonQuery();
                 }
@@ -175,7 +175,7 @@ namespace Alnenor.CPop97.Trgovina
             }
 
             string stat;
-            string qstat = "select statusumag from dba.operdok key join dba.stavkaoperdok_operdok where stavkaoperdoksk=" + SqlTekst.Broj(IDStav) + ";";
+            string qstat = "select statusumag from dba.operdok key join dba.stavkaoperdok_operdok where stavkaoperdoksk=" + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDStav) + ";";
             DBData.UpisiUDBLog(dbConn, qstat);
             object stav = null;
             stav = DBData.UzmiScalar(dbConn, qstat);
@@ -195,7 +195,7 @@ namespace Alnenor.CPop97.Trgovina
                 // stored value carries the document's sign. For example, 5 with predznak -1 is
                 // stored as -5. If no type row is found, the subquery gives NULL and so does the
                 // product.
-                azur.CommandText = "update dba.StavkaOperDok set OcitanaKolicina = " + SqlTekst.Broj(kolicina) + " * (select predznak from dba.tipdok key join dba.vrstadok key join dba.operdok key join dba.stavkaoperdok st where st.stavkaoperdoksk = " + SqlTekst.Broj(IDStav) + ") where StavkaOperDokSK = " + SqlTekst.Broj(IDStav) + ";";
+                azur.CommandText = "update dba.StavkaOperDok set OcitanaKolicina = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(kolicina) + " * (select predznak from dba.tipdok key join dba.vrstadok key join dba.operdok key join dba.stavkaoperdok st where st.stavkaoperdoksk = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDStav) + ") where StavkaOperDokSK = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDStav) + ";";
 
                 DBData.UpisiUDBLog(dbConn, azur.CommandText);
                 azur.ExecuteNonQuery();
@@ -244,7 +244,7 @@ namespace Alnenor.CPop97.Trgovina
             try
             {
                 // Signed by predznak in the same way as OcitanaKolicina.
-                azur.CommandText = "update dba.StavkaOperDok set IsporucenaKolicina = " + SqlTekst.Broj(kolicina) + " * (select predznak from dba.tipdok key join dba.vrstadok key join dba.operdok key join dba.stavkaoperdok st where st.stavkaoperdoksk = " + SqlTekst.Broj(IDStav) + ") where StavkaOperDokSK = " + SqlTekst.Broj(IDStav) + ";";
+                azur.CommandText = "update dba.StavkaOperDok set IsporucenaKolicina = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(kolicina) + " * (select predznak from dba.tipdok key join dba.vrstadok key join dba.operdok key join dba.stavkaoperdok st where st.stavkaoperdoksk = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDStav) + ") where StavkaOperDokSK = " + Alnenor.CPop97.Trgovina.SqlTekst.Broj(IDStav) + ";";
 
                 DBData.UpisiUDBLog(dbConn, azur.CommandText);
                 azur.ExecuteNonQuery();
@@ -280,7 +280,7 @@ namespace Alnenor.CPop97.Trgovina
                                  key join dba.stavkaoperdok_operdok where stavkaoperdok_operdok.operdoksk=operdok.operdoksk) ukpak, 
 		                         (select sum(sod.kol * (select art.brutomasa from dba.artikal art where art.artikalsk=sod.artikalsk)) 
 			                     from dba.stavkaoperdok sod key join dba.stavkaoperdok_operdok sod_od where sod_od.operdoksk=operdok.operdoksk ) uk_bruto_masa 
-                                from dba.operdok where operdok.brojdokb = '" + SqlTekst.Navodnici(brojdok) + "';";
+                                from dba.operdok where operdok.brojdokb = '" + Alnenor.CPop97.Trgovina.SqlTekst.Navodnici(brojdok) + "';";
             DBData.UpisiUDBLog(dbConn, query);
             DataSet ds = (DBData.UzmiDataSet(dbConn, query));
             return ds;
@@ -294,8 +294,8 @@ namespace Alnenor.CPop97.Trgovina
         {
             // An empty till name is sent as bare SQL NULL. Any other name is quoted.
             if (nazivkase == "") nazivkase = "NULL";
-            else nazivkase = "'" + SqlTekst.Navodnici(nazivkase) + "'";
-            string query = "call dba.SP_PregledKasaDnevniPromet('" + SqlTekst.Navodnici(datum) + "'," + nazivkase + ");";
+            else nazivkase = "'" + Alnenor.CPop97.Trgovina.SqlTekst.Navodnici(nazivkase) + "'";
+            string query = "call dba.SP_PregledKasaDnevniPromet('" + Alnenor.CPop97.Trgovina.SqlTekst.Navodnici(datum) + "'," + nazivkase + ");";
             DBData.UpisiUDBLog(dbConn, query);
             DataSet ds = (DBData.UzmiDataSet(dbConn, query));
             return ds;

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using System.Web.Services;
+using System.Web.Services.Protocols;
 using System.Web.Configuration;
 using System.Data;
 using System.Data.Odbc;
@@ -11,8 +12,25 @@ using Alnenor.CPop97.FOP;
 
 namespace AlnenorWebService
 {
+    [WebService(Namespace = "http://tempuri.org/")]
+    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
+    [System.ComponentModel.ToolboxItem(false)]
     public partial class AlnenorWebService : System.Web.Services.WebService
     {
+        private string alnenorDbDSN = "";
+        private int alnenorRequestCount = 6000;
+        private string alnenorDbUserName = "alnenorws";
+        private string alnenorDbPassword = "<db-password>";
+        private string alnenorDbROUserName = "alnenorws";
+        private string alnenorDbROPassword = "<db-password>";
+
+        public AlnenorWebService()
+        {
+            AlnenorWebService_Autoricambi.UcitajParametre(Server, ref alnenorDbDSN, ref alnenorRequestCount);
+            WSBasicAuthentication.UzmiPrijavu(Context, ref alnenorDbUserName, ref alnenorDbPassword);
+            WSBasicAuthentication.UzmiPrijavu(Context, ref alnenorDbROUserName, ref alnenorDbROPassword);
+        }
+
         [WebMethod]
         public string AzurStavRastera(string kljucrast, string osobina1, string vrednost1, string osobina2, string vrednost2, string osobina3, 
                     string vrednost3, string kolicina)

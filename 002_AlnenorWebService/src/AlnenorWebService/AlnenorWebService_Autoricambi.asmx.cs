@@ -14,9 +14,7 @@ using System.Data;
 using System.Data.Odbc;
 
 using Alnenor;
-using Alnenor.Const;
 using Alnenor.MIVORIA.DBService;
-using Alnenor.CPop97.Partner;
 using Alnenor.CPop97.Trgovina;
 
 namespace AlnenorWebService
@@ -35,10 +33,11 @@ namespace AlnenorWebService
         {
             // ASMX creates a new instance for each call, so the XML file is read again on every
             // request.
-            UcitajParametre();
+            UcitajParametre(Server, ref alnenorDbDSN, ref alnenorRequestCount);
+            WSBasicAuthentication.UzmiPrijavu(Context, ref alnenorDbUserName, ref alnenorDbPassword);
         }
 
-        private void UcitajParametre()
+        internal static void UcitajParametre(HttpServerUtility Server, ref string alnenorDbDSN, ref int alnenorRequestCount)
         {
             string imeXmlFajla = Server.MapPath("ParametriServisa.xml");
 
@@ -50,19 +49,19 @@ namespace AlnenorWebService
             try
             {
                 // Only the first matching element is used; later duplicates are ignored.
-                this.alnenorDbDSN = xNDsXml.DocumentElement.GetElementsByTagName("AlnenorDBDSN")[0].InnerText;
+                alnenorDbDSN = xNDsXml.DocumentElement.GetElementsByTagName("AlnenorDBDSN")[0].InnerText;
 
                 string s_zaMilisekunde = xNDsXml.DocumentElement.GetElementsByTagName("alnenorRequestCount")[0].InnerText;
                 // TryParse sets the out field to 0 when it fails, so the 6000 default has to be
                 // written back here.
-                if (!int.TryParse(s_zaMilisekunde, out this.alnenorRequestCount))
+                if (!int.TryParse(s_zaMilisekunde, out alnenorRequestCount))
                 {
-                    this.alnenorRequestCount = 6000;
+                    alnenorRequestCount = 6000;
                 }
             }
             catch (Exception e)
             {
-                this.alnenorDbDSN = e.Message;
+                alnenorDbDSN = e.Message;
             }
         }
 

@@ -144,5 +144,16 @@ namespace AlnenorWebService
             ctx.Items["AlnenorWS.Basic.User"] = user;
             ctx.Items["AlnenorWS.Basic.Password"] = password;
         }
+
+        /// <summary>
+        /// Where the module checked Basic credentials in this request, they replace the given
+        /// database login.
+        /// </summary>
+        internal static void UzmiPrijavu(HttpContext ctx, ref string user, ref string password)
+        {
+            if (ctx == null || ctx.Items["AlnenorWS.Basic.User"] == null) return;
+            user = (string)ctx.Items["AlnenorWS.Basic.User"];
+            password = (string)ctx.Items["AlnenorWS.Basic.Password"];
+        }
     }
 }

@@ -19,6 +19,7 @@ namespace Alnenor.MIVORIA.DBService
         {
             if (connection != null)
             {
+                KillConnections(connection);
                 try
                 {
                     connectionODBC.Close();
@@ -27,7 +28,6 @@ namespace Alnenor.MIVORIA.DBService
                 {
                     connection.Close();
                 }
-                KillConnections(connection);
                 GC.Collect();
                 connection = null;
             }
@@ -50,6 +50,34 @@ namespace Alnenor.MIVORIA.DBService
             connectionODBC = new OdbcConnection(connectionString);
             connectionODBC.Open();
             return connectionODBC;
+        }
+
+        /// <summary>
+        /// Proverava korisnika i lozinku otvaranjem i zatvaranjem sopstvene konekcije na DSN;
+        /// odbijena prijava baca OdbcException.
+        /// </summary>
+        public static void TestOdbcCredentials(string dsn, string user, string password)
+        {
+            OdbcConnectionStringBuilder builder = new OdbcConnectionStringBuilder();
+            builder.Dsn = dsn;
+            builder["uid"] = user;
+            builder["pwd"] = password;
+            using (OdbcConnection connection = new OdbcConnection(builder.ConnectionString))
+            {
+                connection.Open();
+            }
+        }
+
+        /// <summary>
+        /// Tekst greske za web metodu: poruka baze za OdbcException, inace poruka izuzetka.
+        /// Ne izvrsava nista na konekciji.
+        /// </summary>
+        public static string ObradiGresku(OdbcConnection connection, Exception ex)
+        {
+            if (ex == null) return string.Empty;
+            OdbcException odbcEx = ex as OdbcException;
+            string message = odbcEx != null && odbcEx.Errors.Count > 0 ? odbcEx.Errors[0].Message : ex.Message;
+            return message ?? string.Empty;
         }
 
 
