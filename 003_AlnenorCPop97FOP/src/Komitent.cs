@@ -1961,7 +1961,7 @@ namespace Alnenor.CPop97.FOP {
         o = DBData.UzmiScalar(dbConn, cmdText);
         if (o != null) valprik = o.ToString(); else valprik = "NULL";
       } else valprik = "NULL";
-      if (kd != "D") zr = "K";
+      if (kd != "D") kd = "K";
       if (zr != "R") zr = "Z";
       cmdText = "call dba.SP_RocValuteBrDanaNaplate('" + zr + "','" + kd + "','" + datumod + "','" + datumdo + "'," + valprik + "," + valdok + ");";
       DBData.UpisiUDBLog(dbConn, cmdText);

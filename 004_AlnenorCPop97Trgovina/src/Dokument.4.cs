@@ -601,9 +601,9 @@ namespace Alnenor.CPop97.Trgovina
         /// <returns></returns>
         public static string FormirajOtpremniceZahteva(OdbcConnection dbConn, string ID = "", string IDVrsteOtp = "", string DatumOtp = "", string PoCemu = "", string IzMagacina = "", string CeneIz = "", string UOtp = "" )
         {
-            // The arguments are sent in the order ID, document kind, PoCemu, IzMagacina, CeneIz,
-            // UOtp. Numeric arguments that do not parse become null.
-            string SQLKom = "select sf_formirajotpremnicezahteva(" + ZaSQLBroj(ID) + "," + ZaSQLBroj(IDVrsteOtp) + ",'" + ZaSQL(PoCemu) + "','" + ZaSQL(IzMagacina) + "','" + ZaSQL(CeneIz) + "'," + ZaSQLBroj(UOtp) + ") from sys.dummy;";
+            // The arguments are sent in the order ID, document kind, DatumOtp, PoCemu, IzMagacina,
+            // CeneIz, UOtp. Numeric arguments that do not parse become null.
+            string SQLKom = "select sf_formirajotpremnicezahteva(" + ZaSQLBroj(ID) + "," + ZaSQLBroj(IDVrsteOtp) + ",'" + ZaSQL(DatumOtp) + "','" + ZaSQL(PoCemu) + "','" + ZaSQL(IzMagacina) + "','" + ZaSQL(CeneIz) + "'," + ZaSQLBroj(UOtp) + ") from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, SQLKom);
             object Vr = null;
@@ -982,7 +982,7 @@ namespace Alnenor.CPop97.Trgovina
         /// <returns></returns>
         public static string IzbaciSerBroj(OdbcConnection dbConn, string IDSerBroj = "")
         {
-            string SQLStav = "select sf_wsizbacipodr(" + ZaSQLBroj(IDSerBroj) + ") from sys.dummy;";
+            string SQLStav = "select sf_wsizbaciserbroj(" + ZaSQLBroj(IDSerBroj) + ") from sys.dummy;";
             DBData.UpisiUDBLog(dbConn, SQLStav);
             object Vr = null;
 

@@ -545,7 +545,7 @@ namespace AlnenorWebService {
                 // 1.
                 dbConSlovo = DBConnection.ConnectOdbc(alnenorDbDSN, alnenorDbROUserName, alnenorDbROPassword, alnenorRequestCount);
                 // 2.
-                dsSlovo = Dokument.PodaciEkstDok(dbConSlovo, id, iddokumenta, "","");
+                dsSlovo = Dokument.PodaciEkstDok(dbConSlovo, id, iddokumenta, brojdok, datumdok);
             } catch (Exception ex) {
                 errString = ex.Message;
             } finally {

@@ -1055,7 +1055,7 @@ namespace AlnenorWebService
             {
                 cnOdbc = DBConnection.ConnectOdbc(alnenorDbDSN, alnenorDbROUserName, alnenorDbROPassword, alnenorRequestCount);
 
-                STPregPromArt = Artikal.PrometArtUsl(cnOdbc, sifart, nazivart, valprikaz, datumod, datumdo, klasifikacija, nazivgrupe, agent, komitent, proizvodjac, "");
+                STPregPromArt = Artikal.PrometArtUsl(cnOdbc, sifart, nazivart, valprikaz, datumod, datumdo, klasifikacija, nazivgrupe, agent, komitent, proizvodjac, zr);
 
             }
             catch (Exception ex)
