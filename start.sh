@@ -48,6 +48,13 @@ http {
       fastcgi_param PATH_INFO "";
       fastcgi_pass unix:$run/service.sock;
     }
+    # The stand-ins for the systems the service calls out to, an application of their own.
+    location ~ ^/stubs(/[^/]*) {
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param SCRIPT_FILENAME $root/stubs/web\$1;
+      fastcgi_param PATH_INFO "";
+      fastcgi_pass unix:$run/stubs.sock;
+    }
   }
 }
 EOF
@@ -56,6 +63,8 @@ pids=()
 trap 'kill "${pids[@]}" 2>/dev/null; wait; rm -f "$run"/*.sock' EXIT INT TERM
 rm -f "$run"/*.sock
 fastcgi-mono-server4 --applications=/:"$app" --socket=unix:"$run/service.sock" --logfile="$run/fastcgi.log" &
+pids+=($!)
+fastcgi-mono-server4 --applications=/stubs:"$root/stubs/web" --socket=unix:"$run/stubs.sock" --logfile="$run/fastcgi-stubs.log" &
 pids+=($!)
 nginx -c "$run/nginx.conf" -p "$run" &
 pids+=($!)
