@@ -1371,7 +1371,7 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring = "select osobinaart.osobinaartsk ID, SF_PrevodPodatka('OsobinaArt',ID,'Naziv','" + jezik + "','D') naziv from dba.osobinaart ";
             
-            String uslovsql = "";
+            String uslovsql = "where 1=1 ";
             if (naziv != "")
             {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
