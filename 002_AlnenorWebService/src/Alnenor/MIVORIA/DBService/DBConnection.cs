@@ -19,9 +19,9 @@ namespace Alnenor.MIVORIA.DBService
         {
             if (connection != null)
             {
-                KillConnections(connection);
                 try
                 {
+                    KillConnections(connection);
                     connectionODBC.Close();
                 }
                 catch(Exception ex)
