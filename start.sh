@@ -9,7 +9,7 @@ run=${ALNENOR_RUN:-$root/.run}
 app=$root/002_AlnenorWebService/src/AlnenorWebService
 mkdir -p "$run/tmp"
 
-dotnet build "$root/002_AlnenorWebService/src/AlnenorWebService/AlnenorWebService.csproj" -nologo -v q -clp:ErrorsOnly
+dotnet build "$app/AlnenorWebService.csproj" -nologo -v q -clp:ErrorsOnly
 driver=$run/libalnenorstandin.so
 if [ ! -f "$driver" ] || [ "$root/stubs/odbc/standin.c" -nt "$driver" ]; then
   gcc -O2 -shared -fPIC -o "$driver" "$root/stubs/odbc/standin.c" -lodbcinst

@@ -35,10 +35,10 @@ namespace Alnenor.MIVORIA.TypeService
                     return key;
                 }
                 byte[] first = sha.ComputeHash(Pad(hash, 0x36));
-                byte[] second = sha.ComputeHash(Pad(hash, 0x5C));
-                Array.Copy(first, key, Math.Min(first.Length, length));
-                if (length > first.Length)
-                    Array.Copy(second, 0, key, first.Length, Math.Min(second.Length, length - first.Length));
+                byte[] derived = new byte[first.Length * 2];
+                first.CopyTo(derived, 0);
+                sha.ComputeHash(Pad(hash, 0x5C)).CopyTo(derived, first.Length);
+                Array.Copy(derived, key, Math.Min(derived.Length, length));
                 return key;
             }
         }
