@@ -42,6 +42,14 @@ namespace Alnenor.Tests
             string sql = Only(Komitent.PodaciKomitenta(connection, "K-%", "", "101202303", "", "", "", "P"));
             Assert.StartsWith("select kom.komsk ID", sql);
             Assert.EndsWith("from dba.kom where kom.tip='E' and kom.sifra like 'K-%%' and kom.regbroj='101202303' and kom.pravnofizicko='P';", sql);
+            Assert.EndsWith("from dba.kom where kom.tip='E' and kom.naziv = 'O''Brien doo';", Only(Komitent.PodaciKomitenta(connection, naziv: "O'Brien doo")));
+        }
+
+        [Fact]
+        public void OpenAdvancesAreFilteredByTheClientsAnalyticKeyAndName()
+        {
+            string sql = Only(FinDok.NezatvoreniAvansiKomitenta(connection, analID: "321", naziv: "O'Brien doo"));
+            Assert.EndsWith("where sifratipdok='FOKIF' and tipzaduzenja='A' and stornirano < potparval and analIDKom='321' and NazivKom = 'O''Brien doo';", sql);
         }
 
         [Fact]

@@ -96,7 +96,7 @@ namespace Alnenor.Tests
             {
                 vrsta = "IZ%", broj = "7", oddatuma = "2026-01-01", dodatuma = "2026-01-31", uslov = "stavkafindok.knjizeno='D'",
             });
-            Assert.EndsWith("where tipdok.sifra='FOIZVOD'  and vrstadok.brojbpref like 'IZ%%' and findok.brojb = 7 and findok.Datum >= date('2026-01-01') "
+            Assert.EndsWith("where tipdok.sifra='FOIZVOD'  and vrstadok.brojbpref like 'IZ%%' and findok.brojb = '7' and findok.Datum >= date('2026-01-01') "
                 + "and findok.Datum <= date('2026-01-31') and (stavkafindok.knjizeno='D');", sql);
         }
 
@@ -161,6 +161,13 @@ namespace Alnenor.Tests
         }
 
         [Fact]
+        public void QRScanLoadedReceiptsAreReadForTheCallersEmailAndDatabase()
+        {
+            Assert.EndsWith("and WebQRScanBaza.SerijskiBroj = 'SB-77' and WebQRScanKorisnik.email = 'o''brien@x.rs';",
+                service.Statement("DajWebQRScanUcitaniRacuni", new { email = "o'brien@x.rs", sbbaze = "SB-77" }));
+        }
+
+        [Fact]
         public void TerritoryParentIsSentAsANumberOrNull()
         {
             string key = service.Text("UbaciPodr", new { tip = "M", sifra = "11000", naziv = "O'Neil", postbr = "11000", pozbr = "011", oznaka = "BG", opbroj = "70", isokod = "RS", nadredjeno = "7" });
@@ -202,6 +209,7 @@ namespace Alnenor.Tests
             string plain = service.Statement("PregledPrometaFOP", new { zr = "X", orgjed = "OJ1" });
             Assert.Contains("FROM dba.v_ib_stavkez WHERE 1=1  and OrgJedSK = ( select anal.analsk from dba.anal where anal.sifra='OJ1')", plain);
             Assert.Contains("(select valutask from dba.valuta where oznaka='DIN')", plain);
+            Assert.Contains("WHERE 1=1  and KomitentNaziv like 'O''Neil%' ORDER BY", service.Statement("PregledPrometaFOP", new { komnaziv = "O'Neil%" }));
         }
 
         [Fact]
@@ -224,7 +232,8 @@ namespace Alnenor.Tests
         [Fact]
         public void TillTakingsUseTheReportKindAndTheCompanysRegistrationNumber()
         {
-            string totals = service.Statement("PregledPazaraKase", new { iznosod = "100" });
+            string totals = service.Statement("PregledPazaraKase", new { iznosod = "100", nazprod = "Kod Mike's" });
+            Assert.Equal(2, totals.Split(new[] { " and anal.naziv = 'Kod Mike''s'" }, StringSplitOptions.None).Length - 1);
             Assert.Contains("racun.buyerid='10:select regbroj from dba.kom where komsk=0;'", totals);
             Assert.Contains("round(pazar/ukupno*100,2)", totals);
             Assert.Contains("GROUP BY anal.analsk, anal.sifra, anal.naziv, dat, sredplac.sifra, sredplac.naziv, kasa.komsk  HAVING pazar >= cast('100' as decimal(30,2)) UNION ALL", totals);

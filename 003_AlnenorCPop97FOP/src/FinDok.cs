@@ -28,22 +28,26 @@ namespace Alnenor.CPop97.FOP
                                 from dba.tipdok key join dba.vrstadok key join dba.findok key join dba.stavkafindok join dba.v_izvod on stavkafindok.stavkafindoksk=v_izvod.stavkafindoksk 
                                 where tipdok.sifra='FOIZVOD' ";
             string stm = "";
+            OdbcCommand command = new OdbcCommand();
 
             if (vrsta != "") {
                 if (vrsta[0].ToString() == "%" || vrsta[vrsta.Length-1].ToString() == "%")
-                    stm = stm + " and vrstadok.brojbpref like '" + vrsta + "%'";
+                    { stm = stm + " and vrstadok.brojbpref like ?"; command.Parameters.AddWithValue("vrsta", vrsta + "%"); }
                 else
-                    stm = stm + " and vrstadok.brojbpref = '" + vrsta + "'";
+                    { stm = stm + " and vrstadok.brojbpref = ?"; command.Parameters.AddWithValue("vrsta", vrsta); }
             }
-            if (broj != "") stm = stm + " and findok.brojb = " + broj;
-            if (oddatuma != "") stm = stm + " and findok.Datum >= date('" + oddatuma + "')";
-            if (dodatuma != "") stm = stm + " and findok.Datum <= date('" + dodatuma + "')";
+            if (broj != "") { stm = stm + " and findok.brojb = ?"; command.Parameters.AddWithValue("broj", broj); }
+            if (oddatuma != "") { stm = stm + " and findok.Datum >= date(?)"; command.Parameters.AddWithValue("oddatuma", oddatuma); }
+            if (dodatuma != "") { stm = stm + " and findok.Datum <= date(?)"; command.Parameters.AddWithValue("dodatuma", dodatuma); }
 
             if (uslov != "") stm = stm + " and (" + uslov + ")";
             sql += stm; sql += ";";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
 
@@ -184,21 +188,25 @@ namespace Alnenor.CPop97.FOP
                                 (select sifra from dba.anal where anal.analsk=findok.analsk) orgjed 
                                 from dba.tipdok key join dba.vrstadok key join dba.findok where tipdok.sifra in ('BLNALU','BLNALI') ";
             string stm = "";
+            OdbcCommand command = new OdbcCommand();
             if (vrsta != "") {
                 if(vrsta[0].ToString() == "%" || vrsta[vrsta.Length-1].ToString() == "%" )
-                    stm = stm + " and vrstadok.brojbpref like '" + vrsta + "%'";
+                    { stm = stm + " and vrstadok.brojbpref like ?"; command.Parameters.AddWithValue("vrsta", vrsta + "%"); }
                 else
-                    stm = stm + " and vrstadok.brojbpref = '" + vrsta + "'";
+                    { stm = stm + " and vrstadok.brojbpref = ?"; command.Parameters.AddWithValue("vrsta", vrsta); }
             }
-            if (broj != "") stm = stm + " and findok.brojb = " + broj;
-            if (oddatuma != "") stm = stm + " and findok.Datum >= date('" + oddatuma + "')";
-            if (dodatuma != "") stm = stm + " and findok.Datum <= date('" + dodatuma + "')";
+            if (broj != "") { stm = stm + " and findok.brojb = ?"; command.Parameters.AddWithValue("broj", broj); }
+            if (oddatuma != "") { stm = stm + " and findok.Datum >= date(?)"; command.Parameters.AddWithValue("oddatuma", oddatuma); }
+            if (dodatuma != "") { stm = stm + " and findok.Datum <= date(?)"; command.Parameters.AddWithValue("dodatuma", dodatuma); }
 
             if (uslov != "") stm = stm + " and (" + uslov + ")";
             sql += stm; sql += ";";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
 
@@ -348,12 +356,15 @@ namespace Alnenor.CPop97.FOP
                                 (select zad.brojb from dba.stavkafindok zad where zad.stavkafindoksk=stavkafindok.roditelj) vezanidokument, komitentkljuc, 
                                 komitentime, sredplac.sifra sifsredplac, sredplac.naziv nazsredplac, 
                                 (select kom.sifra from dba.kom where kom.komsk=stavkafindok.komsk) orgjed from dba.stavkafindok key join dba.sredplac 
-                                where findoksk=" + kljuc;
+                                where findoksk=?";
 
             sql += ";";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            OdbcCommand command = new OdbcCommand(sql, dbConn);
+            command.Parameters.AddWithValue("kljuc", kljuc);
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
 
@@ -782,19 +793,23 @@ namespace Alnenor.CPop97.FOP
                                 where tipdok.sifra in ('FOKUF','FOKIF','FOKUP','FOKIP') ";
             
             string stm = "";
-            if (IDDok != "") stm = stm + " and IDDokumenta = " + IDDok;
-            if (BrojDok != "") stm = stm + " and BrojDok = '" + BrojDok + "'";
-            if (EkstDok != "") stm = stm + " and EsktDok = '" + EkstDok + "'";
-            if (UlazIzlaz != "") stm = stm + " and UlazIzlaz = '" + UlazIzlaz + "'";
-            if (FaPf != "") stm = stm + " and FaPf = '" + FaPf + "'";
-            if (VPref != "") stm = stm + " and PrefiksVrste = '" + VPref + "'";
-            if (IDKomitenta != "") stm = stm + " and IDKomitenta = " + IDKomitenta;
-            if (OdDatuma != "") stm = stm + " and DatumDok >= date('" + OdDatuma + "')";
-            if (DoDatuma != "") stm = stm + " and DatumDok <= date('" + DoDatuma + "')";
+            OdbcCommand command = new OdbcCommand();
+            if (IDDok != "") { stm = stm + " and IDDokumenta = ?"; command.Parameters.AddWithValue("IDDok", IDDok); }
+            if (BrojDok != "") { stm = stm + " and BrojDok = ?"; command.Parameters.AddWithValue("BrojDok", BrojDok); }
+            if (EkstDok != "") { stm = stm + " and EsktDok = ?"; command.Parameters.AddWithValue("EkstDok", EkstDok); }
+            if (UlazIzlaz != "") { stm = stm + " and UlazIzlaz = ?"; command.Parameters.AddWithValue("UlazIzlaz", UlazIzlaz); }
+            if (FaPf != "") { stm = stm + " and FaPf = ?"; command.Parameters.AddWithValue("FaPf", FaPf); }
+            if (VPref != "") { stm = stm + " and PrefiksVrste = ?"; command.Parameters.AddWithValue("VPref", VPref); }
+            if (IDKomitenta != "") { stm = stm + " and IDKomitenta = ?"; command.Parameters.AddWithValue("IDKomitenta", IDKomitenta); }
+            if (OdDatuma != "") { stm = stm + " and DatumDok >= date(?)"; command.Parameters.AddWithValue("OdDatuma", OdDatuma); }
+            if (DoDatuma != "") { stm = stm + " and DatumDok <= date(?)"; command.Parameters.AddWithValue("DoDatuma", DoDatuma); }
             if (stm != "") sql += stm;
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
 
             return res;
         }
@@ -811,43 +826,48 @@ namespace Alnenor.CPop97.FOP
             string sql = " SELECT " + vv + ".stavkafindoksk, " + vv + ".tiprac, " + vv + ".dokument, " + vv + ".datum, " + vv + ".komitentnaziv, " + vv + ".uplata, " + vv + ".isplata, " +
                                       vv + ".valoznaka, " + vv + ".podokumentu, " + vv + ".sadrzaj, " + vv + ".sredplacsifra, " + vv + ".uplataknj, " + vv + ".isplataknj, " + vv + ".orgjednaziv, " + vv +
                                       ".valutask, " + vv + ".findoksk, " + vv + ".tipdoksifra, " + vv + ".kontosifra, " + vv + ".cb, " + vv + ".sifrasvrhe, (select ziror.broj from dba.ziror key join dba.vrstadok " +
-                                      "where vrstadok.vrstadoksk=" + vv + ".vrstadok) BrojTR, (" + vv + ".uplata*sf_dajkurs((select valutask from dba.valuta where oznaka='" + valprikaz + "')," + vv +
-                                      ".valutask," + vv + ".datum,1)) UplValPrikaz, (" + vv + ".isplata*sf_dajkurs((select valutask from dba.valuta where oznaka='" + valprikaz + "')," + vv +
+                                      "where vrstadok.vrstadoksk=" + vv + ".vrstadok) BrojTR, (" + vv + ".uplata*sf_dajkurs((select valutask from dba.valuta where oznaka=?)," + vv +
+                                      ".valutask," + vv + ".datum,1)) UplValPrikaz, (" + vv + ".isplata*sf_dajkurs((select valutask from dba.valuta where oznaka=?)," + vv +
                                       ".valutask," + vv + ".datum,1)) IspValPrikaz FROM dba." + vv + " WHERE 1=1 ";
             string stm = "";
+            OdbcCommand command = new OdbcCommand();
+            command.Parameters.AddWithValue("valprikaz", valprikaz);
+            command.Parameters.AddWithValue("valprikaz", valprikaz);
 
-            if (datumod != "") stm = stm + " and Datum >= date('" + datumod + "')";
-            if (datumdo != "") stm = stm + " and Datum <= date('" + datumdo + "')";
-            if (konto != "") stm = stm + " and KontoSifra = '" + konto + "'";
+            if (datumod != "") { stm = stm + " and Datum >= date(?)"; command.Parameters.AddWithValue("datumod", datumod); }
+            if (datumdo != "") { stm = stm + " and Datum <= date(?)"; command.Parameters.AddWithValue("datumdo", datumdo); }
+            if (konto != "") { stm = stm + " and KontoSifra = ?"; command.Parameters.AddWithValue("konto", konto); }
             if (blagizv == "B" || blagizv == "I") stm = stm + " and TipRac = '" + blagizv + "'";
-            if (valuta != "") stm = stm + " and ValutaSK = (select valutask from dba.valuta where oznaka='" + valuta + "')";
-            if (idkom != "") stm = stm + " and KomitentSK = " + idkom;
-            if (komsifra != "") stm = stm + " and (select anal.sifra from dba.anal where anal.analsk=KomitentSK) like '" + komsifra + "'";
-            if (komnaziv != "") stm = stm + " and KomitentNaziv like '" + komnaziv + "'";
+            if (valuta != "") { stm = stm + " and ValutaSK = (select valutask from dba.valuta where oznaka=?)"; command.Parameters.AddWithValue("valuta", valuta); }
+            if (idkom != "") { stm = stm + " and KomitentSK = ?"; command.Parameters.AddWithValue("idkom", idkom); }
+            if (komsifra != "") { stm = stm + " and (select anal.sifra from dba.anal where anal.analsk=KomitentSK) like ?"; command.Parameters.AddWithValue("komsifra", komsifra); }
+            if (komnaziv != "") { stm = stm + " and KomitentNaziv like ?"; command.Parameters.AddWithValue("komnaziv", komnaziv); }
             if (orgjed != "") 
             {
                 if (hijorgjed == "D")
-                    stm = stm + " and OrgJedSK IN ( select Anal.AnalSK from dba.Anal analnad key join dba.Kom komnad join dba.StrKom on komnad.KomSK = StrKom.NadSK join dba.Kom on StrKom.PodSK = Kom.KomSK key join dba.Anal where analnad.sifra = '" + orgjed + "' )";
+                    stm = stm + " and OrgJedSK IN ( select Anal.AnalSK from dba.Anal analnad key join dba.Kom komnad join dba.StrKom on komnad.KomSK = StrKom.NadSK join dba.Kom on StrKom.PodSK = Kom.KomSK key join dba.Anal where analnad.sifra = ? )";
                 else
-                    stm = stm + " and OrgJedSK = ( select anal.analsk from dba.anal where anal.sifra='" + orgjed + "')";
+                    stm = stm + " and OrgJedSK = ( select anal.analsk from dba.anal where anal.sifra=?)";
+                command.Parameters.AddWithValue("orgjed", orgjed);
             }
             if (agent != "")
             {
                 if (agentkom == "D")
-                    stm = stm + " and exists(select 1 from dba.anal ag join dba.komagenta on ag.agentsk=komagenta.agentsk join dba.anal k on komagenta.komsk=k.komsk where k.analsk=" + vv + ".komitentsk and ag.naziv='" + agent + "')";
+                    stm = stm + " and exists(select 1 from dba.anal ag join dba.komagenta on ag.agentsk=komagenta.agentsk join dba.anal k on komagenta.komsk=k.komsk where k.analsk=" + vv + ".komitentsk and ag.naziv=?)";
                 else
-                    stm = stm + " and exists(select 1 from dba.stavkafindok_anal sa key join dba.anal a key join dba.vrstaanal va where a.naziv = '" + agent + "' and sa.stavkafindoksk = " + vv + ".stavkafindoksk and va.sifra='Agent')";
+                    stm = stm + " and exists(select 1 from dba.stavkafindok_anal sa key join dba.anal a key join dba.vrstaanal va where a.naziv = ? and sa.stavkafindoksk = " + vv + ".stavkafindoksk and va.sifra='Agent')";
+                command.Parameters.AddWithValue("agent", agent);
             }
-            if (datzadod != "") stm = stm + " and ( select StavkaFinDok.DatumZad from dba.StavkaFinDok where StavkaFinDok.StavkaFinDokSK = " + vv + ".StavkaFinDokSK ) >= '" + datzadod + "'";
-            if (datzaddo != "") stm = stm + " and ( select StavkaFinDok.DatumZad from dba.StavkaFinDok where StavkaFinDok.StavkaFinDokSK = " + vv + ".StavkaFinDokSK ) <= '" + datzaddo + "'";
+            if (datzadod != "") { stm = stm + " and ( select StavkaFinDok.DatumZad from dba.StavkaFinDok where StavkaFinDok.StavkaFinDokSK = " + vv + ".StavkaFinDokSK ) >= ?"; command.Parameters.AddWithValue("datzadod", datzadod); }
+            if (datzaddo != "") { stm = stm + " and ( select StavkaFinDok.DatumZad from dba.StavkaFinDok where StavkaFinDok.StavkaFinDokSK = " + vv + ".StavkaFinDokSK ) <= ?"; command.Parameters.AddWithValue("datzaddo", datzaddo); }
             if (uplispl == "U") stm = stm + " and Uplata <> 0";
             if (uplispl == "I") stm = stm + " and Isplata <> 0";
-            if (sredplac != "") stm = stm + " and sredplacsifra='" + sredplac + "'";
+            if (sredplac != "") { stm = stm + " and sredplacsifra=?"; command.Parameters.AddWithValue("sredplac", sredplac); }
             if (sadrzaj != "") {
                 if (sadrzaj[0].ToString() == "%" || sadrzaj[sadrzaj.Length-1].ToString() == "%")
-                    stm = stm + " and sadrzaj like '" + sadrzaj + "%'";
+                    { stm = stm + " and sadrzaj like ?"; command.Parameters.AddWithValue("sadrzaj", sadrzaj + "%"); }
                 else
-                    stm = stm + " and sadrzaj = '" + sadrzaj + "'";
+                    { stm = stm + " and sadrzaj = ?"; command.Parameters.AddWithValue("sadrzaj", sadrzaj); }
             }
 
             if (uslov != "") stm = stm + " and (" + uslov + ")";
@@ -856,7 +876,10 @@ namespace Alnenor.CPop97.FOP
             sql = sql + " ORDER BY " + vv + ".datum ASC, " + vv + ".brojnule ASC ;";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
 
@@ -868,14 +891,18 @@ namespace Alnenor.CPop97.FOP
                                       "kurs.iznos1 Srednji, kurs.iznos2 Iznos2, kurs.iznos3 Iznos3, kurs.iznos4 Iznos4, " +
                                       "kurs.iznos5 Iznos5, kurs.iznos6 Iznos6, kurs.iznos7 Iznos7, kurs.iznos8 Iznos8 from dba.kurs where 1=1 ";
             string stm = "";
-            if (valuta1 != "") stm = stm + " and Valuta1='" + valuta1 + "'";
-            if (valuta2 != "") stm = stm + " and Valuta2='" + valuta2 + "'";
-            if (datumod != "") stm = stm + " and Datum >= '" + datumod + "'";
-            if (datumdo != "") stm = stm + " and Datum <= '" + datumdo + "'";
+            OdbcCommand command = new OdbcCommand();
+            if (valuta1 != "") { stm = stm + " and Valuta1=?"; command.Parameters.AddWithValue("valuta1", valuta1); }
+            if (valuta2 != "") { stm = stm + " and Valuta2=?"; command.Parameters.AddWithValue("valuta2", valuta2); }
+            if (datumod != "") { stm = stm + " and Datum >= ?"; command.Parameters.AddWithValue("datumod", datumod); }
+            if (datumdo != "") { stm = stm + " and Datum <= ?"; command.Parameters.AddWithValue("datumdo", datumdo); }
             sql = sql + stm + ";";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
          }
             
@@ -885,13 +912,19 @@ namespace Alnenor.CPop97.FOP
         object resob;
         string res;
 
-        sql = "select sf_dajkurs((select valutask from dba.valuta where oznaka='" + valuta1 + "'),(select valutask from dba.valuta where oznaka='" + valuta2 + "'),date('" + datum + "')," + koji + ") from sys.dummy;";
+        sql = "select sf_dajkurs((select valutask from dba.valuta where oznaka=?),(select valutask from dba.valuta where oznaka=?),date(?),?) from sys.dummy;";
             DBData.UpisiUDBLog(dbConn, sql);
       
         resob = null;
+        OdbcCommand command = new OdbcCommand(sql, dbConn);
+        command.Parameters.AddWithValue("valuta1", valuta1);
+        command.Parameters.AddWithValue("valuta2", valuta2);
+        command.Parameters.AddWithValue("datum", datum);
+        command.Parameters.AddWithValue("koji", koji);
         try
         {
-            resob = DBData.UzmiScalar(dbConn, sql);  
+            resob = command.ExecuteScalar();
+            if (resob == DBNull.Value) resob = null;
             res = resob.ToString();
         }
         catch (Exception ex)
@@ -920,6 +953,8 @@ namespace Alnenor.CPop97.FOP
             string stm3 = "";
             string group1 = "";
             string group2 = "";
+            OdbcCommand stmPar = new OdbcCommand();
+            OdbcCommand havingPar = new OdbcCommand();
                 
                 
             
@@ -1014,59 +1049,68 @@ namespace Alnenor.CPop97.FOP
 
             if (datumod != "") 
             {
-                stm1 = stm1 + " and Dat >= cast('" + datumod + "' as date)";
-                stm3 = stm3 + " and Dat >= cast('" + datumod + "' as date)";
+                stm1 = stm1 + " and Dat >= cast(? as date)";
+                stm3 = stm3 + " and Dat >= cast(? as date)";
+                stmPar.Parameters.AddWithValue("datumod", datumod);
             }
             if (datumdo != "")
             {
-                stm1 = stm1 + " and Dat <= cast('" + datumdo + "' as date)";
-                stm3 = stm3 + " and Dat <= cast('" + datumdo + "' as date)";
+                stm1 = stm1 + " and Dat <= cast(? as date)";
+                stm3 = stm3 + " and Dat <= cast(? as date)";
+                stmPar.Parameters.AddWithValue("datumdo", datumdo);
             }
             
             if (sifprod != "") {
                 if(sifprod[0].ToString() == "%" || sifprod[sifprod.Length - 1].ToString() == "%") 
                 {
-                    stm1 = stm1 + " and anal.sifra like '" + sifprod + "%'";
-                    stm3 = stm3 + " and anal.sifra like '" + sifprod + "%'";
+                    stm1 = stm1 + " and anal.sifra like ?";
+                    stm3 = stm3 + " and anal.sifra like ?";
+                    stmPar.Parameters.AddWithValue("sifprod", sifprod + "%");
                 }
                 else
                 {
-                    stm1 = stm1 + " and anal.sifra = '" + sifprod + "'";
-                    stm3 = stm3 + " and anal.sifra = '" + sifprod + "'";
+                    stm1 = stm1 + " and anal.sifra = ?";
+                    stm3 = stm3 + " and anal.sifra = ?";
+                    stmPar.Parameters.AddWithValue("sifprod", sifprod);
                 }
             }
             
             if (nazprod != "") {
                 if(nazprod[0].ToString() == "%" || nazprod[nazprod.Length - 1].ToString() == "%") 
                 {
-                    stm1 = stm1 + " and anal.naziv like '" + nazprod + "%'";
-                    stm3 = stm3 + " and anal.naziv like '" + nazprod + "%'";
+                    stm1 = stm1 + " and anal.naziv like ?";
+                    stm3 = stm3 + " and anal.naziv like ?";
+                    stmPar.Parameters.AddWithValue("nazprod", nazprod + "%");
                 }
                 else
                 {
-                    stm1 = stm1 + " and anal.naziv = '" + nazprod + "'";
-                    stm3 = stm3 + " and anal.naziv = '" + nazprod + "'";
+                    stm1 = stm1 + " and anal.naziv = ?";
+                    stm3 = stm3 + " and anal.naziv = ?";
+                    stmPar.Parameters.AddWithValue("nazprod", nazprod);
                 }
             }     
             
             if (iznosod != "") 
             {
                 if (having1 != "") having1 = having1 + " and "; else having1 = " HAVING ";
-                having1 = having1 + "pazar >= cast('" + iznosod + "' as decimal(30,2))";
+                having1 = having1 + "pazar >= cast(? as decimal(30,2))";
                 if (having2 != "") having2 = having2 + " and "; else having2 = " HAVING ";
-                having2 = having2 + "pazar >= cast('" + iznosod + "' as decimal(30,2))";
+                having2 = having2 + "pazar >= cast(? as decimal(30,2))";
+                havingPar.Parameters.AddWithValue("iznosod", iznosod);
             }
             if (iznosdo != "")
             {
                 if (having1 != "") having1 = having1 + " and "; else having1 = " HAVING ";
-                having1 = having1 + "pazar <= cast('" + iznosdo + "' as decimal(30,2))";
+                having1 = having1 + "pazar <= cast(? as decimal(30,2))";
                 if (having2 != "") having2 = having2 + " and "; else having2 = " HAVING ";
-                having2 = having2 + "pazar <= cast('" + iznosdo + "' as decimal(30,2))";
+                having2 = having2 + "pazar <= cast(? as decimal(30,2))";
+                havingPar.Parameters.AddWithValue("iznosdo", iznosdo);
             }
             if (sifsredplac != "") 
             {
-                stm1 = stm1 + " and sredplac.sifra = '" + sifsredplac + "'"; 
-                stm3 = stm3 + " and sredplac.sifra = '" + sifsredplac + "'"; 
+                stm1 = stm1 + " and sredplac.sifra = ?"; 
+                stm3 = stm3 + " and sredplac.sifra = ?"; 
+                stmPar.Parameters.AddWithValue("sifsredplac", sifsredplac);
             }
             if (vrstefa != "") stm3 = stm3 + " and vrstadok.brojbpref in (" + vrstefa + ")";
             if (uslov != "") 
@@ -1082,7 +1126,15 @@ namespace Alnenor.CPop97.FOP
             sql = sql + group1 + having1 + " UNION ALL " + sql2 + group2 + having2 + " ORDER BY dat, nazprod, sifsredpl ;";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            // vrednosti idu redom kojim su ? u naredbi: uslovi i having prvog dela, pa isto za drugi deo
+            OdbcCommand command = new OdbcCommand(sql, dbConn);
+            for (int deo = 0; deo < 2; deo++)
+            {
+                foreach (OdbcParameter p in stmPar.Parameters) command.Parameters.AddWithValue(p.ParameterName, p.Value);
+                foreach (OdbcParameter p in havingPar.Parameters) command.Parameters.AddWithValue(p.ParameterName, p.Value);
+            }
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
 
@@ -1104,27 +1156,32 @@ namespace Alnenor.CPop97.FOP
                            where sifratipdok='FOKIF' and tipzaduzenja='A' and stornirano < potparval";
 
             string stm = "";
-            if (ID != "") stm = stm + " and IDKom=" + ID;
+            OdbcCommand command = new OdbcCommand();
+            if (ID != "") { stm = stm + " and IDKom=?"; command.Parameters.AddWithValue("ID", ID); }
+            if (analID != "") { stm = stm + " and analIDKom=?"; command.Parameters.AddWithValue("analID", analID); }
             if (sifra != "") {
                 if(sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%")
-                    stm = stm + " and SifraKom like '" + sifra + "%'";
+                    { stm = stm + " and SifraKom like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
                 else
-                    stm = stm + " and SifraKom = '" + sifra + "'";
+                    { stm = stm + " and SifraKom = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
             if (naziv != "") {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
-                    stm = stm + " and NazivKom like '" + naziv + "%'";
+                    { stm = stm + " and NazivKom like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
                 else
-                    stm = stm + " and NazivKom = '" + naziv + "'";
+                    { stm = stm + " and NazivKom = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
-            if (datumod != "") stm = stm + " and DatumDok >= cast('" + datumod + "' as date)"; 
-            if (datumdo != "") stm = stm + " and DatumDok <= cast('" + datumdo + "' as date)"; 
+            if (datumod != "") { stm = stm + " and DatumDok >= cast(? as date)"; command.Parameters.AddWithValue("datumod", datumod); }
+            if (datumdo != "") { stm = stm + " and DatumDok <= cast(? as date)"; command.Parameters.AddWithValue("datumdo", datumdo); }
             if (uslov != "") stm = stm + " and (" + uslov + ")";
 
             sql = sql + stm + ";";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
 
@@ -1141,13 +1198,17 @@ namespace Alnenor.CPop97.FOP
                                 where s.findoksk in (2,5,8,11) and vr.tipzaduzenja in ('A','S') and ss.veza in ('A','S') ";
 
             string stm = "";
-            if (IDDok != "") stm = stm + " and ss.detesk = " + IDDok; 
+            OdbcCommand command = new OdbcCommand();
+            if (IDDok != "") { stm = stm + " and ss.detesk = ?"; command.Parameters.AddWithValue("IDDok", IDDok); }
 
             if (stm != "") sql += stm;
             
 
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
 
@@ -1160,13 +1221,17 @@ namespace Alnenor.CPop97.FOP
                                 where 1=1 ";
 
             string stm = "";
-            if (StavkaFinDokSK != "") stm = stm + " and sfd.stavkafindoksk = " + StavkaFinDokSK;
-            if (OperDokSK != "") stm = stm + " and sfd.OperDokSK = " + OperDokSK; 
+            OdbcCommand command = new OdbcCommand();
+            if (StavkaFinDokSK != "") { stm = stm + " and sfd.stavkafindoksk = ?"; command.Parameters.AddWithValue("StavkaFinDokSK", StavkaFinDokSK); }
+            if (OperDokSK != "") { stm = stm + " and sfd.OperDokSK = ?"; command.Parameters.AddWithValue("OperDokSK", OperDokSK); }
 
             if (stm != "") sql += stm;
    
             DBData.UpisiUDBLog(dbConn, sql);
-            DataSet res = DBData.UzmiDataSet(dbConn, sql);
+            command.CommandText = sql;
+            command.Connection = dbConn;
+            DataSet res = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
             return res;
         }
     }

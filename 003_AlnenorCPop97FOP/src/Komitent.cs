@@ -45,30 +45,34 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "select kom.komsk ID, (select analsk from dba.anal where anal.komsk=kom.komsk) analID, \r\n                kom.sifra, kom.naziv interninaziv, kom.znaziv zvanicninaziv, kom.postanskibroj, \r\n			    (select podrdrz.naziv from dba.podr podrdrz \r\n			     join dba.strpodr strpodrdrz on strpodrdrz.nadsk = podrdrz.podrsk\r\n			     where strpodrdrz.podsk = kom.podrsk and strpodrdrz.nivoh = \r\n				    (select min(strdrz.nivoh) from dba.tippodr key join dba.podr drz \r\n				     join dba.strpodr strdrz on strdrz.nadsk = drz.podrsk\r\n				     where strdrz.podsk = kom.podrsk and tippodr.sifra = 'D')) drzava, \r\n                (select podr.naziv from dba.podr where podr.podrsk = kom.podrsk) mesto, \r\n                kom.adresa, kom.pfah, kom.pak, kom.tel, kom.fax, kom.email, \r\n                (select list(lice.prezime||' '||lice.ime) from dba.licezakontakt join dba.lice on licezakontakt.licesk=lice.licesk\r\n                where licezakontakt.komsk=kom.komsk) licezakontakt, \r\n                kom.regbroj pib, kom.matbroj, kom.ziror tekuciracun, kom.pravnofizicko, kom.rokplacanjakupcu, \r\n                kom.rabatk rabatkupcu, kom.rabatd rabatdobavljacu, \r\n                (select tipcen.sifra from dba.tipcen where tipcen.tipcensk=kom.tipcenkupca) tipcenovnika,\r\n                kom.nap napomena, kom.kreirano kreirano, (if kom.proizvodjac=1 then 'D' else 'N' endif) proizvodjac, kom.budzetskikorisniksifra \r\n                from dba.kom where kom.tip='E'";
       DataSet komitenti;
       String whereStr = "";
-      if (ID != "") whereStr = whereStr + " and kom.komsk=" + ID;
+      OdbcCommand command = new OdbcCommand();
+      if (ID != "") { whereStr = whereStr + " and kom.komsk=?"; command.Parameters.AddWithValue("ID", ID); }
       if (sifra != "") {
-        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") whereStr = whereStr + " and kom.sifra like '" + sifra + "%'";
-        else whereStr = whereStr + " and kom.sifra = '" + sifra + "'";
+        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { whereStr = whereStr + " and kom.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+        else { whereStr = whereStr + " and kom.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
       }
       if (naziv != "") {
-        if (naziv[0].ToString() == "%" || naziv[naziv.Length-1].ToString() == "%") whereStr = whereStr + " and kom.naziv like '" + naziv + "%'";
-        else whereStr = whereStr + " and kom.naziv = '" + naziv + "'";
+        if (naziv[0].ToString() == "%" || naziv[naziv.Length-1].ToString() == "%") { whereStr = whereStr + " and kom.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+        else { whereStr = whereStr + " and kom.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
       }
-      if (pib != "") whereStr = whereStr + " and kom.regbroj='" + pib + "'";
+      if (pib != "") { whereStr = whereStr + " and kom.regbroj=?"; command.Parameters.AddWithValue("pib", pib); }
       if (email != "") {
-        if (email[0].ToString() == "%" || email[email.Length - 1].ToString() == "%") whereStr = whereStr + " and kom.email like '" + email + "%'";
-        else whereStr = whereStr + " and kom.email = '" + email + "'";
+        if (email[0].ToString() == "%" || email[email.Length - 1].ToString() == "%") { whereStr = whereStr + " and kom.email like ?"; command.Parameters.AddWithValue("email", email + "%"); }
+        else { whereStr = whereStr + " and kom.email = ?"; command.Parameters.AddWithValue("email", email); }
       }
       if (tel != "") {
-        if (tel[0].ToString() == "%" || tel[tel.Length-1].ToString() == "%") whereStr = whereStr + " and kom.tel like '" + tel + "%'";
-        else whereStr = whereStr + " and kom.tel = '" + tel + "'";
+        if (tel[0].ToString() == "%" || tel[tel.Length-1].ToString() == "%") { whereStr = whereStr + " and kom.tel like ?"; command.Parameters.AddWithValue("tel", tel + "%"); }
+        else { whereStr = whereStr + " and kom.tel = ?"; command.Parameters.AddWithValue("tel", tel); }
       }
-      if (pf != "") whereStr = whereStr + " and kom.pravnofizicko='" + pf + "'";
+      if (pf != "") { whereStr = whereStr + " and kom.pravnofizicko=?"; command.Parameters.AddWithValue("pf", pf); }
       if (uslov != "") whereStr = whereStr + " and (" + uslov + ")";
       
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
 
       return komitenti;
     }
@@ -166,11 +170,23 @@ namespace Alnenor.CPop97.FOP {
       String returnID = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsubacikomitentamesto('" + sifra + "', '" + naziv + "', '" + pib + "', '" + adresa + "', '" + postbr + "', '" + mesto + "', '" + 
-        tel + "', '" + fax + "', '" + mail + "', '" + tekuci + "', '" + rabatk + "', '" + rabatd + "', '" + rokplacanjakupcu + "', '" + pravnofizicko + 
-        "') from sys.dummy;";
+      String cmdText = "select sf_wsubacikomitentamesto(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("naziv", naziv);
+      command.Parameters.AddWithValue("pib", pib);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("postbr", postbr);
+      command.Parameters.AddWithValue("mesto", mesto);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("fax", fax);
+      command.Parameters.AddWithValue("mail", mail);
+      command.Parameters.AddWithValue("tekuci", tekuci);
+      command.Parameters.AddWithValue("rabatk", rabatk);
+      command.Parameters.AddWithValue("rabatd", rabatd);
+      command.Parameters.AddWithValue("rokplacanjakupcu", rokplacanjakupcu);
+      command.Parameters.AddWithValue("pravnofizicko", pravnofizicko);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -254,13 +270,26 @@ namespace Alnenor.CPop97.FOP {
       String sifra = "", String naziv = "", String pib = "", String adresa = "", String postbr = "", String mesto = "", 
       String tel = "", String fax = "", String mail = "", String tekuci = "", String rabatk = "", String rabatd = "", 
       String rokplacanjakupcu = "", String pravnofizicko = "") {
-      String cmdText = "select sf_wsazurirajkomitentamesto('" + kljuc + "', '" + sifra + "', '" + naziv + "', '" + pib + "', '" + adresa + "', '" + postbr + "', '" + mesto + "', '" + 
-        tel + "', '" + fax + "', '" + mail + "', '" + tekuci + "', '" + rabatk + "', '" + rabatd + "', '" + rokplacanjakupcu + "', '" + pravnofizicko + 
-        "') from sys.dummy;";
+      String cmdText = "select sf_wsazurirajkomitentamesto(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("kljuc", kljuc);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("naziv", naziv);
+      command.Parameters.AddWithValue("pib", pib);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("postbr", postbr);
+      command.Parameters.AddWithValue("mesto", mesto);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("fax", fax);
+      command.Parameters.AddWithValue("mail", mail);
+      command.Parameters.AddWithValue("tekuci", tekuci);
+      command.Parameters.AddWithValue("rabatk", rabatk);
+      command.Parameters.AddWithValue("rabatd", rabatd);
+      command.Parameters.AddWithValue("rokplacanjakupcu", rokplacanjakupcu);
+      command.Parameters.AddWithValue("pravnofizicko", pravnofizicko);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -1159,15 +1188,19 @@ namespace Alnenor.CPop97.FOP {
       String whereStr = "";
       cmdText = "select sf_brojnalog('nalog',nalog.nalogsk,'B',cb,brojbpref,brojbsuf,nalog.brojb,godina) brojnaloga, \r\n                            stavkanalog.datum datum, konto.sifra konto, stavkanalog.sadrzaj opis, stavkanalog.dugosnval duguje, \r\n                            stavkanalog.potosnval potrazuje, stavkanalog.brojc veza, stavkanalog.valutap valuta, stavkanalog.zatv zatv \r\n                            from dba.stavkanalog left outer join dba.konto on konto.kontosk=stavkanalog.kontosk, \r\n                            dba.nalog left outer join dba.vrstadok on nalog.vrstadoksk=vrstadok.vrstadoksk, \r\n                            dba.konto left outer join dba.valuta on konto.parvaluta=valuta.valutask, \r\n                            dba.tipdok \r\n                            where ( tipdok.tipdoksk=vrstadok.tipdoksk and nalog.nalogsk=stavkanalog.nalogsk ) ";
       DataSet stavke;
-      if (konto != "") whereStr = whereStr + " and (konto.sifra='" + konto + "')";
-      if (analitika != "") whereStr = whereStr + " and (stavkanalog.stavkanalogsk in (select stavkanalogsk from dba.stavkanalog_anal where analsk=" + analitika + "))";
-      if (proknjizeni != "") whereStr = whereStr + " and (nalog.prok='" + proknjizeni + "')";
-      if (oddatuma != "") whereStr = whereStr + " and (stavkanalog.datum >= '" + oddatuma + "')";
-      if (dodatuma != "") whereStr = whereStr + " and (stavkanalog.datum <= '" + dodatuma + "')";
+      OdbcCommand command = new OdbcCommand();
+      if (konto != "") { whereStr = whereStr + " and (konto.sifra=?)"; command.Parameters.AddWithValue("konto", konto); }
+      if (analitika != "") { whereStr = whereStr + " and (stavkanalog.stavkanalogsk in (select stavkanalogsk from dba.stavkanalog_anal where analsk=?))"; command.Parameters.AddWithValue("analitika", analitika); }
+      if (proknjizeni != "") { whereStr = whereStr + " and (nalog.prok=?)"; command.Parameters.AddWithValue("proknjizeni", proknjizeni); }
+      if (oddatuma != "") { whereStr = whereStr + " and (stavkanalog.datum >= ?)"; command.Parameters.AddWithValue("oddatuma", oddatuma); }
+      if (dodatuma != "") { whereStr = whereStr + " and (stavkanalog.datum <= ?)"; command.Parameters.AddWithValue("dodatuma", dodatuma); }
 
       cmdText = cmdText + whereStr + " order by stavkanalog.datum asc, stavkanalog.nalogsk asc, stavkanalog.stavkanalogsk asc;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      stavke = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      stavke = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(stavke);
 
       return stavke;
     }
@@ -1343,7 +1376,9 @@ namespace Alnenor.CPop97.FOP {
       String NaDan = "", String OrgJed = "", String RMesto = "", String MBP = "", String Uslov = "") {
       String cmdText;
       String whereStr = "";
-      if (NaDan == "") NaDan = "today()"; else NaDan = "'" + NaDan + "'";
+      OdbcCommand command = new OdbcCommand();
+      String naDanVrednost = NaDan;
+      if (NaDan == "") NaDan = "today()"; else NaDan = "?";
       cmdText = 
         "select lice.prezime, lice.ime, lice.jmbg, radnik.mbp, lice.adresa, \r\n                            (select podr.naziv from dba.tippodr key join dba.podr join dba.strpodr on podr.podrsk=strpodr.nadsk \r\n                            where strpodr.podsk=lice.podrsk and tippodr.sifra='M') mesto, lice.tel, \r\n                            (select min(radina.datumod) from dba.radina where radina.licesk=radnik.licesk) datumzaposlenja, \r\n                            (select list(kom.naziv) from dba.radina key join dba.kom where radina.licesk=radnik.licesk and \r\n                            radina.datumod <= " + NaDan + " and (radina.datumdo >= " + NaDan + " or radina.datumdo is null)) orgjed, " +
                             "(select list(rmesto.naziv) from dba.rmesto key join dba.radina where radina.licesk=radnik.licesk and radina.datumod <= " + NaDan + " and (radina.datumdo >= " + NaDan + " or radina.datumdo is null)) nazivrm, " +
@@ -1354,17 +1389,28 @@ namespace Alnenor.CPop97.FOP {
                             "(select list(partijaradnika.broj) from dba.partijaradnika key join dba.ziror " +
                             " where partijaradnika.licesk=radnik.licesk and ziror.blagajna<>'D') ziroracuni " +
                             " from dba.radnik key join dba.lice where 1=1 ";
-      if (OrgJed != "")
-        whereStr = whereStr + " and (orgjed='" + OrgJed + "')";
-      if (RMesto != "")
-        whereStr = whereStr + " and (nazivrm='" + RMesto + "')";
-      if (MBP != "")
-        whereStr = whereStr + " and (mbp='" + MBP + "')";
+      // dan ide kao vrednost na svako mesto gde ga naredba pominje
+      for (int i = 1; i < cmdText.Split('?').Length; i++) command.Parameters.AddWithValue("NaDan", naDanVrednost);
+      if (OrgJed != "") {
+        whereStr = whereStr + " and (orgjed=?)";
+        command.Parameters.AddWithValue("OrgJed", OrgJed);
+      }
+      if (RMesto != "") {
+        whereStr = whereStr + " and (nazivrm=?)";
+        command.Parameters.AddWithValue("RMesto", RMesto);
+      }
+      if (MBP != "") {
+        whereStr = whereStr + " and (mbp=?)";
+        command.Parameters.AddWithValue("MBP", MBP);
+      }
       if (Uslov != "")
         whereStr = whereStr + " and (" + Uslov + ")";
       cmdText = cmdText + whereStr;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet radnici = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet radnici = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(radnici);
       return radnici;
     }
 
@@ -1605,9 +1651,12 @@ namespace Alnenor.CPop97.FOP {
     }
 
     public static DataSet DajWebQRScanKorisnik(System.Data.Odbc.OdbcConnection dbConn, String QRScanKorisnikSK = "") {
-      String cmdText = "select WebQRScanKorisnik.QRScanKorisnikSK, WebQRScanKorisnik.email, WebQRScanKorisnik.pib, WebQRScanKorisnik.nazivfirme, WebQRScanKorisnik.Kontakt, WebQRScanKorisnik.SessionToken, list(WebQRScanBaza.SerijskiBroj||'-'||WebQRScanBaza.Naziv) from dba.WebQRScanKorisnik key join dba.WebQRScanBazeKorisnika key join dba.WebQRScanBaza where WebQRScanKorisnik.QRScanKorisnikSK = " + QRScanKorisnikSK + " group by WebQRScanKorisnik.QRScanKorisnikSK, WebQRScanKorisnik.email, WebQRScanKorisnik.pib, WebQRScanKorisnik.nazivfirme, WebQRScanKorisnik.Kontakt, WebQRScanKorisnik.SessionToken ;";
+      String cmdText = "select WebQRScanKorisnik.QRScanKorisnikSK, WebQRScanKorisnik.email, WebQRScanKorisnik.pib, WebQRScanKorisnik.nazivfirme, WebQRScanKorisnik.Kontakt, WebQRScanKorisnik.SessionToken, list(WebQRScanBaza.SerijskiBroj||'-'||WebQRScanBaza.Naziv) from dba.WebQRScanKorisnik key join dba.WebQRScanBazeKorisnika key join dba.WebQRScanBaza where WebQRScanKorisnik.QRScanKorisnikSK = ? group by WebQRScanKorisnik.QRScanKorisnikSK, WebQRScanKorisnik.email, WebQRScanKorisnik.pib, WebQRScanKorisnik.nazivfirme, WebQRScanKorisnik.Kontakt, WebQRScanKorisnik.SessionToken ;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet korisnik = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("QRScanKorisnikSK", QRScanKorisnikSK);
+      DataSet korisnik = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(korisnik);
       return korisnik;
     }
     
@@ -1615,9 +1664,13 @@ namespace Alnenor.CPop97.FOP {
       String cmdText;
       cmdText = "select list(WebQRScanUcitaniRacuni.Racuni) from dba.WebQRScanUcitaniRacuni key join dba.WebQRScanBaza" +
                         "\r\n                        key join dba.WebQRScanBazeKorisnika key join dba.WebQRScanKorisnik where WebQRScanUcitaniRacuni.Ucitano = 'N'" +
-                        "\r\n                        and WebQRScanBaza.SerijskiBroj = '" + sbbaze + "' and WebQRScanKorisnik.email = '" + email + "';";
+                        "\r\n                        and WebQRScanBaza.SerijskiBroj = ? and WebQRScanKorisnik.email = ?;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet ucitaniracuni = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("sbbaze", sbbaze);
+      command.Parameters.AddWithValue("email", email);
+      DataSet ucitaniracuni = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(ucitaniracuni);
       return ucitaniracuni;
     }
     
