@@ -74,5 +74,24 @@ namespace Alnenor.Tests
                 DBConnection.Disconnect(connection);
             }
         }
+
+        [Fact]
+        public void DisconnectClosesItsOwnConnectionAndNotTheLastOpened()
+        {
+            OdbcConnection first = DBConnection.ConnectOdbc("AlnenorDB", ServiceFixture.User, ServiceFixture.Password, 6000);
+            OdbcConnection second = DBConnection.ConnectOdbc("AlnenorDB", ServiceFixture.User, ServiceFixture.Password, 6000);
+            DBConnection.Disconnect(first);
+            Assert.Equal(ConnectionState.Closed, first.State);
+            Assert.Equal(ConnectionState.Open, second.State);
+            DBConnection.Disconnect(second);
+            Assert.Equal(ConnectionState.Closed, second.State);
+        }
+
+        [Fact]
+        public void DisconnectSendsKillConnectionsWithItsTextLiteralQuotedOnce()
+        {
+            DBConnection.Disconnect(DBConnection.ConnectOdbc("AlnenorDB", ServiceFixture.User, ServiceFixture.Password, 6000));
+            Assert.Contains(service.Log(), line => line.Contains("(select A.blocked,'SPID with blocked 0' from sys.sysprocesses A where blocked>0)"));
+        }
     }
 }

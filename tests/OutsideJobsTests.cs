@@ -30,6 +30,10 @@ namespace Alnenor.Tests
 
             string receipt = service.Text("CCSR", new { XMLDokument = "ccsr.xml", XMLPutanja = xml, ATPDokument = "atp.cer", ATPPutanja = certificate, URL = service.BaseUrl + "stubs/Upload.ashx" });
             Assert.Equal("Primljeno: CCSRDokument, " + new FileInfo(xml).Length + " bajtova", receipt);
+
+            // A file outside the server's temporary folder, here the service's own settings, is not read.
+            string settings = Path.Combine(ServiceFixture.Root, "002_AlnenorWebService", "src", "AlnenorWebService", "ParametriServisa.xml");
+            Assert.Equal("", service.Text("CCSR", new { XMLDokument = "ParametriServisa.xml", XMLPutanja = settings, ATPDokument = "atp.cer", ATPPutanja = certificate, URL = service.BaseUrl + "stubs/Upload.ashx" }));
         }
 
         [Fact]

@@ -265,6 +265,11 @@ namespace AlnenorWebService
             XMLPutanja = XMLPutanja.Replace("\\", "\\\\");
             ATPPutanja = ATPPutanja.Replace("\\", "\\\\");
 
+            // fajlovi se citaju samo iz privremenog foldera servera
+            string folder = Path.GetFullPath(Path.GetTempPath());
+            if (!Path.GetFullPath(XMLPutanja).StartsWith(folder, StringComparison.OrdinalIgnoreCase) || !Path.GetFullPath(ATPPutanja).StartsWith(folder, StringComparison.OrdinalIgnoreCase))
+                return podaci;
+
             // ucitavanje fajla
             FileStream inFile = new FileStream(XMLPutanja, FileMode.Open, FileAccess.Read);
             byte[] buffer = new byte[inFile.Length];

@@ -9,8 +9,6 @@ namespace Alnenor.MIVORIA.DBService
 {
     public static class DBConnection
     {
-        static OdbcConnection connectionODBC;
-
         /// <summary>
         /// Disconnects the initialized connection
         /// </summary>
@@ -22,7 +20,7 @@ namespace Alnenor.MIVORIA.DBService
                 try
                 {
                     KillConnections(connection);
-                    connectionODBC.Close();
+                    connection.Close();
                 }
                 catch(Exception ex)
                 {
@@ -47,7 +45,7 @@ namespace Alnenor.MIVORIA.DBService
         {
             // Gradi ConnectionString
             string connectionString = "Dsn=" + DSN + ";uid=" + userName + ";pwd=" + password + ";connectiontimeout=0 ReadBufferSize=100000";
-            connectionODBC = new OdbcConnection(connectionString);
+            OdbcConnection connectionODBC = new OdbcConnection(connectionString);
             connectionODBC.Open();
             return connectionODBC;
         }
@@ -97,7 +95,7 @@ namespace Alnenor.MIVORIA.DBService
 
                                     (select spid,blocked from sys.sysprocesses) --tabela1 sa ukupnim brojem processa i blokiranih koji njih (blocked=0 ne blokira nijedan proces) ,znaci predstavlja te procese
                                     EXCEPT
-                                    (select A.blocked,''SPID with blocked 0'' from sys.sysprocesses A where blocked>0)--tabela2 koji nisu blokirani od strane drugog procesa 
+                                    (select A.blocked,'SPID with blocked 0' from sys.sysprocesses A where blocked>0)--tabela2 koji nisu blokirani od strane drugog procesa 
                                     )
                                     AS Z2 LEFT JOIN
 

@@ -2,6 +2,8 @@ using System;
 using System.Net;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using System.Configuration;
 
 namespace Alnenor.MIVORIA.DBService
 {
@@ -10,6 +12,7 @@ namespace Alnenor.MIVORIA.DBService
         // Needed to upload files to the server
         static string BASE_URL;
         static string AUTHCOOKIE_NAME;
+        static readonly Encoding encoding = Encoding.UTF8;
 
         public struct FileParameter { public byte[] File; public string FileName; public string ContentType; public FileParameter(byte[] file) : this(file, null) { } public FileParameter(byte[] file, string filename) : this(file, filename, null) { } public FileParameter(byte[] file, string filename, string contenttype) { File = file; FileName = filename; ContentType = contenttype; } }
 
@@ -35,7 +38,7 @@ namespace Alnenor.MIVORIA.DBService
             string userCertPath = putanja;
             System.Security.Cryptography.X509Certificates.X509Certificate userCert = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromCertFile(userCertPath);
             request.ClientCertificates.Add(userCert);
-            request.Credentials = new NetworkCredential("upload.user@mail.example", "PASSWORD_PLACEHOLDER");
+            request.Credentials = new NetworkCredential(ConfigurationManager.AppSettings["UploadUser"], ConfigurationManager.AppSettings["UploadPassword"]);
             request.Method = "POST";
             request.ContentType = contentType;
 
@@ -58,16 +61,33 @@ namespace Alnenor.MIVORIA.DBService
 
             foreach (var param in postParameters)
             {
+                if (needsCLRF)
+                    formDataStream.Write(encoding.GetBytes("\r\n"), 0, encoding.GetByteCount("\r\n"));
+
+                needsCLRF = true;
+
                 if (param.Value is FileParameter)
                 {
                     // Dodaj XML u HTTP Request
                     FileParameter fileToUpload = (FileParameter)param.Value;
+                    string header = string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"; filename=\"{2}\"\r\nContent-Type: {3}\r\n\r\n",
+                        boundary, param.Key, fileToUpload.FileName ?? param.Key, fileToUpload.ContentType ?? "application/octet-stream");
+                    formDataStream.Write(encoding.GetBytes(header), 0, encoding.GetByteCount(header));
                     if (fileToUpload.File != null)
                     {
                         formDataStream.Write(fileToUpload.File, 0, fileToUpload.File.Length);
                     }
                 }
+                else
+                {
+                    string postData = string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}", boundary, param.Key, param.Value);
+                    formDataStream.Write(encoding.GetBytes(postData), 0, encoding.GetByteCount(postData));
+                }
             }
+
+            // Zavrsni boundary
+            string footer = "\r\n--" + boundary + "--\r\n";
+            formDataStream.Write(encoding.GetBytes(footer), 0, encoding.GetByteCount(footer));
 
             return ((MemoryStream)formDataStream).ToArray();
         }
