@@ -21,6 +21,7 @@ namespace Alnenor.Tests
         {
             string sql = service.Statement("PronadjiBarkod", new { barkod = "8600123456789" });
             Assert.Equal("call dba.SP_WSPronadjiBarkod('8600123456789');", sql.Trim());
+            Assert.Equal("call dba.SP_WSPronadjiBarkod('ABC''12');", service.Statement("PronadjiBarkod", new { barkod = "ABC'12" }).Trim());
         }
 
         [Fact]
@@ -205,7 +206,9 @@ namespace Alnenor.Tests
                 proizvodjac = "",
                 uvoznik = "88",
             });
-            Assert.Equal("select sf_wsubaciartusl('A', 'ART-9', 'Caj zeleni', 'kom', 'Caj Z', '15', '20', '10', 'Rinfuz',NULL,88) from sys.dummy;", key);
+            Assert.Equal("select sf_wsubaciartusl('A', 'ART-9', 'Caj zeleni', 'kom', 'Caj Z', '15', '20', '10', 'Rinfuz',NULL,'88') from sys.dummy;", key);
+            Assert.Equal("select sf_wsubaciartusl('A', 'ART-10', 'Kafa d''Oro', 'kom', 'Kafa', '15', '20', '10', 'Za O''Neil-a','33',NULL) from sys.dummy;",
+                service.Text("UbaciArtUsl", new { tip = "A", sifra = "ART-10", naziv = "Kafa d'Oro", jdm = "kom", nazivukasi = "Kafa", IDgrupe = "15", mptarifa = "20", vptarifa = "10", opis = "Za O'Neil-a", proizvodjac = "33" }));
 
             Assert.Equal("Nedozvoljeni argumenti !!!", service.Text("UbaciBarkodArtUsl", new { IDArtUsl = "12", BarKod = "delete 860" }));
             Assert.DoesNotContain(service.Log(), line => line.Contains("delete 860"));
@@ -215,14 +218,47 @@ namespace Alnenor.Tests
         public void WarehousePositionIsSetClearedOrRefused()
         {
             Assert.Equal("USPEŠNO ZAVRŠENO", service.Text("AzurirajPozicijuUMagacinu", new { artID = "501", magID = "4", poz = "A-01-3" }));
-            Assert.Contains(ServiceFixture.User + "\tupdate dba.artumag set pozicija = 'A-01-3' where artumag.artikalsk=501 and artumag.komsk=4;", service.Log());
+            Assert.Contains(ServiceFixture.User + "\tupdate dba.artumag set pozicija = 'A-01-3' where artumag.artikalsk='501' and artumag.komsk='4';", service.Log());
+
+            Assert.Equal("USPEŠNO ZAVRŠENO", service.Text("AzurirajPozicijuUMagacinu", new { artID = "504", magID = "4", poz = "Rafal 'B'" }));
+            Assert.Contains(ServiceFixture.User + "\tupdate dba.artumag set pozicija = 'Rafal ''B''' where artumag.artikalsk='504' and artumag.komsk='4';", service.Log());
 
             Assert.Equal("USPEŠNO ZAVRŠENO", service.Text("AzurirajPozicijuUMagacinu", new { artID = "502", magID = "4", poz = "NULL" }));
-            Assert.Contains(ServiceFixture.User + "\tupdate dba.artumag set pozicija = NULL where artumag.artikalsk=502 and artumag.komsk=4;", service.Log());
+            Assert.Contains(ServiceFixture.User + "\tupdate dba.artumag set pozicija = NULL where artumag.artikalsk='502' and artumag.komsk='4';", service.Log());
 
             Assert.Equal("Nedozvoljeni argumenti !!!", service.Text("AzurirajPozicijuUMagacinu", new { artID = "503", magID = "4", poz = "update B" }));
-            Assert.DoesNotContain(service.Log(), line => line.Contains("artikalsk=503"));
+            Assert.DoesNotContain(service.Log(), line => line.Contains("artikalsk='503'"));
             Assert.Equal(ServiceFixture.User + "\tROLLBACK", service.Log().Last(line => !line.Contains("sys.sysprocesses")));
+        }
+
+        [Fact]
+        public void RecipeIsDeletedForTheGivenArticle()
+        {
+            Assert.Equal("USPEŠNO ZAVRŠENO", service.Text("ObrisiRecepturu", new { art = "501" }));
+            Assert.Contains(ServiceFixture.User + "\tdelete from dba.strartikal where nadsk = '501';", service.Log());
+        }
+
+        [Fact]
+        public void CurrentStockIsFilteredByTheWarehouseListAndTheArticleCode()
+        {
+            string sql = service.Statement("StanjeArtiklaTrenutno", new { magID = "4, 5", artSifra = "L'OR-250", vreme = "2026-03-01 08:00" });
+            Assert.EndsWith("and (stanjeartikla.komsk in ('4','5')) and (artikal.sifra='L''OR-250') and (stanjeartikla.vremepromene>=cast('2026-03-01 08:00' as datetime))", sql);
+            Assert.EndsWith("and (stanjeartikla.komsk='4') and (kom.sifra='MAG-1') and (stanjeartikla.artikalsk='501')",
+                service.Statement("StanjeArtiklaTrenutno", new { magID = "4", magSifra = "MAG-1", artID = "501" }));
+        }
+
+        [Fact]
+        public void StockPriceIsTakenAtTheEndOfTheGivenDayWithATwoDigitMonthAndDay()
+        {
+            service.Text("CenaZalihe", new { kojacena = "N", zr = "R", nadan = "2026-03-05", sifart = "ART-1", magacin = "MAG-1" });
+            Assert.Contains(ServiceFixture.User + "\tselect dateformat(cast('2026-03-05' as date), 'yyyymmdd')||'99999999999' from sys.dummy;", service.Log());
+        }
+
+        [Fact]
+        public void GroupPropertiesAreThoseOfTheGroupAndItsSubgroups()
+        {
+            Assert.EndsWith(" and exists(select 1 from strgrupaart where nadsk = 15 and podsk = grupaart.grupaartsk);",
+                service.Statement("SvojstvaGrArt", new { idgrupe = "15" }));
         }
 
         [Fact]

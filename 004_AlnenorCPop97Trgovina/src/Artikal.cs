@@ -11,10 +11,13 @@ namespace Alnenor.CPop97.Trgovina
         //PRETRAGA PO BARKODU
         public static DataSet PronadjiBarkod(OdbcConnection dbConn, String barkod = "")
         {
-            String sqlstring = " call dba.SP_WSPronadjiBarkod('" + barkod + "');";
+            String sqlstring = " call dba.SP_WSPronadjiBarkod(?);";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            OdbcDataAdapter adapter = new OdbcDataAdapter(sqlstring, dbConn);
+            adapter.SelectCommand.Parameters.AddWithValue("barkod", barkod);
+            DataSet dsItem = new DataSet();
+            adapter.Fill(dsItem);
 
             return dsItem;
         }
@@ -541,6 +544,7 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet StanjeArtiklaTrenutno(OdbcConnection dbConn, String magID = "", String magsifra = "", String artID = "", String artsifra = "", String vreme = "")
         {
             String whereclause = "";
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select stanjeartikla.komsk magID, kom.sifra magSifra, stanjeartikla.artikalsk artID, artikal.sifra artSifra, " +
                             "stanjez, stanjer, rezervacijez, rezervacijer, pozajmicez, pozajmicer, vremepromene from dba.stanjeartikla key join dba.kom " +
                             "join dba.artikal on stanjeartikla.artikalsk=artikal.artikalsk " +
@@ -550,35 +554,56 @@ namespace Alnenor.CPop97.Trgovina
             if (magID != "")
             {
                 if (whereclause != "") whereclause = whereclause + " and ";
-                if (Regex.IsMatch(magID, ",", RegexOptions.IgnoreCase)) whereclause = whereclause + "(stanjeartikla.komsk in (" + magID + "))";
-                else whereclause = whereclause + "(stanjeartikla.komsk=" + magID + ")";
+                if (Regex.IsMatch(magID, ",", RegexOptions.IgnoreCase))
+                {
+                    String lista = "";
+                    foreach (String mag in magID.Split(','))
+                    {
+                        if (lista != "") lista = lista + ",";
+                        lista = lista + "?";
+                        command.Parameters.AddWithValue("magID", mag.Trim());
+                    }
+                    whereclause = whereclause + "(stanjeartikla.komsk in (" + lista + "))";
+                }
+                else
+                {
+                    whereclause = whereclause + "(stanjeartikla.komsk=?)";
+                    command.Parameters.AddWithValue("magID", magID);
+                }
             }
             if (magsifra != "")
             {
                 if (whereclause != "") whereclause = whereclause + " and ";
-                whereclause = whereclause + "(kom.sifra='" + magsifra + "')";
+                whereclause = whereclause + "(kom.sifra=?)";
+                command.Parameters.AddWithValue("magsifra", magsifra);
             }
 
             if (artID != "")
             {
                 if (whereclause != "") whereclause = whereclause + " and ";
-                whereclause = whereclause + "(stanjeartikla.artikalsk=" + artID + ")";
+                whereclause = whereclause + "(stanjeartikla.artikalsk=?)";
+                command.Parameters.AddWithValue("artID", artID);
             }
             if (artsifra != "")
             {
                 if (whereclause != "") whereclause = whereclause + " and ";
-                whereclause = whereclause + "(artikal.sifra='" + artsifra + "')";
+                whereclause = whereclause + "(artikal.sifra=?)";
+                command.Parameters.AddWithValue("artsifra", artsifra);
             }
             if (vreme != "")
             {
                 if (whereclause != "") whereclause = whereclause + " and ";
-                whereclause = whereclause + "(stanjeartikla.vremepromene>=cast('" + vreme + "' as datetime))";
+                whereclause = whereclause + "(stanjeartikla.vremepromene>=cast(? as datetime))";
+                command.Parameters.AddWithValue("vreme", vreme);
             }
             if (whereclause != "")
                 sqlstring = sqlstring + "and " + whereclause;
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1086,8 +1111,8 @@ namespace Alnenor.CPop97.Trgovina
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
 
-            if (nadan == "") sqlstring = "select year(today())||month(today())||day(today())||'99999999999' from sys.dummy;";
-            else sqlstring = "select year(cast('" + nadan + "' as date))||month(cast('" + nadan + "' as date))||day(cast('" + nadan + "' as date))||'99999999999' from sys.dummy;";
+            if (nadan == "") sqlstring = "select dateformat(today(), 'yyyymmdd')||'99999999999' from sys.dummy;";
+            else sqlstring = "select dateformat(cast('" + nadan + "' as date), 'yyyymmdd')||'99999999999' from sys.dummy;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
             try { objekat = DBData.UzmiScalar(dbConn, sqlstring); datum = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
@@ -1182,7 +1207,7 @@ namespace Alnenor.CPop97.Trgovina
                                 "from dba.grupaart, dba.svojgrupeart, dba.grupasvojart, dba.svojart left outer join dba.jedm where grupasvojart.grupasvojartsk=svojart.grupasvojartsk and svojgrupeart.svojartsk=svojart.svojartsk and grupaart.grupaartsk=svojgrupeart.grupaartsk ";
 
             String uslovsql = "";
-            if (idgrupe != "") uslovsql = uslovsql + " and exists(select 1 from strgrupaart where nadsk = " + idgrupe + ")";
+            if (idgrupe != "") uslovsql = uslovsql + " and exists(select 1 from strgrupaart where nadsk = " + idgrupe + " and podsk = grupaart.grupaartsk)";
 
 
             sqlstring = sqlstring + uslovsql + ";";
@@ -1479,12 +1504,15 @@ namespace Alnenor.CPop97.Trgovina
             {
                 if (poz != "NULL")
                 {
-                    conn.CommandText = "update dba.artumag set pozicija = '" + poz + "' where artumag.artikalsk=" + artID + " and artumag.komsk=" + magID + ";";
+                    conn.CommandText = "update dba.artumag set pozicija = ? where artumag.artikalsk=? and artumag.komsk=?;";
+                    conn.Parameters.AddWithValue("poz", poz);
                 }
                 else
                 {
-                    conn.CommandText = "update dba.artumag set pozicija = NULL where artumag.artikalsk=" + artID + " and artumag.komsk=" + magID + ";";
+                    conn.CommandText = "update dba.artumag set pozicija = NULL where artumag.artikalsk=? and artumag.komsk=?;";
                 }
+                conn.Parameters.AddWithValue("artID", artID);
+                conn.Parameters.AddWithValue("magID", magID);
                 DBData.UpisiUDBLog(dbConn, conn.CommandText);
                 conn.ExecuteNonQuery();
 
@@ -1550,7 +1578,8 @@ namespace Alnenor.CPop97.Trgovina
 
             try
             {
-                conn.CommandText = "delete from dba.strartikal where nadsk = " + art + ";";
+                conn.CommandText = "delete from dba.strartikal where nadsk = ?;";
+                conn.Parameters.AddWithValue("art", art);
                 DBData.UpisiUDBLog(dbConn, conn.CommandText);
                 conn.ExecuteNonQuery();
 
@@ -1613,11 +1642,13 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            if (proizvodjac == "") proizvodjac = "NULL";
-            if (uvoznik == "") uvoznik = "NULL";
-            String sqlstring = "select sf_wsubaciartusl('" + tip + "', '" + sifra + "', '" + naziv + "', " +
-            "'" + jdm + "', '" + nazivukasi + "', '" + IDgrupe + "', " +
-                        "'" + mptarifa + "', '" + vptarifa + "', '" + opis + "'," + proizvodjac + "," + uvoznik + ") from sys.dummy;";
+            object proizvodjacpar = proizvodjac;
+            if (proizvodjac == "") proizvodjacpar = DBNull.Value;
+            object uvoznikpar = uvoznik;
+            if (uvoznik == "") uvoznikpar = DBNull.Value;
+            String sqlstring = "select sf_wsubaciartusl(?, ?, ?, " +
+            "?, ?, ?, " +
+                        "?, ?, ?,?,?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
@@ -1627,6 +1658,17 @@ namespace Alnenor.CPop97.Trgovina
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("tip", tip);
+            conn.Parameters.AddWithValue("sifra", sifra);
+            conn.Parameters.AddWithValue("naziv", naziv);
+            conn.Parameters.AddWithValue("jdm", jdm);
+            conn.Parameters.AddWithValue("nazivukasi", nazivukasi);
+            conn.Parameters.AddWithValue("IDgrupe", IDgrupe);
+            conn.Parameters.AddWithValue("mptarifa", mptarifa);
+            conn.Parameters.AddWithValue("vptarifa", vptarifa);
+            conn.Parameters.AddWithValue("opis", opis);
+            conn.Parameters.AddWithValue("proizvodjac", proizvodjacpar);
+            conn.Parameters.AddWithValue("uvoznik", uvoznikpar);
 
             conn.Connection = dbConn;
 

@@ -73,7 +73,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
 
@@ -82,8 +82,8 @@ namespace Alnenor.CPop97.Trgovina
             #region Uzimamo identifikator vrste dokumenta za formiranje u otpremnicu
 
             // "D" from SF_FakturisanZahtev means the request is not turned into a delivery note,
-            // and that "D" is returned to the caller. Any other value, including error text from
-            // the first step, continues to forming the note.
+            // and that "D" is returned to the caller. Any other value continues to forming the
+            // note; error text from the first step has already been returned.
             if (zpf != "D")
             {
                 SQLKom = "select vrstadoksk from dba.vrstadok where brojbpref='" + ZaSQL(vrstaotp) + "';";
@@ -114,7 +114,7 @@ namespace Alnenor.CPop97.Trgovina
                 }
                 finally
                 {
-                    CmdObjekti.Transaction.Commit();
+                    if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
                 }
 
             #endregion
@@ -144,7 +144,7 @@ namespace Alnenor.CPop97.Trgovina
                 }
                 finally
                 {
-                    CmdObjekti.Transaction.Commit();
+                    if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
                 }
             }
 
@@ -241,7 +241,7 @@ namespace Alnenor.CPop97.Trgovina
                 }
                 finally
                 {
-                    CmdObjekti.Transaction.Commit();
+                    if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
                 }
 
             }
@@ -294,7 +294,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -335,7 +335,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -415,7 +415,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -449,7 +449,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -483,7 +483,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -578,7 +578,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -628,7 +628,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -699,7 +699,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLKom;
@@ -896,7 +896,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLStavke;
@@ -967,7 +967,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
 
             return SQLStav;
@@ -1008,7 +1008,7 @@ namespace Alnenor.CPop97.Trgovina
             }
             finally
             {
-                CmdObjekti.Transaction.Commit();
+                if (CmdObjekti.Transaction != null) CmdObjekti.Transaction.Commit();
             }
             return IDSerBroj;
         }
