@@ -72,6 +72,8 @@ namespace Alnenor.Tests
                 napomena = "Hitno",
             });
             Assert.Equal("select sf_wsubacistavdok('501', 'M1', 'A', 'ART-9', '', '', '2.5', '', '', '100', '', '', '', '', 'Hitno', '', '', '', '', '', '', '',NULL) from sys.dummy;", answer);
+            Assert.StartsWith("select sf_wsazurstavdok('77', 'M1', 'A', 'ART-9', 'Caffe D''Oro', ",
+                service.Text("AzurStavDok", new { kljucstav = "77", magacin = "M1", artusl = "A", sifartusl = "ART-9", nazartusl = "Caffe D'Oro" }));
         }
 
         [Fact]
@@ -108,15 +110,32 @@ namespace Alnenor.Tests
         {
             Assert.Equal("Obavezan je ID dokumenta !", service.Text("AzurDelBrojOperDok", new { DelovodniBroj = "DB-1" }));
             Assert.Equal("USPEŠNO ZAVRŠENO", service.Text("AzurDelBrojOperDok", new { IDDok = "503" }));
-            Assert.True(Logged("update dba.OperDok set delovodnibroj = NULL where OperDokSK = 503;"));
+            Assert.True(Logged("update dba.OperDok set delovodnibroj = NULL where OperDokSK = '503';"));
+            Assert.Equal("USPEŠNO ZAVRŠENO", service.Text("AzurDelBrojOperDok", new { IDDok = "503", DelovodniBroj = "D'1" }));
+            Assert.True(Logged("update dba.OperDok set delovodnibroj = 'D''1' where OperDokSK = '503';"));
         }
 
         [Fact]
         public void DocumentFieldUpdatesRefuseAWriteInAValue()
         {
+            int before = service.Log().Length;
             Assert.Equal("Nedozvoljeni argumenti !!!", service.Text("AzurPoslaoKontrolisao", new { IDDok = "504", IDPoslao = "1; delete from dba.anal" }));
+            RolledBackBeforeRelease(before);
+            before = service.Log().Length;
             Assert.Equal("Nedozvoljeni argumenti !!!", service.Text("KnjizenjeOperDok", new { kljuc = "505; delete from dba.operdok", proknjizen = "P" }));
+            RolledBackBeforeRelease(before);
+            before = service.Log().Length;
+            Assert.Equal("Nedozvoljeni argumenti !!!", service.Text("PopuniPozivNaBroj", new { kljucdok = "505; delete from dba.operdok", model = "97" }));
+            RolledBackBeforeRelease(before);
             Assert.DoesNotContain(service.Log(), line => line.Contains("; delete from dba."));
+        }
+
+        /// <summary>The refused call's transaction is rolled back, and the connection is then released by its own query.</summary>
+        void RolledBackBeforeRelease(int before)
+        {
+            string[] after = service.Log().Skip(before).ToArray();
+            Assert.Equal(ServiceFixture.User + "\tROLLBACK", after[0]);
+            Assert.StartsWith(ServiceFixture.User + "\tSELECT Z2.spid as spid,", after[1]);
         }
 
         [Fact]
@@ -131,9 +150,11 @@ namespace Alnenor.Tests
                 rokisporuke = "15",
                 netomasa = "12.5",
                 predvidjenidatumotpreme = "2026-03-02 08:00",
+                vozacime = "O'Neil",
             });
-            Assert.StartsWith("select sf_wsdetaljiisporuke(501, cast('12' as integer), '100200300', ", answer);
+            Assert.StartsWith("select sf_wsdetaljiisporuke('501', cast('12' as integer), '100200300', ", answer);
             Assert.Contains(", 'Glavna 1', ", answer);
+            Assert.Contains(", 'O''Neil', ", answer);
             Assert.Contains(", cast('15' as integer), cast(NULL as date), ", answer);
             Assert.Contains(", cast('12.5' as double), ", answer);
             Assert.Contains(",cast('2026-03-02 08:00' as timestamp), cast('0' as integer), cast(NULL as timestamp), ", answer);
@@ -211,6 +232,21 @@ namespace Alnenor.Tests
         }
 
         [Fact]
+        public void ServiceRequestIsUpdatedAndItsItemsKeepTheCallersText()
+        {
+            Assert.StartsWith("select sf_wsazurzagzahzaservis('501', 'ZS', '2026-03-01', 'K01', '', '', '', '', '', '', 'Kupac''s laptop', ",
+                service.Text("AzurZagZahZaServis", new { kljuc = "501", vrstadokumenta = "ZS", datum = "2026-03-01", komitent = "K01", napomena = "Kupac's laptop" }));
+            Assert.Equal("select sf_wsubacistavzahzaservis('501', 'A1', 'O''Brien punjac', '1', '', '', '', '') from sys.dummy;",
+                service.Text("UbaciStavZahZaServis", new { kljucdok = "501", sifra = "A1", naziv = "O'Brien punjac", kol = "1" }));
+            Assert.Equal("select sf_wsazurstavzahzaservis('77', 'A1', 'O''Brien punjac', '', '', '', '1', '', '', '') from sys.dummy;",
+                service.Text("AzurStavZahZaServis", new { kljucstav = "77", sifra = "A1", naziv = "O'Brien punjac", kol = "1" }));
+            Assert.Equal("call dba.SP_WSDajStavZahZaServis('501','','','','','','O''Brien punjac','','');",
+                service.Statement("DajStavZahZaServis", new { kljucdok = "501", naziv = "O'Brien punjac" }));
+            Assert.Equal("call dba.SP_WSDajZakStavZahZaServis('501','','','','','','O''Brien punjac','','');",
+                service.Statement("DajZakStavZahZaServis", new { kljucdok = "501", naziv = "O'Brien punjac" }));
+        }
+
+        [Fact]
         public void RequisitionIsMarkedFinished()
         {
             Assert.Equal("select sf_wstrebovanjezavrseno(501, 'D') from sys.dummy;",
@@ -271,8 +307,17 @@ namespace Alnenor.Tests
         public void SerialNumberStockFillsInTheDefaultsOfEmptyArguments()
         {
             Assert.Equal("call dba.SP_SerBrojArtiklaStanje('Z','P','P',NULL,NULL,'N','D',NULL);", service.Statement("DajStanjeSerBrojeva"));
-            Assert.Equal("call dba.SP_SerBrojArtiklaStanje('R','N','P','2026-03-01',1,'D','N','sifra like ''A%''');",
+            Assert.Equal("call dba.SP_SerBrojArtiklaStanje('R','N','P','2026-03-01','1','D','N','sifra like ''A%''');",
                 service.Statement("DajStanjeSerBrojeva", new { ZR = "R", prokmag = "N", nadan = "2026-03-01", bezstavke = "1", pomag = "D", samosastanjem = "N", uslov = "sifra like 'A%'" }));
+        }
+
+        [Fact]
+        public void TurnoverByClientAndArticleGivesTheSalesDocumentsKey()
+        {
+            Assert.Contains("v_prodaja_artkomz.dokprodkljuc IDProdDok, v_prodaja_artkomz.dokprodbroj BrojProdDok, ",
+                service.Statement("PrometPoKomArtTRG", new { zr = "Z", prodnab = "P" }));
+            Assert.Contains("v_nabavka_artkomr.dokprodkljuc IDProdDok, v_nabavka_artkomr.dokprodbroj BrojProdDok, ",
+                service.Statement("PrometPoKomArtTRG", new { zr = "R", prodnab = "N" }));
         }
 
         [Fact]

@@ -9,13 +9,34 @@ namespace Alnenor.CPop97.Trgovina
     {
         public static string AzurZagZahZaServis(OdbcConnection dbConn, string kljuc = "", string vrstadokumenta = "", string datum = "", string komitent = "", string magacin = "", string kreator = "", string valuta = "", string cbf = "", string prokmag = "", string zavrsen = "", string napomena = "", string primljeno = "", string prioritet = "", string paritet = "", string mestoisporuke = "", string adresaisporuke = "", string telkomitenta = "", string licepodnzaht = "", string orgjedkom = "", string zahtevprimio = "", string licezakontakt = "")
         {
-            string StrKomanda = "select sf_wsazurzagzahzaservis('" + kljuc + "', '" + vrstadokumenta + "', '" + datum + "', '" + komitent + "', '" + magacin + "', '" + kreator + "', '" + valuta + "', '" + cbf + "', '" + prokmag + "', '" + zavrsen + "', '" + napomena + "', '" + primljeno + "', '" + prioritet + "', '" + paritet + "', '" + mestoisporuke + "', '" + adresaisporuke + "', '" + telkomitenta + "', '" + licepodnzaht + "', '" + orgjedkom + "', '" + zahtevprimio + "', '" + licezakontakt + "' ) from sys.dummy;";
+            string StrKomanda = "select sf_wsazurzagzahzaservis(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ? ) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
             if (DBData.ProveriInsDelUpd(StrKomanda))
                return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
+            Cmd.Parameters.AddWithValue("vrstadokumenta", vrstadokumenta);
+            Cmd.Parameters.AddWithValue("datum", datum);
+            Cmd.Parameters.AddWithValue("komitent", komitent);
+            Cmd.Parameters.AddWithValue("magacin", magacin);
+            Cmd.Parameters.AddWithValue("kreator", kreator);
+            Cmd.Parameters.AddWithValue("valuta", valuta);
+            Cmd.Parameters.AddWithValue("cbf", cbf);
+            Cmd.Parameters.AddWithValue("prokmag", prokmag);
+            Cmd.Parameters.AddWithValue("zavrsen", zavrsen);
+            Cmd.Parameters.AddWithValue("napomena", napomena);
+            Cmd.Parameters.AddWithValue("primljeno", primljeno);
+            Cmd.Parameters.AddWithValue("prioritet", prioritet);
+            Cmd.Parameters.AddWithValue("paritet", paritet);
+            Cmd.Parameters.AddWithValue("mestoisporuke", mestoisporuke);
+            Cmd.Parameters.AddWithValue("adresaisporuke", adresaisporuke);
+            Cmd.Parameters.AddWithValue("telkomitenta", telkomitenta);
+            Cmd.Parameters.AddWithValue("licepodnzaht", licepodnzaht);
+            Cmd.Parameters.AddWithValue("orgjedkom", orgjedkom);
+            Cmd.Parameters.AddWithValue("zahtevprimio", zahtevprimio);
+            Cmd.Parameters.AddWithValue("licezakontakt", licezakontakt);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -38,13 +59,14 @@ namespace Alnenor.CPop97.Trgovina
 
         public static string IzbaciDok(OdbcConnection dbConn, string kljuc = "")
         {
-            string StrKomanda = "select sf_wsizbacidok('" + kljuc + "') from sys.dummy;";
+            string StrKomanda = "select sf_wsizbacidok(?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -69,45 +91,58 @@ namespace Alnenor.CPop97.Trgovina
         {
             if (kurirskasluzba == "")
                 kurirskasluzba = "0";
-            if (datumrokaisporuke == "")
-                datumrokaisporuke = "NULL";
-            else
-                datumrokaisporuke = "'" + datumrokaisporuke + "'";
-            if (predvidjenidatumotpreme == "")
-                predvidjenidatumotpreme = "NULL";
-            else
-                predvidjenidatumotpreme = "'" + predvidjenidatumotpreme + "'";
-            if (vremeskenvozac == "")
-                vremeskenvozac = "NULL";
-            else
-                vremeskenvozac = "'" + vremeskenvozac + "'";
-            if (skenpocetakmag == "")
-                skenpocetakmag = "NULL";
-            else
-                skenpocetakmag = "'" + skenpocetakmag + "'";
-            if (skenzavrsetakmag == "")
-                skenzavrsetakmag = "NULL";
-            else
-                skenzavrsetakmag = "'" + skenzavrsetakmag + "'";
-            if (planvremezavotp == "")
-                planvremezavotp = "NULL";
-            else
-                planvremezavotp = "'" + planvremezavotp + "'";
-            if (stvarnovremeotp == "")
-                stvarnovremeotp = "NULL";
-            else
-                stvarnovremeotp = "'" + stvarnovremeotp + "'";
-            if (pocetakvoznje == "")
-                pocetakvoznje = "NULL";
-            else
-                pocetakvoznje = "'" + pocetakvoznje + "'";
-            string StrKomanda = "select sf_wsdetaljiisporuke(" + kljuc + ", cast('" + ojkom + "' as integer), '" + pibkomitenta + "', '" + naruke + "', '" + telkomitenta + "', '" + mestokomitenta + "', '" + adresakomitenta + "', '" + mestoisporuke + "', '" + adresaisporuke + "', '" + nacinisporuke + "', '" + paritetisporuke + "', '" + objekatugovora + "', '" + predmetugovora + "', cast('" + rokisporuke + "' as integer), cast(" + datumrokaisporuke + " as date), '" + punaadresaprimaoca + "', '" + punaadresaisporuke + "', '" + vozacradnik + "', cast('" + brojrataugovora + "' as integer), '" + vozacime + "', '" + vozacbrlk + "', '" + voziloregbroj + "', '" + tipkoleta + "', cast('" + brojkoleta + "' as integer), cast('" + netomasa + "' as double), cast('" + brutomasa + "' as double), '" + tippalete + "', cast('" + brojpaleta + "' as integer), '" + treciucesniknaziv + "', '" + treciucesnikmesto + "', '" + treciucesnikadresa + "', '" + treciucesnikpib + "', '" + treciucesnikdostavnica + "', '" + primalacrobe + "', '" + dokokretotpad + "', '" + brojknjcar + "', '" + emailzaslanje + "',cast(" + predvidjenidatumotpreme + " as timestamp), cast('" + kurirskasluzba + "' as integer), cast(" + vremeskenvozac + " as timestamp), cast(" + skenpocetakmag + " as timestamp), cast(" + skenzavrsetakmag + " as timestamp), cast(" + planvremezavotp + " as timestamp), cast(" + stvarnovremeotp + " as timestamp), cast(" + pocetakvoznje + " as timestamp) ) from sys.dummy;";
+            string StrKomanda = "select sf_wsdetaljiisporuke(?, cast(? as integer), ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, cast(? as integer), cast(? as date), ?, ?, ?, cast(? as integer), ?, ?, ?, ?, cast(? as integer), cast(? as double), cast(? as double), ?, cast(? as integer), ?, ?, ?, ?, ?, ?, ?, ?, ?,cast(? as timestamp), cast(? as integer), cast(? as timestamp), cast(? as timestamp), cast(? as timestamp), cast(? as timestamp), cast(? as timestamp), cast(? as timestamp) ) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
+            Cmd.Parameters.AddWithValue("ojkom", ojkom);
+            Cmd.Parameters.AddWithValue("pibkomitenta", pibkomitenta);
+            Cmd.Parameters.AddWithValue("naruke", naruke);
+            Cmd.Parameters.AddWithValue("telkomitenta", telkomitenta);
+            Cmd.Parameters.AddWithValue("mestokomitenta", mestokomitenta);
+            Cmd.Parameters.AddWithValue("adresakomitenta", adresakomitenta);
+            Cmd.Parameters.AddWithValue("mestoisporuke", mestoisporuke);
+            Cmd.Parameters.AddWithValue("adresaisporuke", adresaisporuke);
+            Cmd.Parameters.AddWithValue("nacinisporuke", nacinisporuke);
+            Cmd.Parameters.AddWithValue("paritetisporuke", paritetisporuke);
+            Cmd.Parameters.AddWithValue("objekatugovora", objekatugovora);
+            Cmd.Parameters.AddWithValue("predmetugovora", predmetugovora);
+            Cmd.Parameters.AddWithValue("rokisporuke", rokisporuke);
+            Cmd.Parameters.AddWithValue("datumrokaisporuke", datumrokaisporuke == "" ? (object)DBNull.Value : datumrokaisporuke);
+            Cmd.Parameters.AddWithValue("punaadresaprimaoca", punaadresaprimaoca);
+            Cmd.Parameters.AddWithValue("punaadresaisporuke", punaadresaisporuke);
+            Cmd.Parameters.AddWithValue("vozacradnik", vozacradnik);
+            Cmd.Parameters.AddWithValue("brojrataugovora", brojrataugovora);
+            Cmd.Parameters.AddWithValue("vozacime", vozacime);
+            Cmd.Parameters.AddWithValue("vozacbrlk", vozacbrlk);
+            Cmd.Parameters.AddWithValue("voziloregbroj", voziloregbroj);
+            Cmd.Parameters.AddWithValue("tipkoleta", tipkoleta);
+            Cmd.Parameters.AddWithValue("brojkoleta", brojkoleta);
+            Cmd.Parameters.AddWithValue("netomasa", netomasa);
+            Cmd.Parameters.AddWithValue("brutomasa", brutomasa);
+            Cmd.Parameters.AddWithValue("tippalete", tippalete);
+            Cmd.Parameters.AddWithValue("brojpaleta", brojpaleta);
+            Cmd.Parameters.AddWithValue("treciucesniknaziv", treciucesniknaziv);
+            Cmd.Parameters.AddWithValue("treciucesnikmesto", treciucesnikmesto);
+            Cmd.Parameters.AddWithValue("treciucesnikadresa", treciucesnikadresa);
+            Cmd.Parameters.AddWithValue("treciucesnikpib", treciucesnikpib);
+            Cmd.Parameters.AddWithValue("treciucesnikdostavnica", treciucesnikdostavnica);
+            Cmd.Parameters.AddWithValue("primalacrobe", primalacrobe);
+            Cmd.Parameters.AddWithValue("dokokretotpad", dokokretotpad);
+            Cmd.Parameters.AddWithValue("brojknjcar", brojknjcar);
+            Cmd.Parameters.AddWithValue("emailzaslanje", emailzaslanje);
+            Cmd.Parameters.AddWithValue("predvidjenidatumotpreme", predvidjenidatumotpreme == "" ? (object)DBNull.Value : predvidjenidatumotpreme);
+            Cmd.Parameters.AddWithValue("kurirskasluzba", kurirskasluzba);
+            Cmd.Parameters.AddWithValue("vremeskenvozac", vremeskenvozac == "" ? (object)DBNull.Value : vremeskenvozac);
+            Cmd.Parameters.AddWithValue("skenpocetakmag", skenpocetakmag == "" ? (object)DBNull.Value : skenpocetakmag);
+            Cmd.Parameters.AddWithValue("skenzavrsetakmag", skenzavrsetakmag == "" ? (object)DBNull.Value : skenzavrsetakmag);
+            Cmd.Parameters.AddWithValue("planvremezavotp", planvremezavotp == "" ? (object)DBNull.Value : planvremezavotp);
+            Cmd.Parameters.AddWithValue("stvarnovremeotp", stvarnovremeotp == "" ? (object)DBNull.Value : stvarnovremeotp);
+            Cmd.Parameters.AddWithValue("pocetakvoznje", pocetakvoznje == "" ? (object)DBNull.Value : pocetakvoznje);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -152,10 +187,14 @@ namespace Alnenor.CPop97.Trgovina
                                 left outer join dba.podr meskom on meskom.podrsk=operdok.mestokomitenta left outer join dba.podr mesisp on mesisp.podrsk=operdok.mestoisporuke 
                                 left outer join dba.anal vozrad on vozrad.analsk=operdokdetalj.vozacradnik left outer join dba.podr treucmes on treucmes.podrsk=operdokdetalj.treciucesnikmesto 
                                 left outer join dba.anal primrob on primrob.analsk=operdokdetalj.primalacrobe
-                                where operdok.operdoksk = " + kljuc + ";";
+                                where operdok.operdoksk = ?;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            DataSet ds = DBData.UzmiDataSet(dbConn, StrKomanda);
+            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
+            DataSet ds = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
+                adapter.Fill(ds);
             return ds;
         }
 
@@ -167,20 +206,28 @@ namespace Alnenor.CPop97.Trgovina
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             if (DBData.ProveriInsDelUpd(IDDok))
+            {
+                Cmd.Transaction.Rollback();
                 return "Nedozvoljeni argumenti !!!";
+            }
             if (DBData.ProveriInsDelUpd(IDPoslao))
+            {
+                Cmd.Transaction.Rollback();
                 return "Nedozvoljeni argumenti !!!";
+            }
             if (DBData.ProveriInsDelUpd(IDKontrolisao))
+            {
+                Cmd.Transaction.Rollback();
                 return "Nedozvoljeni argumenti !!!";
+            }
             try
             {
                 if (IDDok == "")
                     return "Obavezan je ID dokumenta !";
-                if (IDPoslao == "")
-                    IDPoslao = "NULL";
-                if (IDKontrolisao == "")
-                    IDKontrolisao= "NULL";
-                Cmd.CommandText = "update dba.OperDok set poslao = " + IDPoslao + ", analitika2 = " + IDKontrolisao + " where OperDokSK = " + IDDok + ";";
+                Cmd.CommandText = "update dba.OperDok set poslao = ?, analitika2 = ? where OperDokSK = ?;";
+                Cmd.Parameters.AddWithValue("IDPoslao", IDPoslao == "" ? (object)DBNull.Value : IDPoslao);
+                Cmd.Parameters.AddWithValue("IDKontrolisao", IDKontrolisao == "" ? (object)DBNull.Value : IDKontrolisao);
+                Cmd.Parameters.AddWithValue("IDDok", IDDok);
                 DBData.UpisiUDBLog(dbConn, Cmd.CommandText);
                 Cmd.ExecuteNonQuery();
                 strOut = "USPEŠNO ZAVRŠENO";
@@ -206,19 +253,23 @@ namespace Alnenor.CPop97.Trgovina
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             if(DBData.ProveriInsDelUpd(IDDok))
+            {
+                Cmd.Transaction.Rollback();
                 return "Nedozvoljeni argumenti !!!";
+            }
             if (DBData.ProveriInsDelUpd(DelovodniBroj))
+            {
+                Cmd.Transaction.Rollback();
                 return "Nedozvoljeni argumenti !!!";
+            }
 
             try
             {
                 if (IDDok == "")
                     return "Obavezan je ID dokumenta !";
-                if (DelovodniBroj == "")
-                    DelovodniBroj = "NULL";
-                else
-                    DelovodniBroj = "'" + DelovodniBroj + "'";
-                Cmd.CommandText = "update dba.OperDok set delovodnibroj = " + DelovodniBroj + " where OperDokSK = " + IDDok + ";";
+                Cmd.CommandText = "update dba.OperDok set delovodnibroj = ? where OperDokSK = ?;";
+                Cmd.Parameters.AddWithValue("DelovodniBroj", DelovodniBroj == "" ? (object)DBNull.Value : DelovodniBroj);
+                Cmd.Parameters.AddWithValue("IDDok", IDDok);
                 DBData.UpisiUDBLog(dbConn, Cmd.CommandText);
                 Cmd.ExecuteNonQuery();
                 strOut = "USPEŠNO ZAVRŠENO";
@@ -238,13 +289,15 @@ namespace Alnenor.CPop97.Trgovina
 
         public static string RezervisiDo(OdbcConnection dbConn, string kljuc = "", string dodatuma = "")
         {
-            string StrKomanda = "select sf_wsrezervisido('" + kljuc + "', '" + dodatuma + "' ) from sys.dummy;";
+            string StrKomanda = "select sf_wsrezervisido(?, ? ) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
+            Cmd.Parameters.AddWithValue("dodatuma", dodatuma);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -267,15 +320,18 @@ namespace Alnenor.CPop97.Trgovina
 
         public static string DokNastaoOd(OdbcConnection dbConn, string kljucdok = "", string nastaood="")
         {
-            string StrKomanda = "select sf_wsdoknastaood(" + kljucdok + ", " + nastaood + ") from sys.dummy;";
+            string StrKomanda = "select sf_wsdoknastaood(?, ?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
+            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
+            Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
+            Cmd.Parameters.AddWithValue("nastaood", nastaood);
             try
             {
-                SqlResult = DBData.UzmiScalar(dbConn, StrKomanda);
+                SqlResult = Cmd.ExecuteScalar();
                 kljucdok = SqlResult.ToString();
             }
             catch (Exception e)
@@ -287,15 +343,19 @@ namespace Alnenor.CPop97.Trgovina
 
         public static string FormMagDokPoProdDok(OdbcConnection dbConn, string kljuc = "", string prof = "")
         {
-            string StrKomanda = "call dba.sp_formirajmagdokpoproddok(" + kljuc + ");";
+            string StrKomanda = "call dba.sp_formirajmagdokpoproddok(?);";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             string sOut = "OK";
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
+            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
             try
             {
-                DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda);
+                DataSet sqlData = new DataSet();
+                using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
+                    adapter.Fill(sqlData);
             }
             catch (Exception e)
             {
@@ -306,10 +366,15 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet SviVezaniDokumentiOperDok(OdbcConnection dbConn, string kljuc = "")
         {
-            string StrKomanda = "call dba.SP_SviVezaniDokOperDokPreg(" + kljuc + "," + kljuc + ", 'P');";
+            string StrKomanda = "call dba.SP_SviVezaniDokOperDokPreg(?,?, 'P');";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda);
+            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
+            Cmd.Parameters.AddWithValue("kljuc", kljuc);
+            DataSet sqlData = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
+                adapter.Fill(sqlData);
             return sqlData;
         }
 
@@ -317,14 +382,35 @@ namespace Alnenor.CPop97.Trgovina
         {
             string strOut = string.Empty;
             object oOut = null;
-            if (zaproizvod == "")
-                zaproizvod = "NULL";
-            string StrKomanda = "select sf_wsubacistavdok('" + kljucdok + "', '" +  magacin + "', '" +  artusl + "', '" +  sifartusl + "', '" +  nazartusl + "', '" +  tarifa + "', '" +  kolicina + "', '" +  poruceno + "', '" +  nabcena + "', '" +  vpcena + "', '" +  mpcena + "', '" +  popust + "', '" +  poulazu + "', '" +  kb + "', '" +  napomena + "', '" +  rabatk + "', '" +  popustk + "', '" +  lomk + "', '" +  rabatd + "', '" +  popustd + "', '" +  lomd + "', '" +  cenovniksk + "'," + zaproizvod + ") from sys.dummy;";
+            string StrKomanda = "select sf_wsubacistavdok(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?,?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
+            Cmd.Parameters.AddWithValue("magacin", magacin);
+            Cmd.Parameters.AddWithValue("artusl", artusl);
+            Cmd.Parameters.AddWithValue("sifartusl", sifartusl);
+            Cmd.Parameters.AddWithValue("nazartusl", nazartusl);
+            Cmd.Parameters.AddWithValue("tarifa", tarifa);
+            Cmd.Parameters.AddWithValue("kolicina", kolicina);
+            Cmd.Parameters.AddWithValue("poruceno", poruceno);
+            Cmd.Parameters.AddWithValue("nabcena", nabcena);
+            Cmd.Parameters.AddWithValue("vpcena", vpcena);
+            Cmd.Parameters.AddWithValue("mpcena", mpcena);
+            Cmd.Parameters.AddWithValue("popust", popust);
+            Cmd.Parameters.AddWithValue("poulazu", poulazu);
+            Cmd.Parameters.AddWithValue("kb", kb);
+            Cmd.Parameters.AddWithValue("napomena", napomena);
+            Cmd.Parameters.AddWithValue("rabatk", rabatk);
+            Cmd.Parameters.AddWithValue("popustk", popustk);
+            Cmd.Parameters.AddWithValue("lomk", lomk);
+            Cmd.Parameters.AddWithValue("rabatd", rabatd);
+            Cmd.Parameters.AddWithValue("popustd", popustd);
+            Cmd.Parameters.AddWithValue("lomd", lomd);
+            Cmd.Parameters.AddWithValue("cenovniksk", cenovniksk);
+            Cmd.Parameters.AddWithValue("zaproizvod", zaproizvod == "" ? (object)DBNull.Value : zaproizvod);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -349,12 +435,20 @@ namespace Alnenor.CPop97.Trgovina
         {
             string strOut = string.Empty;
             object oOut = null;
-            string StrKomanda = "select sf_wsubacistavzahzaservis('" + kljucdok + "', '" +  sifra + "', '" +  naziv + "', '" +  kol + "', '" +  napomena + "', '" +  napomenaserv + "', '" +  status + "', '" +  oznakadokkom + "') from sys.dummy;";
+            string StrKomanda = "select sf_wsubacistavzahzaservis(?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
+            Cmd.Parameters.AddWithValue("sifra", sifra);
+            Cmd.Parameters.AddWithValue("naziv", naziv);
+            Cmd.Parameters.AddWithValue("kol", kol);
+            Cmd.Parameters.AddWithValue("napomena", napomena);
+            Cmd.Parameters.AddWithValue("napomenaserv", napomenaserv);
+            Cmd.Parameters.AddWithValue("status", status);
+            Cmd.Parameters.AddWithValue("oznakadokkom", oznakadokkom);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -377,15 +471,36 @@ namespace Alnenor.CPop97.Trgovina
 
         public static string AzurStavDok(OdbcConnection dbConn, string kljucstav="", string magacin = "", string artusl = "", string sifartusl = "", string nazartusl = "", string tarifa = "", string kolicina = "", string poruceno = "", string nabcena = "", string vpcena = "", string mpcena = "", string popust = "", string poulazu = "", string kb = "", string napomena = "", string rabatk = "", string popustk = "", string lomk = "", string rabatd = "", string popustd = "", string lomd = "", string cenovniksk = "", string zaproizvod = "")
         {
-            if (zaproizvod == "")
-                zaproizvod = "NULL";
-            string StrKomanda = "select sf_wsazurstavdok('" + kljucstav + "', '" + magacin + "', '" + artusl + "', '" + sifartusl + "', '" + nazartusl + "', '" + tarifa + "', '" + kolicina + "', '" + poruceno + "', '" + nabcena + "', '" + vpcena + "', '" + mpcena + "', '" + popust + "', '" + poulazu + "', '" + kb + "', '" + napomena + "', '" + rabatk + "', '" + popustk + "', '" + lomk + "', '" + rabatd + "', '" + popustd + "', '" + lomd + "', '" + cenovniksk + "'," + zaproizvod + ") from sys.dummy;";
+            string StrKomanda = "select sf_wsazurstavdok(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?,?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
+            Cmd.Parameters.AddWithValue("magacin", magacin);
+            Cmd.Parameters.AddWithValue("artusl", artusl);
+            Cmd.Parameters.AddWithValue("sifartusl", sifartusl);
+            Cmd.Parameters.AddWithValue("nazartusl", nazartusl);
+            Cmd.Parameters.AddWithValue("tarifa", tarifa);
+            Cmd.Parameters.AddWithValue("kolicina", kolicina);
+            Cmd.Parameters.AddWithValue("poruceno", poruceno);
+            Cmd.Parameters.AddWithValue("nabcena", nabcena);
+            Cmd.Parameters.AddWithValue("vpcena", vpcena);
+            Cmd.Parameters.AddWithValue("mpcena", mpcena);
+            Cmd.Parameters.AddWithValue("popust", popust);
+            Cmd.Parameters.AddWithValue("poulazu", poulazu);
+            Cmd.Parameters.AddWithValue("kb", kb);
+            Cmd.Parameters.AddWithValue("napomena", napomena);
+            Cmd.Parameters.AddWithValue("rabatk", rabatk);
+            Cmd.Parameters.AddWithValue("popustk", popustk);
+            Cmd.Parameters.AddWithValue("lomk", lomk);
+            Cmd.Parameters.AddWithValue("rabatd", rabatd);
+            Cmd.Parameters.AddWithValue("popustd", popustd);
+            Cmd.Parameters.AddWithValue("lomd", lomd);
+            Cmd.Parameters.AddWithValue("cenovniksk", cenovniksk);
+            Cmd.Parameters.AddWithValue("zaproizvod", zaproizvod == "" ? (object)DBNull.Value : zaproizvod);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -408,13 +523,23 @@ namespace Alnenor.CPop97.Trgovina
 
         public static string AzurStavZahZaServis(OdbcConnection dbConn, string kljucstav = "",  string sifra = "",  string naziv = "",  string nazivartstampa = "",  string jedm = "",  string dokkupca = "",  string kol = "",  string napomena = "",  string napomenaserv = "", string mesto = "")
         {
-            string StrKomanda = "select sf_wsazurstavzahzaservis('" + kljucstav + "', '" +  sifra + "', '" +  naziv + "', '" +  nazivartstampa + "', '" +  jedm + "', '" +  dokkupca + "', '" +  kol + "', '" +  napomena + "', '" +  napomenaserv + "', '" + mesto + "') from sys.dummy;";
+            string StrKomanda = "select sf_wsazurstavzahzaservis(?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
             if (DBData.ProveriInsDelUpd(StrKomanda))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
+            Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
+            Cmd.Parameters.AddWithValue("sifra", sifra);
+            Cmd.Parameters.AddWithValue("naziv", naziv);
+            Cmd.Parameters.AddWithValue("nazivartstampa", nazivartstampa);
+            Cmd.Parameters.AddWithValue("jedm", jedm);
+            Cmd.Parameters.AddWithValue("dokkupca", dokkupca);
+            Cmd.Parameters.AddWithValue("kol", kol);
+            Cmd.Parameters.AddWithValue("napomena", napomena);
+            Cmd.Parameters.AddWithValue("napomenaserv", napomenaserv);
+            Cmd.Parameters.AddWithValue("mesto", mesto);
             Cmd.Connection = dbConn;
             Cmd.Transaction = dbConn.BeginTransaction();
             try
@@ -437,19 +562,43 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet DajStavZahZaServis(OdbcConnection dbConn, string kljucdok = "", string brojdokb = "", string kljucstav="", string vrsta = "", string datum = "", string sifra = "",  string naziv = "",  string mesto = "",  string dokkupca = "")
         {
-            string StrKomanda = "call dba.SP_WSDajStavZahZaServis('" + kljucdok + "','" + brojdokb + "','" + kljucstav + "','" + vrsta + "','" + datum + "','" + sifra + "','" + naziv + "','" + mesto + "','" + dokkupca + "');";
+            string StrKomanda = "call dba.SP_WSDajStavZahZaServis(?,?,?,?,?,?,?,?,?);";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda);
+            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
+            Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
+            Cmd.Parameters.AddWithValue("brojdokb", brojdokb);
+            Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
+            Cmd.Parameters.AddWithValue("vrsta", vrsta);
+            Cmd.Parameters.AddWithValue("datum", datum);
+            Cmd.Parameters.AddWithValue("sifra", sifra);
+            Cmd.Parameters.AddWithValue("naziv", naziv);
+            Cmd.Parameters.AddWithValue("mesto", mesto);
+            Cmd.Parameters.AddWithValue("dokkupca", dokkupca);
+            DataSet sqlData = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
+                adapter.Fill(sqlData);
             return sqlData;
         }
 
         public static DataSet DajZakStavZahZaServis(OdbcConnection dbConn, string kljucdok = "", string brojdokb = "", string kljucstav="", string vrsta="", string datum = "", string sifra = "",  string naziv = "",  string mesto = "",  string dokkupca = "")
         {
-            string StrKomanda = "call dba.SP_WSDajZakStavZahZaServis('" + kljucdok + "','" + brojdokb + "','" + kljucstav + "','" + vrsta + "','" + datum + "','" + sifra + "','" + naziv + "','" + mesto + "','" + dokkupca + "');";
+            string StrKomanda = "call dba.SP_WSDajZakStavZahZaServis(?,?,?,?,?,?,?,?,?);";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda);
+            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
+            Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
+            Cmd.Parameters.AddWithValue("brojdokb", brojdokb);
+            Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
+            Cmd.Parameters.AddWithValue("vrsta", vrsta);
+            Cmd.Parameters.AddWithValue("datum", datum);
+            Cmd.Parameters.AddWithValue("sifra", sifra);
+            Cmd.Parameters.AddWithValue("naziv", naziv);
+            Cmd.Parameters.AddWithValue("mesto", mesto);
+            Cmd.Parameters.AddWithValue("dokkupca", dokkupca);
+            DataSet sqlData = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
+                adapter.Fill(sqlData);
             return sqlData;
         }
 

@@ -465,13 +465,22 @@ namespace Alnenor.CPop97.Trgovina
       Command.Transaction = dbConn.BeginTransaction();
 
       if (DBData.ProveriInsDelUpd(ID) == true) 
+      {
+         Command.Transaction.Rollback();
          return "Nedozvoljeni argumenti !!!";
+      }
 
       if (DBData.ProveriInsDelUpd(Prok) == true) 
+      {
+         Command.Transaction.Rollback();
          return "Nedozvoljeni argumenti !!!";
+      }
 
       if (DBData.ProveriInsDelUpd(MagKnj) == true) 
+      {
+         Command.Transaction.Rollback();
          return "Nedozvoljeni argumenti !!!";
+      }
 
       try
       {
@@ -507,13 +516,22 @@ namespace Alnenor.CPop97.Trgovina
       Command.Transaction = dbConn.BeginTransaction();
 
       if (DBData.ProveriInsDelUpd(ID) == true) 
+      {
+         Command.Transaction.Rollback();
          return "Nedozvoljeni argumenti !!!";
+      }
 
       if (DBData.ProveriInsDelUpd(Model) == true) 
+      {
+         Command.Transaction.Rollback();
          return "Nedozvoljeni argumenti !!!";
+      }
 
       if (DBData.ProveriInsDelUpd(PNB) == true) 
+      {
+         Command.Transaction.Rollback();
          return "Nedozvoljeni argumenti !!!";
+      }
 
       try
       { 

@@ -29,15 +29,22 @@ namespace Alnenor.CPop97.Trgovina
             if (ZR == "") { ZR = "Z"; };
             if (prokmag == "") { prokmag = "P"; };
             if (prokknj == "") { prokknj = "P"; };
-            if (nadan == "") { nadan = "NULL"; } else { nadan = "'" + ZastitiNavodnike(nadan) + "'"; };
-            if (bezstavke == "") { bezstavke = "NULL"; };
             if (pomag == "") { pomag = "N"; };
             if (samosastanjem == "") { samosastanjem = "D"; };
-            if (uslov == "") { uslov = "NULL"; } else { uslov = "'" + ZastitiNavodnike(uslov) + "'"; };
-            komanda = "call dba.SP_SerBrojArtiklaStanje('" + ZastitiNavodnike(ZR) + "','" + ZastitiNavodnike(prokmag) + "','" + ZastitiNavodnike(prokknj) + "'," + nadan + "," + bezstavke + 
-                                                             ",'" + ZastitiNavodnike(pomag) + "','" + ZastitiNavodnike(samosastanjem) + "'," + uslov + ");";
+            komanda = "call dba.SP_SerBrojArtiklaStanje(?,?,?,?,?,?,?,?);";
             DBData.UpisiUDBLog(dbConn, komanda);
-            ds = DBData.UzmiDataSet(dbConn, komanda);
+            OdbcCommand cmd = new OdbcCommand(komanda, dbConn);
+            cmd.Parameters.AddWithValue("ZR", ZR);
+            cmd.Parameters.AddWithValue("prokmag", prokmag);
+            cmd.Parameters.AddWithValue("prokknj", prokknj);
+            cmd.Parameters.AddWithValue("nadan", nadan == "" ? (object)DBNull.Value : nadan);
+            cmd.Parameters.AddWithValue("bezstavke", bezstavke == "" ? (object)DBNull.Value : bezstavke);
+            cmd.Parameters.AddWithValue("pomag", pomag);
+            cmd.Parameters.AddWithValue("samosastanjem", samosastanjem);
+            cmd.Parameters.AddWithValue("uslov", uslov == "" ? (object)DBNull.Value : uslov);
+            ds = new DataSet();
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(cmd))
+                adapter.Fill(ds);
             return ds;
         }
 
