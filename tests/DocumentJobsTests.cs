@@ -127,6 +127,9 @@ namespace Alnenor.Tests
             before = service.Log().Length;
             Assert.Equal("Nedozvoljeni argumenti !!!", service.Text("PopuniPozivNaBroj", new { kljucdok = "505; delete from dba.operdok", model = "97" }));
             RolledBackBeforeRelease(before);
+            before = service.Log().Length;
+            Assert.Equal("Nedozvoljeni argumenti !!!", service.Text("PoveziFAiPD", new { IDFA = "501; delete from dba.operdok", IDPD = "502" }));
+            RolledBackBeforeRelease(before);
             Assert.DoesNotContain(service.Log(), line => line.Contains("; delete from dba."));
         }
 

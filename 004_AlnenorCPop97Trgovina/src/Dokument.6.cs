@@ -252,9 +252,15 @@ namespace Alnenor.CPop97.Trgovina
             command.Connection = dbConn;
             command.Transaction = dbConn.BeginTransaction();
             if (DBData.ProveriInsDelUpd(IDFA))
+            {
+                command.Transaction.Rollback();
                 return "Nedozvoljeni argumenti !!!";
+            }
             if (DBData.ProveriInsDelUpd(IDPD))
+            {
+                command.Transaction.Rollback();
                 return "Nedozvoljeni argumenti !!!";
+            }
             try
             {
                 command.CommandText = @"insert into dba.VezaOperDok (roditelj,dete,svrhaveze) values('" + SqlTekst(IDFA) + "', '" + SqlTekst(IDPD) + "', 'ProdDokPrenDost');";
