@@ -335,8 +335,8 @@ namespace Alnenor.Tests
         [Fact]
         public void ExternalDocumentIsLinkedAndFoundByItsNumberAndDate()
         {
-            Assert.Equal("select sf_wsubaciekstdok('501', 'OperDok', 'OT-1', '2026-03-01', 'ot1.pdf', 'http://x/ot1.pdf', 'Kupac''s','D' ) from sys.dummy;",
-                service.Text("UbaciEkstDok", new { id = "501", tabela = "OperDok", brojotp = "OT-1", datumotp = "2026-03-01", datoteka = "ot1.pdf", urllink = "http://x/ot1.pdf", opis = "Kupac's", pd = "D" }));
+            Assert.Equal("select sf_wsubaciekstdok('501', 'OperDok', 'OT-1', '2026-03-01', 'C:\\\\Otpremnice\\\\ot1.pdf', 'http://x/ot1.pdf', 'Kupac''s','D' ) from sys.dummy;",
+                service.Text("UbaciEkstDok", new { id = "501", tabela = "OperDok", brojotp = "OT-1", datumotp = "2026-03-01", datoteka = "C:\\Otpremnice\\ot1.pdf", urllink = "http://x/ot1.pdf", opis = "Kupac's", pd = "D" }));
             Assert.EndsWith(" and kljuc = '501' and brojdok = 'OT-1' and datumdok = '2026-03-01'",
                 service.Statement("PodaciEkstDok", new { iddokumenta = "501", brojdok = "OT-1", datumdok = "2026-03-01" }));
         }

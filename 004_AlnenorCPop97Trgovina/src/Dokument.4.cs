@@ -1015,7 +1015,7 @@ namespace Alnenor.CPop97.Trgovina
 
 
         /// <summary>
-        /// Udvostrucava apostrofe u vrednosti koja se u SQL ubacuje kao tekst.
+        /// Udvostrucava obrnute kose crte i apostrofe u vrednosti koja se u SQL ubacuje kao tekst.
         /// </summary>
         /// <param name="vrednost"></param>
         /// <returns></returns>
@@ -1026,10 +1026,10 @@ namespace Alnenor.CPop97.Trgovina
             if (vrednost == null)
                 return vrednost;
 
-            // Doubling apostrophes keeps a value inside its SQL quotes, so O'Neil is sent as
-            // O''Neil. A null passes through, and string concatenation then inserts it as empty
-            // text.
-            return vrednost.Replace("'", "''");
+            // Doubling backslashes and apostrophes keeps a value inside its SQL quotes as it is,
+            // so O'Neil is sent as O''Neil and C:\new as C:\\new. A null passes through, and string
+            // concatenation then inserts it as empty text.
+            return vrednost.Replace("\\", "\\\\").Replace("'", "''");
         }
 
         /// <summary>

@@ -475,7 +475,7 @@ namespace Alnenor.CPop97.Trgovina
 
         private static string ZastitiNavodnike(string vrednost)
         {
-            return vrednost == null ? vrednost : vrednost.Replace("'", "''");
+            return vrednost == null ? vrednost : vrednost.Replace("\\", "\\\\").Replace("'", "''");
         }
 
     }

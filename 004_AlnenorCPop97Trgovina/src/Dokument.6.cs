@@ -384,7 +384,7 @@ namespace Alnenor.CPop97.Trgovina
         }
         private static string SqlTekst(string vrednost)
         {
-            return vrednost == null ? vrednost : vrednost.Replace("'", "''");
+            return vrednost == null ? vrednost : vrednost.Replace("\\", "\\\\").Replace("'", "''");
         }
     }
 }
