@@ -73,7 +73,7 @@ namespace Alnenor.Tests
         public void PropertyValueIsSetOnTheArticle()
         {
             string key = service.Text("UbaciVredSvojArt", new { IDArtikla = "501", IDSvojArt = "31", IDVredSvojArt = "44", vrednost = "120", jdm = "cm" });
-            Assert.Equal("select sf_wsubacivredsvojart(501, 31, 44, '120', 'cm') from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacivredsvojart('501', '31', '44', '120', 'cm') from sys.dummy;", key);
             string[] log = service.Log();
             Assert.Equal("COMMIT", log[System.Array.LastIndexOf(log, ServiceFixture.User + "\t" + key) + 1].Split('\t')[1]);
         }
@@ -107,7 +107,9 @@ namespace Alnenor.Tests
                 RBRPozicije = "1",
                 NazivPozicije = "Mesanje",
             });
-            Assert.Equal("select sf_wsubacistavkurecepture(501, 502, '2.5', 15, 3, '1', 'Mesanje' ) from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacistavkurecepture('501', '502', '2.5', '15', '3', '1', 'Mesanje' ) from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacistavkurecepture('501', '503', '1', NULL, NULL, '2', 'Kafa d''Oro' ) from sys.dummy;",
+                service.Text("UbaciStavkuRecepture", new { IDArtikla = "501", IDSastojka = "503", kolicina = "1", IDGrupeSastojka = "NULL", IDFazeProizvodnje = "NULL", RBRPozicije = "2", NazivPozicije = "Kafa d'Oro" }));
         }
 
         [Fact]
@@ -171,7 +173,7 @@ namespace Alnenor.Tests
         public void PriceListIsInsertedWithTheCallersValues()
         {
             string key = service.Text("UbaciCenovnik", new { TipCen = "VP-1", Valuta = "EUR", Datum = "2026-04-01", KomOrgJed = "7" });
-            Assert.Equal("select sf_wsubacicen('VP-1', 'EUR', '2026-04-01', 7) from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacicen('VP-1', 'EUR', '2026-04-01', '7') from sys.dummy;", key);
         }
 
         [Fact]

@@ -1293,16 +1293,23 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost1 = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsubacivredsvojart(" + IDArtikla + ", " + IDSvojArt + ", " + IDVredSvojArt + ", '" + vrednost + "', '" + jdm + "') from sys.dummy;";
+            object IDVredSvojArtpar = IDVredSvojArt;
+            if (IDVredSvojArt == "NULL") IDVredSvojArtpar = DBNull.Value;
+            String sqlstring = "select sf_wsubacivredsvojart(?, ?, ?, ?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", IDArtikla, IDSvojArt, IDVredSvojArt, vrednost, jdm)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("IDArtikla", IDArtikla);
+            conn.Parameters.AddWithValue("IDSvojArt", IDSvojArt);
+            conn.Parameters.AddWithValue("IDVredSvojArt", IDVredSvojArtpar);
+            conn.Parameters.AddWithValue("vrednost", vrednost);
+            conn.Parameters.AddWithValue("jdm", jdm);
 
             conn.Connection = dbConn;
 
@@ -1326,18 +1333,25 @@ namespace Alnenor.CPop97.Trgovina
         public static String AzurVredSvojArt(OdbcConnection dbConn, String kljuc = "", String IDSvojArt = "", String IDVredSvojArt = "", 
             String vrednost = "", String jdm = "")
         {
-            String sqlstring = "select sf_wsazurvredsvojart(" + kljuc + ", " + IDSvojArt + ", " + IDVredSvojArt + ", '" + vrednost + "', '" + jdm + "') from sys.dummy;";
+            object IDVredSvojArtpar = IDVredSvojArt;
+            if (IDVredSvojArt == "NULL") IDVredSvojArtpar = DBNull.Value;
+            String sqlstring = "select sf_wsazurvredsvojart(?, ?, ?, ?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
             object objekat = null;
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", kljuc, IDSvojArt, IDVredSvojArt, vrednost, jdm)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("kljuc", kljuc);
+            conn.Parameters.AddWithValue("IDSvojArt", IDSvojArt);
+            conn.Parameters.AddWithValue("IDVredSvojArt", IDVredSvojArtpar);
+            conn.Parameters.AddWithValue("vrednost", vrednost);
+            conn.Parameters.AddWithValue("jdm", jdm);
 
             conn.Connection = dbConn;
 
@@ -1360,17 +1374,18 @@ namespace Alnenor.CPop97.Trgovina
 
         public static String IzbaciVredSvojArt(OdbcConnection dbConn, String kljuc = "")
         {
-            String sqlstring = "select sf_wsizbacivredsvojart('" + kljuc + "') from sys.dummy;";
+            String sqlstring = "select sf_wsizbacivredsvojart(?) from sys.dummy;";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
             object objekat = null;
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", kljuc)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("kljuc", kljuc);
 
             conn.Connection = dbConn;
 
@@ -1603,18 +1618,29 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsubacistavkurecepture(" + IDArtikla + ", " + IDSastojka + ", '" + kolicina + "', " + 
-                        IDGrupeSastojka + ", " + IDFazeProizvodnje + ", '" + RBRPozicije + 
-                        "', '" + NazivPozicije + "' ) from sys.dummy;";
+            object IDGrupeSastojkapar = IDGrupeSastojka;
+            if (IDGrupeSastojka == "NULL") IDGrupeSastojkapar = DBNull.Value;
+            object IDFazeProizvodnjepar = IDFazeProizvodnje;
+            if (IDFazeProizvodnje == "NULL") IDFazeProizvodnjepar = DBNull.Value;
+            String sqlstring = "select sf_wsubacistavkurecepture(?, ?, ?, " + 
+                        "?, ?, ?" + 
+                        ", ? ) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", IDArtikla, IDSastojka, kolicina, IDGrupeSastojka, IDFazeProizvodnje, RBRPozicije, NazivPozicije)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("IDArtikla", IDArtikla);
+            conn.Parameters.AddWithValue("IDSastojka", IDSastojka);
+            conn.Parameters.AddWithValue("kolicina", kolicina);
+            conn.Parameters.AddWithValue("IDGrupeSastojka", IDGrupeSastojkapar);
+            conn.Parameters.AddWithValue("IDFazeProizvodnje", IDFazeProizvodnjepar);
+            conn.Parameters.AddWithValue("RBRPozicije", RBRPozicije);
+            conn.Parameters.AddWithValue("NazivPozicije", NazivPozicije);
 
             conn.Connection = dbConn;
 
@@ -1652,7 +1678,7 @@ namespace Alnenor.CPop97.Trgovina
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", tip, sifra, naziv, jdm, nazivukasi, IDgrupe, mptarifa, vptarifa, opis, proizvodjac, uvoznik)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
@@ -1693,22 +1719,35 @@ namespace Alnenor.CPop97.Trgovina
             String jdm = "", String nazivukasi = "", String IDgrupe = "", String mptarifa = "", String vptarifa = "",
             String opis = "", String proizvodjac = "", String uvoznik = "")
         {
-            if (proizvodjac == "") proizvodjac = "NULL";
-            if (uvoznik == "") uvoznik = "NULL";
-            String sqlstring = "select sf_wsazurartusl('" + kljuc + "', '" + sifra + "', '" + naziv + "', " +
-                        "'" + jdm + "', '" + nazivukasi + "', '" + IDgrupe + "', " +
-                        "'" + mptarifa + "', '" + vptarifa + "', '" + opis + "'," + proizvodjac + "," + uvoznik + ") from sys.dummy;";
+            object proizvodjacpar = proizvodjac;
+            if (proizvodjac == "") proizvodjacpar = DBNull.Value;
+            object uvoznikpar = uvoznik;
+            if (uvoznik == "") uvoznikpar = DBNull.Value;
+            String sqlstring = "select sf_wsazurartusl(?, ?, ?, " +
+                        "?, ?, ?, " +
+                        "?, ?, ?,?,?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
             object objekat = null;
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", kljuc, sifra, naziv, jdm, nazivukasi, IDgrupe, mptarifa, vptarifa, opis, proizvodjac, uvoznik)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("kljuc", kljuc);
+            conn.Parameters.AddWithValue("sifra", sifra);
+            conn.Parameters.AddWithValue("naziv", naziv);
+            conn.Parameters.AddWithValue("jdm", jdm);
+            conn.Parameters.AddWithValue("nazivukasi", nazivukasi);
+            conn.Parameters.AddWithValue("IDgrupe", IDgrupe);
+            conn.Parameters.AddWithValue("mptarifa", mptarifa);
+            conn.Parameters.AddWithValue("vptarifa", vptarifa);
+            conn.Parameters.AddWithValue("opis", opis);
+            conn.Parameters.AddWithValue("proizvodjac", proizvodjacpar);
+            conn.Parameters.AddWithValue("uvoznik", uvoznikpar);
 
             conn.Connection = dbConn;
 
@@ -1731,17 +1770,18 @@ namespace Alnenor.CPop97.Trgovina
 
         public static String IzbaciArtUsl(OdbcConnection dbConn, String kljuc = "")
         {
-            String sqlstring = "select sf_wsizbaciartusl('" + kljuc + "') from sys.dummy;";
+            String sqlstring = "select sf_wsizbaciartusl(?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
             object objekat = null;
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", kljuc)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("kljuc", kljuc);
 
             conn.Connection = dbConn;
 
@@ -2282,16 +2322,18 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsubacibarkodartusl(" + IDArtUsl + ",'" + BarKod + "') from sys.dummy;";
+            String sqlstring = "select sf_wsubacibarkodartusl(?,?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", IDArtUsl, BarKod)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("IDArtUsl", IDArtUsl);
+            conn.Parameters.AddWithValue("BarKod", BarKod);
 
             conn.Connection = dbConn;
 
@@ -2317,16 +2359,18 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsazurbarkodartusl('" + BarKodStari + "','" + BarKodNovi + "' ) from sys.dummy;";
+            String sqlstring = "select sf_wsazurbarkodartusl(?,? ) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", BarKodStari, BarKodNovi)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("BarKodStari", BarKodStari);
+            conn.Parameters.AddWithValue("BarKodNovi", BarKodNovi);
 
             conn.Connection = dbConn;
 
@@ -2349,17 +2393,18 @@ namespace Alnenor.CPop97.Trgovina
 
         public static String IzbaciBarkodArtUsl(OdbcConnection dbConn, String BarKod = "")
         {
-            String sqlstring = "select sf_wsizbacibarkodartusl('" + BarKod + "') from sys.dummy;";
+            String sqlstring = "select sf_wsizbacibarkodartusl(?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
             object objekat = null;
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", BarKod)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("BarKod", BarKod);
 
             conn.Connection = dbConn;
 
@@ -2428,18 +2473,26 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsubaciartusif(" + SifArtSK + "," + ArtikalSK + ",'" + SifArt +
-                        "','" + NazArt + "','" + Opis + "','" + JDM + "','" + KatBr + "','" + BarKod +
-                        "' ) from sys.dummy;";      
+            String sqlstring = "select sf_wsubaciartusif(?,?,?" +
+                        ",?,?,?,?,?" +
+                        " ) from sys.dummy;";      
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", SifArtSK, ArtikalSK, SifArt, NazArt, Opis, JDM, KatBr, BarKod)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("SifArtSK", SifArtSK);
+            conn.Parameters.AddWithValue("ArtikalSK", ArtikalSK);
+            conn.Parameters.AddWithValue("SifArt", SifArt);
+            conn.Parameters.AddWithValue("NazArt", NazArt);
+            conn.Parameters.AddWithValue("Opis", Opis);
+            conn.Parameters.AddWithValue("JDM", JDM);
+            conn.Parameters.AddWithValue("KatBr", KatBr);
+            conn.Parameters.AddWithValue("BarKod", BarKod);
 
             conn.Connection = dbConn;
 
@@ -2467,18 +2520,26 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsazurartusif(" + SifArtSK + "," + ArtikalSK +
-               ",'" + SifArt + "','" + NazArt + "','" + Opis + "','" + JDM + "','" +
-               KatBr + "','" + BarKod + "' ) from sys.dummy;";          
+            String sqlstring = "select sf_wsazurartusif(?,?" +
+               ",?,?,?,?," +
+               "?,? ) from sys.dummy;";          
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", SifArtSK, ArtikalSK, SifArt, NazArt, Opis, JDM, KatBr, BarKod)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("SifArtSK", SifArtSK);
+            conn.Parameters.AddWithValue("ArtikalSK", ArtikalSK);
+            conn.Parameters.AddWithValue("SifArt", SifArt);
+            conn.Parameters.AddWithValue("NazArt", NazArt);
+            conn.Parameters.AddWithValue("Opis", Opis);
+            conn.Parameters.AddWithValue("JDM", JDM);
+            conn.Parameters.AddWithValue("KatBr", KatBr);
+            conn.Parameters.AddWithValue("BarKod", BarKod);
 
             conn.Connection = dbConn;
 
@@ -2505,17 +2566,19 @@ namespace Alnenor.CPop97.Trgovina
             object objekat;
             String result;
 
-            upit = "select sf_wsizbaciartusif(" + SifArtSK + "," + ArtikalSK + ") from sys.dummy;";
+            upit = "select sf_wsizbaciartusif(?,?) from sys.dummy;";
                       
             DBData.UpisiUDBLog(dbConn, upit);
             objekat = null;
 
-            if (DBData.ProveriInsDelUpd(upit))
+            if (DBData.ProveriInsDelUpd(upit) || DBData.ProveriInsDelUpd(String.Join(" ", SifArtSK, ArtikalSK)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(upit);
+            conn.Parameters.AddWithValue("SifArtSK", SifArtSK);
+            conn.Parameters.AddWithValue("ArtikalSK", ArtikalSK);
 
             conn.Connection = dbConn;
 
@@ -2542,17 +2605,23 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsubacicen('" + TipCen + "', '" + Valuta + "', '" +
-                        Datum + "', " + KomOrgJed + ") from sys.dummy;";
+            object KomOrgJedpar = KomOrgJed;
+            if (KomOrgJed == "NULL") KomOrgJedpar = DBNull.Value;
+            String sqlstring = "select sf_wsubacicen(?, ?, " +
+                        "?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", TipCen, Valuta, Datum, KomOrgJed)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("TipCen", TipCen);
+            conn.Parameters.AddWithValue("Valuta", Valuta);
+            conn.Parameters.AddWithValue("Datum", Datum);
+            conn.Parameters.AddWithValue("KomOrgJed", KomOrgJedpar);
 
             conn.Connection = dbConn;
 
@@ -2579,19 +2648,25 @@ namespace Alnenor.CPop97.Trgovina
             String upit;
             object objekat;
             
-            upit = "select sf_wsazurcen('" + KljucCen + "', '" + Valuta + "', '" +
-                    Datum + "', " + KomOrgJed + ") from sys.dummy;";
+            object KomOrgJedpar = KomOrgJed;
+            if (KomOrgJed == "NULL") KomOrgJedpar = DBNull.Value;
+            upit = "select sf_wsazurcen(?, ?, " +
+                    "?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, upit);
 
             objekat = null;
 
-            if (DBData.ProveriInsDelUpd(upit))
+            if (DBData.ProveriInsDelUpd(upit) || DBData.ProveriInsDelUpd(String.Join(" ", KljucCen, Valuta, Datum, KomOrgJed)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(upit);
+            conn.Parameters.AddWithValue("KljucCen", KljucCen);
+            conn.Parameters.AddWithValue("Valuta", Valuta);
+            conn.Parameters.AddWithValue("Datum", Datum);
+            conn.Parameters.AddWithValue("KomOrgJed", KomOrgJedpar);
 
             conn.Connection = dbConn;
 
@@ -2617,17 +2692,18 @@ namespace Alnenor.CPop97.Trgovina
             object objekat;
             String result;
 
-            upit = "select sf_wsizbacicen('" + KljucCen + "') from sys.dummy;";
+            upit = "select sf_wsizbacicen(?) from sys.dummy;";
             
             DBData.UpisiUDBLog(dbConn, upit);
             objekat = null;
 
-            if (DBData.ProveriInsDelUpd(upit))
+            if (DBData.ProveriInsDelUpd(upit) || DBData.ProveriInsDelUpd(String.Join(" ", KljucCen)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(upit);
+            conn.Parameters.AddWithValue("KljucCen", KljucCen);
 
             conn.Connection = dbConn;
 
@@ -2676,17 +2752,25 @@ namespace Alnenor.CPop97.Trgovina
             String vrednost = string.Empty;
             object objekat = null;
 
-            String sqlstring = "select sf_wsubacicenu(" + KljucCen + ", " + ArtikalSK + ", '" + Cena + "', '" + Rabat + "', '" +
-                        Popust + "', '" + Lom + "', '" + BrojPoena + "', '" + Rbr + "') from sys.dummy;";
+            String sqlstring = "select sf_wsubacicenu(?, ?, ?, ?, " +
+                        "?, ?, ?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", KljucCen, ArtikalSK, Cena, Rabat, Popust, Lom, BrojPoena, Rbr)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("KljucCen", KljucCen);
+            conn.Parameters.AddWithValue("ArtikalSK", ArtikalSK);
+            conn.Parameters.AddWithValue("Cena", Cena);
+            conn.Parameters.AddWithValue("Rabat", Rabat);
+            conn.Parameters.AddWithValue("Popust", Popust);
+            conn.Parameters.AddWithValue("Lom", Lom);
+            conn.Parameters.AddWithValue("BrojPoena", BrojPoena);
+            conn.Parameters.AddWithValue("Rbr", Rbr);
 
             conn.Connection = dbConn;
 
@@ -2713,19 +2797,27 @@ namespace Alnenor.CPop97.Trgovina
         {
             object objekat;
 
-            String sqlstring = "select sf_wsazurcene('" + KljucCene + "', '" + ArtikalSK + "', '" + Cena + "', '" + Rabat + "', '" +
-                        Popust + "', '" + Lom + "', '" + BrojPoena + "', '" + Rbr + "') from sys.dummy;";
+            String sqlstring = "select sf_wsazurcene(?, ?, ?, ?, " +
+                        "?, ?, ?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
             objekat = null;
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", KljucCene, ArtikalSK, Cena, Rabat, Popust, Lom, BrojPoena, Rbr)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("KljucCene", KljucCene);
+            conn.Parameters.AddWithValue("ArtikalSK", ArtikalSK);
+            conn.Parameters.AddWithValue("Cena", Cena);
+            conn.Parameters.AddWithValue("Rabat", Rabat);
+            conn.Parameters.AddWithValue("Popust", Popust);
+            conn.Parameters.AddWithValue("Lom", Lom);
+            conn.Parameters.AddWithValue("BrojPoena", BrojPoena);
+            conn.Parameters.AddWithValue("Rbr", Rbr);
 
             conn.Connection = dbConn;
 
@@ -2752,16 +2844,17 @@ namespace Alnenor.CPop97.Trgovina
 
             String result;
 
-            String sqlstring = "select sf_wsizbacicenu('" + KljucCene + "') from sys.dummy;";
+            String sqlstring = "select sf_wsizbacicenu(?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", KljucCene)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("KljucCene", KljucCene);
 
             conn.Connection = dbConn;
 
@@ -2831,18 +2924,20 @@ namespace Alnenor.CPop97.Trgovina
             object objekat;
             String sifraMag;
 
-            sqlstring = "select sf_DajMagacinArtUMag(" + ArtikalID + ", '" + Upozorenje + "') from sys.dummy;";
+            sqlstring = "select sf_DajMagacinArtUMag(?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
             objekat = null;
             sifraMag = string.Empty;
 
-            if (DBData.ProveriInsDelUpd(sqlstring))
+            if (DBData.ProveriInsDelUpd(sqlstring) || DBData.ProveriInsDelUpd(String.Join(" ", ArtikalID, Upozorenje)))
             {
                 return "Nedozvoljeni argumenti !!!";
             }
 
             OdbcCommand conn = new OdbcCommand(sqlstring);
+            conn.Parameters.AddWithValue("ArtikalID", ArtikalID);
+            conn.Parameters.AddWithValue("Upozorenje", Upozorenje);
 
             conn.Connection = dbConn;
 
