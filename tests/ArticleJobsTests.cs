@@ -48,6 +48,7 @@ namespace Alnenor.Tests
             Assert.Contains("and serbrojartikla.broj = 'SN-9')", sql);
             Assert.Contains("and svojart.naziv='Boja' and vredsvojkonart.vrednost='Crvena')", sql);
             Assert.EndsWith(" and (artikal.minkol>0) order by artikal.sifra;", sql);
+            Assert.Contains("where artikal.tip='A'  and artikal.naziv = 'Kafa d''Oro';", service.Statement("PodaciArtikla", new { naziv = "Kafa d'Oro" }));
         }
 
         [Fact]
@@ -254,12 +255,14 @@ namespace Alnenor.Tests
         {
             service.Text("CenaZalihe", new { kojacena = "N", zr = "R", nadan = "2026-03-05", sifart = "ART-1", magacin = "MAG-1" });
             Assert.Contains(ServiceFixture.User + "\tselect dateformat(cast('2026-03-05' as date), 'yyyymmdd')||'99999999999' from sys.dummy;", service.Log());
+            service.Text("CenaZalihe", new { kojacena = "N", nazivart = "Kafa d'Oro", magacin = "MAG-1" });
+            Assert.Contains(ServiceFixture.User + "\tselect artikalsk from dba.artikal where tip='A' and naziv='Kafa d''Oro';", service.Log());
         }
 
         [Fact]
         public void GroupPropertiesAreThoseOfTheGroupAndItsSubgroups()
         {
-            Assert.EndsWith(" and exists(select 1 from strgrupaart where nadsk = 15 and podsk = grupaart.grupaartsk);",
+            Assert.EndsWith(" and exists(select 1 from strgrupaart where nadsk = '15' and podsk = grupaart.grupaartsk);",
                 service.Statement("SvojstvaGrArt", new { idgrupe = "15" }));
         }
 

@@ -25,20 +25,21 @@ namespace Alnenor.CPop97.Trgovina
         //PODACI ZA UCITAVANJE KARTICE ARTIKLA
         public static DataSet PodaciArtikla(OdbcConnection dbConn, String grart = "", String sifra = "", String naziv = "", String barkod = "", String serbr = "", String nazivsvojstva = "", String vredsvoj = "", String sort = "", String uslov = "", String jezik = "")
         {
-            String sqlstring = "select artikal.artikalsk artikalID, artikal.sifra, SF_PrevodPodatka('Artikal',artikalID,'Naziv','" + jezik + "','D') naziv, artikal.nazivukasi, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select artikal.artikalsk artikalID, artikal.sifra, SF_PrevodPodatka('Artikal',artikalID,'Naziv',?,'D') naziv, artikal.nazivukasi, " +
             "(select list(barkod.barkod) from dba.barkod where barkod.artikalsk=artikal.artikalsk and barkod.osobina1 is null) barkod, " +
-            "SF_PrevodPodatka('JedM',artikal.osnjedm,'Oznaka','" + jezik + "','D') jdm, artikal.pakovanje, " +
-            "SF_PrevodPodatka('JedM',artikal.jedmpak,'Oznaka','" + jezik + "','D') jdmpakovanja, " +
+            "SF_PrevodPodatka('JedM',artikal.osnjedm,'Oznaka',?,'D') jdm, artikal.pakovanje, " +
+            "SF_PrevodPodatka('JedM',artikal.jedmpak,'Oznaka',?,'D') jdmpakovanja, " +
             "(select grupadazb.sifra from dba.grupadazb where grupadazb.grupadazbsk=artikal.mporez) pdvstopa, " +
             "(select kom.naziv from dba.kom where kom.komsk=artikal.komsk) proizvodjac, " +
-            "artikal.netomasa, artikal.brutomasa, artikal.transportnamasa, SF_PrevodPodatka('JedM',artikal.jedmmase,'Oznaka','" + jezik + "','D') jdmmase, " +
-            "artikal.spectez, SF_PrevodPodatka('JedM',artikal.jedmspectezmasa,'Oznaka','" + jezik + "','D') jdmspectezmasa, " +
-            "SF_PrevodPodatka('JedM',artikal.jedmspectezzapr,'Oznaka','" + jezik + "','D') jedmspectezzapr, " +
-            "SF_PrevodPodatka('JedM',artikal.jedmosnpak,'Oznaka','" + jezik + "','D') jedmosnpak, artikal.osnpak, " +
-            "SF_PrevodPodatka('JedM',artikal.jedmsadrzosnpak,'Oznaka','" + jezik + "','D') jedmsadrzosnpak, " +
+            "artikal.netomasa, artikal.brutomasa, artikal.transportnamasa, SF_PrevodPodatka('JedM',artikal.jedmmase,'Oznaka',?,'D') jdmmase, " +
+            "artikal.spectez, SF_PrevodPodatka('JedM',artikal.jedmspectezmasa,'Oznaka',?,'D') jdmspectezmasa, " +
+            "SF_PrevodPodatka('JedM',artikal.jedmspectezzapr,'Oznaka',?,'D') jedmspectezzapr, " +
+            "SF_PrevodPodatka('JedM',artikal.jedmosnpak,'Oznaka',?,'D') jedmosnpak, artikal.osnpak, " +
+            "SF_PrevodPodatka('JedM',artikal.jedmsadrzosnpak,'Oznaka',?,'D') jedmsadrzosnpak, " +
             "artikal.nacinzaokrtranspak, artikal.zaokrtranspak, artikal.transportnamasa, artikal.transportnazapremina, " +
-            "SF_PrevodPodatka('JedM',artikal.jedmtranszap,'Oznaka','" + jezik + "','D') jedmtranszap, " +
-            "artikal.transportnaduzina, SF_PrevodPodatka('JedM',artikal.jedmtransduz,'Oznaka','" + jezik + "','D') jedmtransduz, " +
+            "SF_PrevodPodatka('JedM',artikal.jedmtranszap,'Oznaka',?,'D') jedmtranszap, " +
+            "artikal.transportnaduzina, SF_PrevodPodatka('JedM',artikal.jedmtransduz,'Oznaka',?,'D') jedmtransduz, " +
             "artikal.transportnasirina, artikal.transportnavisina, " +
             "(select kom.naziv from dba.kom where kom.komsk=artikal.uvoznik) uvoznik, " +
             "(select podr.naziv from dba.podr where podr.podrsk=artikal.zporekla) zemljaporekla, " +
@@ -47,13 +48,13 @@ namespace Alnenor.CPop97.Trgovina
             "artikal.kataloskibroj, " +
             "(select list(katbrart.broj) from dba.katbrart where katbrart.artikalsk=artikal.artikalsk) kataloskibrojevi, " +
             "artikal.lokacija, artikal.garantnirok, " +
-            "(if '" + grart + "'='' then artikal.grupaartikla else " +
+            "(if ?='' then artikal.grupaartikla else " +
             "(select aga.grupaartsk from dba.artikal_grupaartikal aga " +
             "join dba.strgrupaart str on str.podsk=aga.grupaartsk join dba.grupaart ga on ga.grupaartsk=str.nadsk " +
-            "where aga.artikalsk=artikal.artikalsk and ga.sifra='" + grart + "') endif) IDgrupe, " +
+            "where aga.artikalsk=artikal.artikalsk and ga.sifra=?) endif) IDgrupe, " +
             "(select grupaart.sifra from dba.grupaart where grupaart.grupaartsk=IDgrupe) sifragrupe, " +
-            "SF_PrevodPodatka('GrupaArt',IDgrupe,'Naziv','" + jezik + "','D') nazivgrupe, " +
-            "artikal.grupaartikla IDOsnovneGrupe, gaosn.sifra sifraosnovnegrupe, SF_PrevodPodatka('GrupaArt',artikal.grupaartikla,'Naziv','" + jezik + "','D') nazivosnovnegrupe, " +
+            "SF_PrevodPodatka('GrupaArt',IDgrupe,'Naziv',?,'D') nazivgrupe, " +
+            "artikal.grupaartikla IDOsnovneGrupe, gaosn.sifra sifraosnovnegrupe, SF_PrevodPodatka('GrupaArt',artikal.grupaartikla,'Naziv',?,'D') nazivosnovnegrupe, " +
             "(if exists(select 1 from dba.osobinagrupeart where osobinagrupeart.grupaartsk=artikal.grupaartikla) then 'D' else 'N' endif) imaraster, " +
             "artikal.klasifikacija, artikal.standard, artikal.roktrajanja, artikal.naakciji, " +
             "(select tipcen.sifra from dba.tipcen where tipcen.tipcensk=artikal.akcijskicenovnik) sifraakcijskogcenovnika, " +
@@ -62,35 +63,49 @@ namespace Alnenor.CPop97.Trgovina
             "(select carinskatarifa.tarifnibroj || '.' || carinskatarifa.oznaka from dba.carinskatarifa where carinskatarifa.carinskatarifask=artikal.carinskatarifask) carinskatarifa, " +
             "Artikal.OsnovArt OsnovniArtikal, Artikal.URL URL " +
             "from dba.artikal left outer join dba.grupaart gaosn where artikal.tip='A' ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("grart", grart);
+            command.Parameters.AddWithValue("grart", grart);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
             String uslovsql = "";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
-            if (grart != "") uslovsql = uslovsql + " and exists(select 1 from dba.grupaart join dba.strgrupaart on grupaart.grupaartsk=strgrupaart.nadsk join dba.artikal_grupaartikal on strgrupaart.podsk=artikal_grupaartikal.grupaartsk where artikal_grupaartikal.artikalsk=artikal.artikalsk and grupaart.sifra='" + grart + "')";
+            if (grart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.grupaart join dba.strgrupaart on grupaart.grupaartsk=strgrupaart.nadsk join dba.artikal_grupaartikal on strgrupaart.podsk=artikal_grupaartikal.grupaartsk where artikal_grupaartikal.artikalsk=artikal.artikalsk and grupaart.sifra=?)"; command.Parameters.AddWithValue("grart", grart); }
 
             if (barkod != "")
             {
-                if (barkod[0].ToString() == "%" || barkod[barkod.Length - 1].ToString() == "%") uslovsql = uslovsql + " and (artikal.barkod like '%" + barkod + "%' or exists(select 1 from dba.barkod where barkod.artikalsk=artikal.artikalsk and barkod.barkod like '%" + barkod + "%'))";
-                else uslovsql = uslovsql + " and (artikal.barkod = '" + barkod + "' or exists(select 1 from dba.barkod where barkod.artikalsk=artikal.artikalsk and barkod.barkod = '" + barkod + "'))";
+                if (barkod[0].ToString() == "%" || barkod[barkod.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and (artikal.barkod like ? or exists(select 1 from dba.barkod where barkod.artikalsk=artikal.artikalsk and barkod.barkod like ?))"; command.Parameters.AddWithValue("barkod", "%" + barkod + "%"); command.Parameters.AddWithValue("barkod", "%" + barkod + "%"); }
+                else { uslovsql = uslovsql + " and (artikal.barkod = ? or exists(select 1 from dba.barkod where barkod.artikalsk=artikal.artikalsk and barkod.barkod = ?))"; command.Parameters.AddWithValue("barkod", barkod); command.Parameters.AddWithValue("barkod", barkod); }
             }
 
             if (serbr != "")
             {
-                if (serbr[0].ToString() == "%" || serbr[serbr.Length - 1].ToString() == "%") uslovsql = uslovsql + " and exists(select 1 from dba.serbrojartikla where serbrojartikla.artikalsk=artikal.artikalsk and serbrojartikla.broj like '" + serbr + "%')";
-                else uslovsql = uslovsql + " and exists(select 1 from dba.serbrojartikla where serbrojartikla.artikalsk=artikal.artikalsk and serbrojartikla.broj = '" + serbr + "')";
+                if (serbr[0].ToString() == "%" || serbr[serbr.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and exists(select 1 from dba.serbrojartikla where serbrojartikla.artikalsk=artikal.artikalsk and serbrojartikla.broj like ?)"; command.Parameters.AddWithValue("serbr", serbr + "%"); }
+                else { uslovsql = uslovsql + " and exists(select 1 from dba.serbrojartikla where serbrojartikla.artikalsk=artikal.artikalsk and serbrojartikla.broj = ?)"; command.Parameters.AddWithValue("serbr", serbr); }
             }
 
-            if (nazivsvojstva != "" && vredsvoj != "") uslovsql = uslovsql + " and exists(select 1 from dba.vredsvojart key join dba.vredsvojkonart key join dba.svojart where vredsvojkonart.artikalsk=artikal.artikalsk and svojart.naziv='" + nazivsvojstva + "' and vredsvojkonart.vrednost='" + vredsvoj + "')";
+            if (nazivsvojstva != "" && vredsvoj != "") { uslovsql = uslovsql + " and exists(select 1 from dba.vredsvojart key join dba.vredsvojkonart key join dba.svojart where vredsvojkonart.artikalsk=artikal.artikalsk and svojart.naziv=? and vredsvojkonart.vrednost=?)"; command.Parameters.AddWithValue("nazivsvojstva", nazivsvojstva); command.Parameters.AddWithValue("vredsvoj", vredsvoj); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -102,7 +117,10 @@ namespace Alnenor.CPop97.Trgovina
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -110,32 +128,36 @@ namespace Alnenor.CPop97.Trgovina
         //PODACI ZA UCITAVANJE KARTICE USLUGE
         public static DataSet PodaciUsluga(OdbcConnection dbConn, String grart = "", String sifra = "", String naziv = "", String sort = "", String uslov = "", String jezik = "")
         {
-            String sqlstring = "select artikal.artikalsk artikalID, artikal.sifra, SF_PrevodPodatka('Artikal',artikalID,'Naziv','" + jezik + "','D') naziv, artikal.nazivukasi, " +
-            "artikal.barkod, SF_PrevodPodatka('JedM',artikal.osnjedm,'Oznaka','" + jezik + "','D') jdm, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select artikal.artikalsk artikalID, artikal.sifra, SF_PrevodPodatka('Artikal',artikalID,'Naziv',?,'D') naziv, artikal.nazivukasi, " +
+            "artikal.barkod, SF_PrevodPodatka('JedM',artikal.osnjedm,'Oznaka',?,'D') jdm, " +
             "(select grupadazb.sifra from dba.grupadazb where grupadazb.grupadazbsk=artikal.mporez) stopa, " +
             "artikal.kataloskibroj, artikal.garantnirok, " +
             "(select grupaart.sifra from dba.grupaart where grupaart.grupaartsk=artikal.grupaartikla) sifragrupe, " +
-            "SF_PrevodPodatka('GrupaArt',artikal.grupaartikla,'Naziv','" + jezik + "','D') nazivgrupe, " +
+            "SF_PrevodPodatka('GrupaArt',artikal.grupaartikla,'Naziv',?,'D') nazivgrupe, " +
             "artikal.klasifikacija, artikal.standard, artikal.naakciji, " +
             "(select tipcen.sifra from dba.tipcen where tipcen.tipcensk=artikal.akcijskicenovnik) sifraakcijskogcenovnika, " +
             "artikal.opis " +
             "from dba.artikal where tip='U' ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
 
             String uslovsql = "";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
-            if (grart != "") uslovsql = uslovsql + " and exists(select 1 from dba.grupaart join dba.strgrupaart on grupaart.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=artikal.grupaartikla and grupaart.sifra='" + grart + "')";
+            if (grart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.grupaart join dba.strgrupaart on grupaart.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=artikal.grupaartikla and grupaart.sifra=?)"; command.Parameters.AddWithValue("grart", grart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -147,7 +169,10 @@ namespace Alnenor.CPop97.Trgovina
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1078,49 +1103,71 @@ namespace Alnenor.CPop97.Trgovina
             String kolona = "";
 
             Object objekat = null;
+            OdbcCommand command;
             String sqlstring;
             if (zr != "R") zr = "Z";
 
-            sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.tipmag is not null and kom.sifra='" + magacin + "';";
+            sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            try { objekat = DBData.UzmiScalar(dbConn, sqlstring); magsk = objekat.ToString(); }
+            command = new OdbcCommand(sqlstring, dbConn);
+            command.Parameters.AddWithValue("magacin", magacin);
+            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; magsk = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
-            sqlstring = "select kom.vodisepoceni from dba.kom where kom.tipmag is not null and kom.sifra='" + magacin + "';";
+            sqlstring = "select kom.vodisepoceni from dba.kom where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            try { objekat = DBData.UzmiScalar(dbConn, sqlstring); vodioceni = objekat.ToString(); }
+            command = new OdbcCommand(sqlstring, dbConn);
+            command.Parameters.AddWithValue("magacin", magacin);
+            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; vodioceni = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
-            sqlstring = "select (if '" + kojacena + "'='N' and kom.vodisepoceni<>'N' then kom.formnabcene else kom.formcene endif) from dba.kom where kom.tipmag is not null and kom.sifra='" + magacin + "';";
+            sqlstring = "select (if ?='N' and kom.vodisepoceni<>'N' then kom.formnabcene else kom.formcene endif) from dba.kom where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            try { objekat = DBData.UzmiScalar(dbConn, sqlstring); kolona = objekat.ToString(); }
+            command = new OdbcCommand(sqlstring, dbConn);
+            command.Parameters.AddWithValue("kojacena", kojacena);
+            command.Parameters.AddWithValue("magacin", magacin);
+            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; kolona = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
             if (sifart != "")
             {
-                sqlstring = "select artikalsk from dba.artikal where tip='A' and sifra='" + sifart + "';";
+                sqlstring = "select artikalsk from dba.artikal where tip='A' and sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                try { objekat = DBData.UzmiScalar(dbConn, sqlstring); artsk = objekat.ToString(); }
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifart", sifart);
+                try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; artsk = objekat.ToString(); }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
             if (nazivart != "" || artsk == "")
             {
-                sqlstring = "select artikalsk from dba.artikal where tip='A' and naziv='" + nazivart + "';";
+                sqlstring = "select artikalsk from dba.artikal where tip='A' and naziv=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                try { objekat = DBData.UzmiScalar(dbConn, sqlstring); artsk = objekat.ToString(); }
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("nazivart", nazivart);
+                try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; artsk = objekat.ToString(); }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
 
             if (nadan == "") sqlstring = "select dateformat(today(), 'yyyymmdd')||'99999999999' from sys.dummy;";
-            else sqlstring = "select dateformat(cast('" + nadan + "' as date), 'yyyymmdd')||'99999999999' from sys.dummy;";
+            else sqlstring = "select dateformat(cast(? as date), 'yyyymmdd')||'99999999999' from sys.dummy;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            try { objekat = DBData.UzmiScalar(dbConn, sqlstring); datum = objekat.ToString(); }
+            command = new OdbcCommand(sqlstring, dbConn);
+            if (nadan != "") command.Parameters.AddWithValue("nadan", nadan);
+            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; datum = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
-            sqlstring = "select sf_cenazalihe('" + kojacena + "', '" + zr + "', '" + datum + "', '" + artsk + "', '" + magsk + "', '" + vodioceni + "', '" + kolona + "') from sys.dummy;";
+            sqlstring = "select sf_cenazalihe(?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            try { objekat = DBData.UzmiScalar(dbConn, sqlstring); vrednost = objekat.ToString(); }
+            command = new OdbcCommand(sqlstring, dbConn);
+            command.Parameters.AddWithValue("kojacena", kojacena);
+            command.Parameters.AddWithValue("zr", zr);
+            command.Parameters.AddWithValue("datum", datum);
+            command.Parameters.AddWithValue("artsk", artsk);
+            command.Parameters.AddWithValue("magsk", magsk);
+            command.Parameters.AddWithValue("vodioceni", vodioceni);
+            command.Parameters.AddWithValue("kolona", kolona);
+            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; vrednost = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; }
 
             return vrednost;                        
@@ -1207,14 +1254,18 @@ namespace Alnenor.CPop97.Trgovina
                                 "from dba.grupaart, dba.svojgrupeart, dba.grupasvojart, dba.svojart left outer join dba.jedm where grupasvojart.grupasvojartsk=svojart.grupasvojartsk and svojgrupeart.svojartsk=svojart.svojartsk and grupaart.grupaartsk=svojgrupeart.grupaartsk ";
 
             String uslovsql = "";
-            if (idgrupe != "") uslovsql = uslovsql + " and exists(select 1 from strgrupaart where nadsk = " + idgrupe + " and podsk = grupaart.grupaartsk)";
+            OdbcCommand command = new OdbcCommand();
+            if (idgrupe != "") { uslovsql = uslovsql + " and exists(select 1 from strgrupaart where nadsk = ? and podsk = grupaart.grupaartsk)"; command.Parameters.AddWithValue("idgrupe", idgrupe); }
 
 
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2266,50 +2317,60 @@ namespace Alnenor.CPop97.Trgovina
             String magsk = "";
             
             Object objekat = null;
+            OdbcCommand command;
             String sqlstring;
 
-            sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.tipmag is not null and kom.sifra='" + magacin + "';";
+            sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
             try
             {
-                objekat = DBData.UzmiScalar(dbConn, sqlstring); 
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("magacin", magacin);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; 
                 if (objekat != null) magsk = objekat.ToString();
             }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
             if (sifart != "")
             {
-                sqlstring = "select artikalsk from dba.artikal where tip='A' and sifra='" + sifart + "';";
+                sqlstring = "select artikalsk from dba.artikal where tip='A' and sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
                 try 
                 { 
-                    objekat = DBData.UzmiScalar(dbConn, sqlstring); 
+                    command = new OdbcCommand(sqlstring, dbConn);
+                    command.Parameters.AddWithValue("sifart", sifart);
+                    objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; 
                     if (objekat != null) artsk = objekat.ToString(); }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
             if (nazivart != "" || artsk == "")
             {
-                sqlstring = "select artikalsk from dba.artikal where tip='A' and naziv='" + nazivart + "';";
+                sqlstring = "select artikalsk from dba.artikal where tip='A' and naziv=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
                 try 
                 { 
-                    objekat = DBData.UzmiScalar(dbConn, sqlstring); 
+                    command = new OdbcCommand(sqlstring, dbConn);
+                    command.Parameters.AddWithValue("nazivart", nazivart);
+                    objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; 
                     if (objekat != null) artsk = objekat.ToString(); 
                 }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
 
+            String nadanpar = nadan;
             if (nadan == "") nadan = "today()";
-            else nadan = "'" + nadan + "'";
+            else nadan = "?";
 
             sqlstring = "select first cenanab from dba.stavkaoperdok key join dba.operdok key join dba.vrstadok key join dba.tipdok where artikalsk="
             + artsk + " and stavkaoperdok.magacin=" + magsk +
             " and prokknj='P' and operdok.CB<>'C' and vremesort < DateFormat( " + nadan + ", 'yyyymmdd' ) || '99999999999' and dugpotr='D' order by vremesort desc;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
+            command = new OdbcCommand(sqlstring, dbConn);
+            if (nadanpar != "") command.Parameters.AddWithValue("nadan", nadanpar);
             try
             {
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null) vrednost = objekat.ToString();
             }
             catch (Exception exc) { vrednost = exc.Message; }
