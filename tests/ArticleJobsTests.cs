@@ -48,6 +48,7 @@ namespace Alnenor.Tests
             Assert.Contains("and serbrojartikla.broj = 'SN-9')", sql);
             Assert.Contains("and svojart.naziv='Boja' and vredsvojkonart.vrednost='Crvena')", sql);
             Assert.EndsWith(" and (artikal.minkol>0) order by artikal.sifra;", sql);
+            Assert.Contains("where artikal.tip='A'  and artikal.naziv = 'Kafa d''Oro';", service.Statement("PodaciArtikla", new { naziv = "Kafa d'Oro" }));
         }
 
         [Fact]
@@ -73,7 +74,7 @@ namespace Alnenor.Tests
         public void PropertyValueIsSetOnTheArticle()
         {
             string key = service.Text("UbaciVredSvojArt", new { IDArtikla = "501", IDSvojArt = "31", IDVredSvojArt = "44", vrednost = "120", jdm = "cm" });
-            Assert.Equal("select sf_wsubacivredsvojart(501, 31, 44, '120', 'cm') from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacivredsvojart('501', '31', '44', '120', 'cm') from sys.dummy;", key);
             string[] log = service.Log();
             Assert.Equal("COMMIT", log[System.Array.LastIndexOf(log, ServiceFixture.User + "\t" + key) + 1].Split('\t')[1]);
         }
@@ -107,7 +108,9 @@ namespace Alnenor.Tests
                 RBRPozicije = "1",
                 NazivPozicije = "Mesanje",
             });
-            Assert.Equal("select sf_wsubacistavkurecepture(501, 502, '2.5', 15, 3, '1', 'Mesanje' ) from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacistavkurecepture('501', '502', '2.5', '15', '3', '1', 'Mesanje' ) from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacistavkurecepture('501', '503', '1', NULL, NULL, '2', 'Kafa d''Oro' ) from sys.dummy;",
+                service.Text("UbaciStavkuRecepture", new { IDArtikla = "501", IDSastojka = "503", kolicina = "1", IDGrupeSastojka = "NULL", IDFazeProizvodnje = "NULL", RBRPozicije = "2", NazivPozicije = "Kafa d'Oro" }));
         }
 
         [Fact]
@@ -171,7 +174,7 @@ namespace Alnenor.Tests
         public void PriceListIsInsertedWithTheCallersValues()
         {
             string key = service.Text("UbaciCenovnik", new { TipCen = "VP-1", Valuta = "EUR", Datum = "2026-04-01", KomOrgJed = "7" });
-            Assert.Equal("select sf_wsubacicen('VP-1', 'EUR', '2026-04-01', 7) from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacicen('VP-1', 'EUR', '2026-04-01', '7') from sys.dummy;", key);
         }
 
         [Fact]
@@ -252,12 +255,14 @@ namespace Alnenor.Tests
         {
             service.Text("CenaZalihe", new { kojacena = "N", zr = "R", nadan = "2026-03-05", sifart = "ART-1", magacin = "MAG-1" });
             Assert.Contains(ServiceFixture.User + "\tselect dateformat(cast('2026-03-05' as date), 'yyyymmdd')||'99999999999' from sys.dummy;", service.Log());
+            service.Text("CenaZalihe", new { kojacena = "N", nazivart = "Kafa d'Oro", magacin = "MAG-1" });
+            Assert.Contains(ServiceFixture.User + "\tselect artikalsk from dba.artikal where tip='A' and naziv='Kafa d''Oro';", service.Log());
         }
 
         [Fact]
         public void GroupPropertiesAreThoseOfTheGroupAndItsSubgroups()
         {
-            Assert.EndsWith(" and exists(select 1 from strgrupaart where nadsk = 15 and podsk = grupaart.grupaartsk);",
+            Assert.EndsWith(" and exists(select 1 from strgrupaart where nadsk = '15' and podsk = grupaart.grupaartsk);",
                 service.Statement("SvojstvaGrArt", new { idgrupe = "15" }));
         }
 
