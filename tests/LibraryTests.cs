@@ -57,6 +57,7 @@ namespace Alnenor.Tests
         {
             string key = Komitent.UbaciKomitenta(connection, "K-77", "Trgovina Mara", "101202303", "Glavna 1", "11000", "Beograd", rabatk: "5");
             Assert.Equal("select sf_wsubacikomitenta('K-77', 'Trgovina Mara', '101202303', 'Glavna 1', '11000', 'Beograd', '', '', '', '', '5', '', '', '', '') from sys.dummy;", key);
+            Assert.Equal("select sf_wsubacikomitenta('K-78', 'O''Brien doo', '', '', '', '', '', '', '', '', '', '', '', '', '') from sys.dummy;", Komitent.UbaciKomitenta(connection, "K-78", "O'Brien doo"));
         }
 
         [Fact]

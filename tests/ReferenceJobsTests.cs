@@ -151,6 +151,17 @@ namespace Alnenor.Tests
                 email = "ana@x.rs", lozinka = "Tajna1", pib = "100200300", nazivfirme = "Firma doo", kontakt = "064111", token = "TK1",
             });
             Assert.Equal("select sf_wsUbaciWebQRScanKorisnik('ana@x.rs', 'Tajna1', '100200300', 'Firma doo', '064111', 'TK1') from sys.dummy;", key);
+            Assert.Equal("select sf_wsUbaciWebQRScanKorisnik('ana@x.rs', 'Tajna1', '100200300', 'O''Brien doo', '064111', 'TK1') from sys.dummy;", service.Text("UbaciWebQRScanKorisnik", new
+            {
+                email = "ana@x.rs", lozinka = "Tajna1", pib = "100200300", nazivfirme = "O'Brien doo", kontakt = "064111", token = "TK1",
+            }));
+        }
+
+        [Fact]
+        public void LoyaltyCardsAreReadForTheCallersEmail()
+        {
+            Assert.EndsWith("from dba.KarticaKupca kk where 1=1  and (Aktivan='D') and (Email='o''brien@x.rs')",
+                service.Statement("LKarticaKupca", new { IDTipa = "", SifraKartice = "", Barkod = "", Aktivan = "D", IDKom = "", Email = "o'brien@x.rs" }));
         }
 
         [Fact]

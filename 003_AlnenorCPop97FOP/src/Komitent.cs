@@ -81,19 +81,23 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "select kom.komsk ID, (select analsk from dba.anal where anal.komsk=kom.komsk) AnalID, \r\n                kom.sifra, kom.naziv interninaziv, komadresa.vrsta vrstaadrese, \r\n			    (select podr.naziv from dba.podr where podr.podrsk=komadresa.mesto) mesto, komadresa.pbroj postanskibroj,  \r\n                komadresa.adresa adresa, komadresa.pfah postanskifah, komadresa.lice lice, komadresa.email email \r\n			    from dba.komadresa key join dba.kom where kom.tip='E'";
       DataSet komitenti;
       String whereStr = "";
-      if (ID != "") whereStr = whereStr + " and kom.komsk=" + ID;
+      OdbcCommand command = new OdbcCommand();
+      if (ID != "") { whereStr = whereStr + " and kom.komsk=?"; command.Parameters.AddWithValue("ID", ID); }
       if (sifra != "") {
-        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") whereStr = whereStr + " and kom.sifra like '" + sifra + "%'";
-        else whereStr = whereStr + " and kom.sifra = '" + sifra + "'";
+        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { whereStr = whereStr + " and kom.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+        else { whereStr = whereStr + " and kom.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
       }
       if (naziv != "") {
-        if (naziv[0].ToString() == "%" || naziv[naziv.Length-1].ToString() == "%") whereStr = whereStr + " and kom.naziv like '" + naziv + "%'";
-        else whereStr = whereStr + " and kom.naziv = '" + naziv + "'";
+        if (naziv[0].ToString() == "%" || naziv[naziv.Length-1].ToString() == "%") { whereStr = whereStr + " and kom.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+        else { whereStr = whereStr + " and kom.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
       }
-      if (pib != "") whereStr = whereStr + " and kom.regbroj='" + pib + "'";
+      if (pib != "") { whereStr = whereStr + " and kom.regbroj=?"; command.Parameters.AddWithValue("pib", pib); }
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
       return komitenti;
     }
     
@@ -104,15 +108,28 @@ namespace Alnenor.CPop97.FOP {
       String returnID = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsubacikomitenta('" + sifra + "', '" + naziv + "', '" + pib + "', '" + adresa + "', '" + postbr + "', '" + mesto + "', '" + 
-        tel + "', '" + fax + "', '" + mail + "', '" + tekuci + "', '" + rabatk + "', '" + rabatd + "', '" + rokplacanjakupcu + "', '" + pravnofizicko + "', '" + 
-        mb + "') from sys.dummy;";
+      String cmdText = "select sf_wsubacikomitenta(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
       if (DBData.ProveriInsDelUpd(cmdText)) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("naziv", naziv);
+      command.Parameters.AddWithValue("pib", pib);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("postbr", postbr);
+      command.Parameters.AddWithValue("mesto", mesto);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("fax", fax);
+      command.Parameters.AddWithValue("mail", mail);
+      command.Parameters.AddWithValue("tekuci", tekuci);
+      command.Parameters.AddWithValue("rabatk", rabatk);
+      command.Parameters.AddWithValue("rabatd", rabatd);
+      command.Parameters.AddWithValue("rokplacanjakupcu", rokplacanjakupcu);
+      command.Parameters.AddWithValue("pravnofizicko", pravnofizicko);
+      command.Parameters.AddWithValue("mb", mb);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -136,10 +153,7 @@ namespace Alnenor.CPop97.FOP {
       String returnID = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsubacikomitentafl('" + sifra + "', '" + prezime + "', '" + imeoca + "', '" + ime + "', '" + jmbg + "', " + 
-        "'" + adresa + "', '" + postbr + "', '" + mesto + "', " + 
-        "'" + tel + "', '" + fax + "', '" + mail + "', '" + pol + "'" + 
-        ") from sys.dummy;";
+      String cmdText = "select sf_wsubacikomitentafl(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
       if (DBData.ProveriInsDelUpd(cmdText)) {
@@ -147,6 +161,18 @@ namespace Alnenor.CPop97.FOP {
       }
 
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("prezime", prezime);
+      command.Parameters.AddWithValue("imeoca", imeoca);
+      command.Parameters.AddWithValue("ime", ime);
+      command.Parameters.AddWithValue("jmbg", jmbg);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("postbr", postbr);
+      command.Parameters.AddWithValue("mesto", mesto);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("fax", fax);
+      command.Parameters.AddWithValue("mail", mail);
+      command.Parameters.AddWithValue("pol", pol);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -207,9 +233,7 @@ namespace Alnenor.CPop97.FOP {
       String sifra = "", String naziv = "", String pib="", String adresa = "", String postbr = "", String mesto = "", 
       String tel = "", String fax = "", String mail = "", String tekuci = "", String rabatk = "", String rabatd = "", 
       String rokplacanjakupcu = "", String pravnofizicko = "", String mb = "") {
-      String cmdText = "select sf_wsazurirajkomitenta('" + kljuc + "', '" + sifra + "', '" + naziv + "', '" + pib + "', '" + adresa + "', '" + postbr + "', '" + mesto + "', '" + 
-        tel + "', '" + fax + "', '" + mail + "', '" + tekuci + "', '" + rabatk + "', '" + rabatd + "', '" + rokplacanjakupcu + "', '" + pravnofizicko + 
-        "', '" + mb + "') from sys.dummy;";
+      String cmdText = "select sf_wsazurirajkomitenta(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
@@ -218,6 +242,22 @@ namespace Alnenor.CPop97.FOP {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("kljuc", kljuc);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("naziv", naziv);
+      command.Parameters.AddWithValue("pib", pib);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("postbr", postbr);
+      command.Parameters.AddWithValue("mesto", mesto);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("fax", fax);
+      command.Parameters.AddWithValue("mail", mail);
+      command.Parameters.AddWithValue("tekuci", tekuci);
+      command.Parameters.AddWithValue("rabatk", rabatk);
+      command.Parameters.AddWithValue("rabatd", rabatd);
+      command.Parameters.AddWithValue("rokplacanjakupcu", rokplacanjakupcu);
+      command.Parameters.AddWithValue("pravnofizicko", pravnofizicko);
+      command.Parameters.AddWithValue("mb", mb);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -238,10 +278,7 @@ namespace Alnenor.CPop97.FOP {
       String sifra = "", String prezime="", String imeoca="", String ime="", String jmbg="", 
       String adresa = "", String postbr = "", String mesto = "", 
       String tel = "", String fax = "", String mail = "", String pol = "") {
-      String cmdText = "select sf_wsazurirajkomitentafl('" + kljuc + "', '" + sifra + "', '" + prezime + "', '" + imeoca + "', '" + ime + "', '" + jmbg + "', " + 
-        "'" + adresa + "', '" + postbr + "', '" + mesto + "', " + 
-        "'" + tel + "', '" + fax + "', '" + mail + "', '" + pol + "'" + 
-        ") from sys.dummy;";
+      String cmdText = "select sf_wsazurirajkomitentafl(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
@@ -250,6 +287,19 @@ namespace Alnenor.CPop97.FOP {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("kljuc", kljuc);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("prezime", prezime);
+      command.Parameters.AddWithValue("imeoca", imeoca);
+      command.Parameters.AddWithValue("ime", ime);
+      command.Parameters.AddWithValue("jmbg", jmbg);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("postbr", postbr);
+      command.Parameters.AddWithValue("mesto", mesto);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("fax", fax);
+      command.Parameters.AddWithValue("mail", mail);
+      command.Parameters.AddWithValue("pol", pol);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -306,7 +356,7 @@ namespace Alnenor.CPop97.FOP {
     }
 
     public static String IzbaciKomitenta(System.Data.Odbc.OdbcConnection dbConn, String kljuc = "") {
-      String cmdText = "select sf_wsizbacikomitenta('" + kljuc + "') from sys.dummy;";
+      String cmdText = "select sf_wsizbacikomitenta(?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
@@ -316,6 +366,7 @@ namespace Alnenor.CPop97.FOP {
       }
 
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("kljuc", kljuc);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -357,41 +408,51 @@ namespace Alnenor.CPop97.FOP {
       if (o != null) nadanString = o.ToString(); else nadanString = "N";
       if (zr != "R") zr = "Z";
       if (valuta != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valuta + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand valutaCommand = new OdbcCommand(cmdText, dbConn);
+        valutaCommand.Parameters.AddWithValue("valuta", valuta);
+        o = valutaCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) valuta = o.ToString(); else valuta = glavnavaluta.ToString();
       } else valuta = glavnavaluta.ToString();
       if (kurs != "P") kurs = "S";
       if (iznosi != "N" && iznosi != "K") iznosi = "P";
       if (profav != "S" && profav != "Z" && profav != "A") profav = "C";
       if (valzad != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valzad + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand valzadCommand = new OdbcCommand(cmdText, dbConn);
+        valzadCommand.Parameters.AddWithValue("valzad", valzad);
+        o = valzadCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) valzad = o.ToString(); else valzad = "NULL";
       } else valzad = "NULL";
       if (valzadfiksno != "D" && valzadfiksno != "K") valzadfiksno = "N";
       if (vanvalute != "D") vanvalute = "N";
       if (orgjedkom != "D") orgjedkom = "N";
-      if (komid == "") komid = "NULL"; else komid = "'" + komid + "'";
       if (iskljucistorno != "D") iskljucistorno = "N";
-      if (orgjedid == "") orgjedid = "NULL"; else orgjedid = "'" + orgjedid + "'";
       if (kupdob != "K" && kupdob != "D") kupdob = "S";
-      if (zaduzenjaod == "") zaduzenjaod = "NULL"; else zaduzenjaod = "'" + zaduzenjaod + "'";
-      if (zaduzenjado == "") zaduzenjado = "NULL"; else zaduzenjado = "'" + zaduzenjado + "'";
       if (pravnafizicka != "P" && pravnafizicka != "F") pravnafizicka = "S";
-      if (komsifra == "") komsifra = "NULL"; else komsifra = "'" + komsifra + "'";
-      if (klaskom == "") klaskom = "NULL"; else klaskom = "'" + klaskom + "'";
-      if (grupakom == "") grupakom = "NULL"; else grupakom = "'" + grupakom + "'";
       if (bezinternih != "D") bezinternih = "N";
 
-      cmdText = "call dba.sp_wsstanjekomitenata('" + nadan + "', '" + zr + "', 'B', "+ valuta + ", " + realnavaluta + ", " + glavnavaluta + ", '" + iznosi + "', '" + profav + "', '" + kurs + "', " + valzad + ", '" + valzadfiksno + "', 'B', '" +
-      vanvalute + "', '" + nadanString + "', 'NEDOK', '" + orgjedkom + "', " + komid + ", '" + pravnafizicka + "', " + orgjedid + ", " + komsifra + ", " + klaskom + ", " + 
-      grupakom + ", '" + bezinternih + "', '" + kupdob + "', NULL, " + zaduzenjaod + ", " + zaduzenjado + ", '" + iskljucistorno + "');";
+      cmdText = "call dba.sp_wsstanjekomitenata(?, '" + zr + "', 'B', "+ valuta + ", " + realnavaluta + ", " + glavnavaluta + ", '" + iznosi + "', '" + profav + "', '" + kurs + "', " + valzad + ", '" + valzadfiksno + "', 'B', '" +
+      vanvalute + "', '" + nadanString + "', 'NEDOK', '" + orgjedkom + "', ?, '" + pravnafizicka + "', ?, ?, ?, " + 
+      "?, '" + bezinternih + "', '" + kupdob + "', NULL, ?, ?, '" + iskljucistorno + "');";
 
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      // prazna vrednost ide kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("nadan", nadan);
+      command.Parameters.AddWithValue("komid", komid == "" ? (object)DBNull.Value : komid);
+      command.Parameters.AddWithValue("orgjedid", orgjedid == "" ? (object)DBNull.Value : orgjedid);
+      command.Parameters.AddWithValue("komsifra", komsifra == "" ? (object)DBNull.Value : komsifra);
+      command.Parameters.AddWithValue("klaskom", klaskom == "" ? (object)DBNull.Value : klaskom);
+      command.Parameters.AddWithValue("grupakom", grupakom == "" ? (object)DBNull.Value : grupakom);
+      command.Parameters.AddWithValue("zaduzenjaod", zaduzenjaod == "" ? (object)DBNull.Value : zaduzenjaod);
+      command.Parameters.AddWithValue("zaduzenjado", zaduzenjado == "" ? (object)DBNull.Value : zaduzenjado);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -419,37 +480,47 @@ namespace Alnenor.CPop97.FOP {
       if (o != null) nadanString = o.ToString(); else nadanString = "N";
       if (zr != "R") zr = "Z";
       if (valuta != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valuta + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand valutaCommand = new OdbcCommand(cmdText, dbConn);
+        valutaCommand.Parameters.AddWithValue("valuta", valuta);
+        o = valutaCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) valuta = o.ToString(); else valuta = glavnavaluta.ToString();
       } else valuta = glavnavaluta.ToString();
       if (kurs != "P") kurs = "S";
       if (iznosi != "N" && iznosi != "K") iznosi = "P";
       if (profav != "S" && profav != "Z" && profav != "A") profav = "C";
       if (valzad != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valzad + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand valzadCommand = new OdbcCommand(cmdText, dbConn);
+        valzadCommand.Parameters.AddWithValue("valzad", valzad);
+        o = valzadCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) valzad = o.ToString(); else valzad = "NULL";
       } else valzad = "NULL";
       if (valzadfiksno != "D" && valzadfiksno != "K") valzadfiksno = "N";
       if (vanvalute != "D") vanvalute = "N";
       if (orgjedkom != "D") orgjedkom = "N";
-      if (komid == "") komid = "NULL";
       if (iskljucistorno != "D") iskljucistorno = "N";
-      if (orgjedid == "") orgjedid = "NULL";
       if (kupdob != "K" && kupdob != "D") kupdob = "S";
-      if (zaduzenjaod == "") zaduzenjaod = "NULL"; else zaduzenjaod = "'" + zaduzenjaod + "'";
-      if (zaduzenjado == "") zaduzenjado = "NULL"; else zaduzenjado = "'" + zaduzenjado + "'";
-      if (kreator == "") kreator = "NULL";
 
-      cmdText = "call dba.sp_wskarticakomitenta('" + nadan + "', '" + zr + "', NULL, "+ valuta + ", " + realnavaluta + ", " + glavnavaluta + ", '" + iznosi + "', '" + profav + "', '" + kurs + "', " + valzad + ", '" + valzadfiksno + "', NULL, '" +
-      vanvalute + "', '" + nadanString + "', 'NEDOK', '" + orgjedkom + "', " + komid + ", '" + iskljucistorno + "', " + orgjedid + ", '" + 
-      kupdob + "', NULL, " + zaduzenjaod + ", " + zaduzenjado + ", " + kreator + ");";
+      cmdText = "call dba.sp_wskarticakomitenta(?, '" + zr + "', NULL, "+ valuta + ", " + realnavaluta + ", " + glavnavaluta + ", '" + iznosi + "', '" + profav + "', '" + kurs + "', " + valzad + ", '" + valzadfiksno + "', NULL, '" +
+      vanvalute + "', '" + nadanString + "', 'NEDOK', '" + orgjedkom + "', ?, '" + iskljucistorno + "', ?, '" + 
+      kupdob + "', NULL, ?, ?, ?);";
 
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      // prazna vrednost ide kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("nadan", nadan);
+      command.Parameters.AddWithValue("komid", komid == "" ? (object)DBNull.Value : komid);
+      command.Parameters.AddWithValue("orgjedid", orgjedid == "" ? (object)DBNull.Value : orgjedid);
+      command.Parameters.AddWithValue("zaduzenjaod", zaduzenjaod == "" ? (object)DBNull.Value : zaduzenjaod);
+      command.Parameters.AddWithValue("zaduzenjado", zaduzenjado == "" ? (object)DBNull.Value : zaduzenjado);
+      command.Parameters.AddWithValue("kreator", kreator == "" ? (object)DBNull.Value : kreator);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -744,24 +815,28 @@ namespace Alnenor.CPop97.FOP {
       String nazivklaskom = "", String sifragrupakom = "", String nazivgrupakom = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select KlasKom.Naziv NazivKlasKom, GrupaKom.Sifra SifraGrupeKom, GrupaKom.Naziv NazivGrupeKom, kom.komsk KomID, (select anal.analsk from dba.anal where anal.komsk=kom.komsk) AnalID, kom.sifra SifraKom, kom.naziv NazivKom from dba.klaskom key join dba.grupakom left outer join dba.kom_grupakom left outer join dba.kom where klaskom.sifra='Kom'";
       DataSet grupekomitenata;
       if (nazivklaskom != "") {
-        if (nazivklaskom[0].ToString() == "%" || nazivklaskom[nazivklaskom.Length-1].ToString() == "%") whereStr = whereStr + " and klaskom.naziv like '" + nazivklaskom + "%'";
-        else whereStr = whereStr + " and klaskom.naziv = '" + nazivklaskom + "'";
+        if (nazivklaskom[0].ToString() == "%" || nazivklaskom[nazivklaskom.Length-1].ToString() == "%") { whereStr = whereStr + " and klaskom.naziv like ?"; command.Parameters.AddWithValue("nazivklaskom", nazivklaskom + "%"); }
+        else { whereStr = whereStr + " and klaskom.naziv = ?"; command.Parameters.AddWithValue("nazivklaskom", nazivklaskom); }
       }
       if (sifragrupakom != "") {
-        if (sifragrupakom[0].ToString() == "%" || sifragrupakom[sifragrupakom.Length-1].ToString() == "%") whereStr = whereStr + " and grupakom.sifra like '" + sifragrupakom + "%'";
-        else whereStr = whereStr + " and grupakom.sifra = '" + sifragrupakom + "'";
+        if (sifragrupakom[0].ToString() == "%" || sifragrupakom[sifragrupakom.Length-1].ToString() == "%") { whereStr = whereStr + " and grupakom.sifra like ?"; command.Parameters.AddWithValue("sifragrupakom", sifragrupakom + "%"); }
+        else { whereStr = whereStr + " and grupakom.sifra = ?"; command.Parameters.AddWithValue("sifragrupakom", sifragrupakom); }
       }
       if (nazivgrupakom != "") {
-        if (nazivgrupakom[0].ToString() == "%" || nazivgrupakom[nazivgrupakom.Length-1].ToString() == "%") whereStr = whereStr + " and grupakom.naziv like '" + nazivgrupakom + "%'";
-        else whereStr = whereStr + " and grupakom.naziv = '" + nazivgrupakom + "'";
+        if (nazivgrupakom[0].ToString() == "%" || nazivgrupakom[nazivgrupakom.Length-1].ToString() == "%") { whereStr = whereStr + " and grupakom.naziv like ?"; command.Parameters.AddWithValue("nazivgrupakom", nazivgrupakom + "%"); }
+        else { whereStr = whereStr + " and grupakom.naziv = ?"; command.Parameters.AddWithValue("nazivgrupakom", nazivgrupakom); }
       }
       
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      grupekomitenata = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      grupekomitenata = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(grupekomitenata);
       return grupekomitenata;
     }
 
@@ -825,30 +900,34 @@ namespace Alnenor.CPop97.FOP {
       String aktivan = "", String komitent = "", String lice = "", String uslov = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select karticakupca.sifra, karticakupca.barkod, karticakupca.aktivan, (select kom.naziv from dba.kom where kom.komsk=karticakupca.komsk) komitent, \r\n                            karticakupca.naziv lice, karticakupca.drodj datumotvaranja, (select podr.naziv from dba.podr where podr.podrsk=karticakupca.podrsk) mesto, \r\n                            karticakupca.adresa, karticakupca.tel, karticakupca.tel2, karticakupca.email, karticakupca.pol, karticakupca.drodjnosioca datumrodjenja, \r\n                            karticakupca.jmbg, tipkarticekupca.sifra sifratipakartice, tipkarticekupca.naziv nazivtipakartice, tipkarticekupca.od_iznosa odiznosa, \r\n                            tipkarticekupca.do_iznosa doiznosa, (select grupaart.ceonaziv from dba.grupaart where grupaart.grupaartsk=uslplactipakarticekupca.grupaartsk) grupaartikla,\r\n                            UslPlacTipaKarticeKupca.popust popust \r\n                            from dba.karticakupca key join dba.tipkarticekupca key join dba.UslPlacTipaKarticeKupca where karticakupca.sifra is not null ";
       DataSet komitenti;
       if (sifrakartice != "") {
-        if (sifrakartice[0].ToString() == "%" || sifrakartice[sifrakartice.Length-1].ToString() == "%") whereStr = whereStr + " and karticakupca.sifra like '" + sifrakartice + "%'";
-        else whereStr = whereStr + " and karticakupca.sifra = '" + sifrakartice + "'";
+        if (sifrakartice[0].ToString() == "%" || sifrakartice[sifrakartice.Length-1].ToString() == "%") { whereStr = whereStr + " and karticakupca.sifra like ?"; command.Parameters.AddWithValue("sifrakartice", sifrakartice + "%"); }
+        else { whereStr = whereStr + " and karticakupca.sifra = ?"; command.Parameters.AddWithValue("sifrakartice", sifrakartice); }
       }
       if (barkodkartice != "") {
-        if (barkodkartice[0].ToString() == "%" || barkodkartice[barkodkartice.Length-1].ToString() == "%") whereStr = whereStr + " and karticakupca.barkod like '" + barkodkartice + "%'";
-        else whereStr = whereStr + " and karticakupca.barkod = '" + barkodkartice + "'";
+        if (barkodkartice[0].ToString() == "%" || barkodkartice[barkodkartice.Length-1].ToString() == "%") { whereStr = whereStr + " and karticakupca.barkod like ?"; command.Parameters.AddWithValue("barkodkartice", barkodkartice + "%"); }
+        else { whereStr = whereStr + " and karticakupca.barkod = ?"; command.Parameters.AddWithValue("barkodkartice", barkodkartice); }
       }
       if (komitent != "") {
-        if (komitent[0].ToString() == "%" || komitent[komitent.Length-1].ToString() == "%") whereStr = whereStr + " and komitent like '" + komitent + "%'";
-        else whereStr = whereStr + " and komitent = '" + komitent + "'";
+        if (komitent[0].ToString() == "%" || komitent[komitent.Length-1].ToString() == "%") { whereStr = whereStr + " and komitent like ?"; command.Parameters.AddWithValue("komitent", komitent + "%"); }
+        else { whereStr = whereStr + " and komitent = ?"; command.Parameters.AddWithValue("komitent", komitent); }
       }
       if (lice != "") {
-        if (lice[0].ToString() == "%" || lice[lice.Length-1].ToString() == "%") whereStr = whereStr + " and karticakupca.naziv like '" + lice + "%'";
-        else whereStr = whereStr + " and karticakupca.naziv = '" + lice + "'";
+        if (lice[0].ToString() == "%" || lice[lice.Length-1].ToString() == "%") { whereStr = whereStr + " and karticakupca.naziv like ?"; command.Parameters.AddWithValue("lice", lice + "%"); }
+        else { whereStr = whereStr + " and karticakupca.naziv = ?"; command.Parameters.AddWithValue("lice", lice); }
       }
-      if (aktivan != "") whereStr = whereStr + " and karticakupca.aktivan='" + aktivan + "'";
+      if (aktivan != "") { whereStr = whereStr + " and karticakupca.aktivan=?"; command.Parameters.AddWithValue("aktivan", aktivan); }
       if (uslov != "") whereStr = whereStr + " and (" + uslov + ")";
       
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
 
       return komitenti;
     }
@@ -857,23 +936,27 @@ namespace Alnenor.CPop97.FOP {
       String datumod = "", String datumdo = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
 
       cmdText = "select brojkartice sifrakartice, barkodkartice, korisniksakartice, komitentkartice, cast(sum(round(kol*cena,2)) as decimal(30,2)) potrosnja, \r\n                            cast(sum(round(kol*cena*popuststav/100,2)) as decimal(30,2)) popust \r\n                            from dba.prodajapomp where brojkartice is not null ";
       DataSet komitenti;
       if (sifrakartice != "") {
-        if (sifrakartice[0].ToString() == "%" || sifrakartice[sifrakartice.Length-1].ToString() == "%") whereStr = whereStr + " and prodajapomp.brojkartice like '" + sifrakartice + "%'";
-        else whereStr = whereStr + " and prodajapomp.brojkartice = '" + sifrakartice + "'";
+        if (sifrakartice[0].ToString() == "%" || sifrakartice[sifrakartice.Length-1].ToString() == "%") { whereStr = whereStr + " and prodajapomp.brojkartice like ?"; command.Parameters.AddWithValue("sifrakartice", sifrakartice + "%"); }
+        else { whereStr = whereStr + " and prodajapomp.brojkartice = ?"; command.Parameters.AddWithValue("sifrakartice", sifrakartice); }
       }
       if (barkodkartice != "") {
-        if (barkodkartice[0].ToString() == "%" || barkodkartice[barkodkartice.Length-1].ToString() == "%") whereStr = whereStr + " and prodajapomp.barkodkartice like '" + barkodkartice + "%'";
-        else whereStr = whereStr + " and prodajapomp.barkodkartice = '" + barkodkartice + "'";
+        if (barkodkartice[0].ToString() == "%" || barkodkartice[barkodkartice.Length-1].ToString() == "%") { whereStr = whereStr + " and prodajapomp.barkodkartice like ?"; command.Parameters.AddWithValue("barkodkartice", barkodkartice + "%"); }
+        else { whereStr = whereStr + " and prodajapomp.barkodkartice = ?"; command.Parameters.AddWithValue("barkodkartice", barkodkartice); }
       }
-      if (datumod != "") whereStr = whereStr + " and prodajapomp.datum >= '" + datumod + "'";
-      if (datumdo != "") whereStr = whereStr + " and prodajapomp.datum <= '" + datumdo + "'";
+      if (datumod != "") { whereStr = whereStr + " and prodajapomp.datum >= ?"; command.Parameters.AddWithValue("datumod", datumod); }
+      if (datumdo != "") { whereStr = whereStr + " and prodajapomp.datum <= ?"; command.Parameters.AddWithValue("datumdo", datumdo); }
       
       cmdText = cmdText + whereStr + " group by brojkartice, barkodkartice, korisniksakartice, komitentkartice;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
 
       return komitenti;
     }
@@ -882,30 +965,34 @@ namespace Alnenor.CPop97.FOP {
       String datumod = "", String datumdo = "", String artsifra = "", String artnaziv = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select datum, vreme, kasir, prodavnica, brojkartice, barkodkartice, korisniksakartice, komitentkartice, artsifra, \r\n                            artnaziv, jdm, kol, cena, popust from dba.prodajapomp where kol<>0 ";
       DataSet komitenti;
       if (sifrakartice != "") {
-        if (sifrakartice[0].ToString() == "%" || sifrakartice[sifrakartice.Length-1].ToString() == "%") whereStr = whereStr + " and prodajapomp.brojkartice like '" + sifrakartice + "%'";
-        else whereStr = whereStr + " and prodajapomp.brojkartice = '" + sifrakartice + "'";
+        if (sifrakartice[0].ToString() == "%" || sifrakartice[sifrakartice.Length-1].ToString() == "%") { whereStr = whereStr + " and prodajapomp.brojkartice like ?"; command.Parameters.AddWithValue("sifrakartice", sifrakartice + "%"); }
+        else { whereStr = whereStr + " and prodajapomp.brojkartice = ?"; command.Parameters.AddWithValue("sifrakartice", sifrakartice); }
       }
       if (barkodkartice != "") {
-        if (barkodkartice[0].ToString() == "%" || barkodkartice[barkodkartice.Length-1].ToString() == "%") whereStr = whereStr + " and prodajapomp.barkodkartice like '" + barkodkartice + "%'";
-        else whereStr = whereStr + " and prodajapomp.barkodkartice = '" + barkodkartice + "'";
+        if (barkodkartice[0].ToString() == "%" || barkodkartice[barkodkartice.Length-1].ToString() == "%") { whereStr = whereStr + " and prodajapomp.barkodkartice like ?"; command.Parameters.AddWithValue("barkodkartice", barkodkartice + "%"); }
+        else { whereStr = whereStr + " and prodajapomp.barkodkartice = ?"; command.Parameters.AddWithValue("barkodkartice", barkodkartice); }
       }
-      if (datumod != "") whereStr = whereStr + " and prodajapomp.datum >= '" + datumod + "'";
-      if (datumdo != "") whereStr = whereStr + " and prodajapomp.datum <= '" + datumdo + "'";
+      if (datumod != "") { whereStr = whereStr + " and prodajapomp.datum >= ?"; command.Parameters.AddWithValue("datumod", datumod); }
+      if (datumdo != "") { whereStr = whereStr + " and prodajapomp.datum <= ?"; command.Parameters.AddWithValue("datumdo", datumdo); }
       if (artsifra != "") {
-        if (artsifra[0].ToString() == "%" || artsifra[artsifra.Length-1].ToString() == "%") whereStr = whereStr + " and prodajapomp.artsifra like '" + artsifra + "%'";
-        else whereStr = whereStr + " and prodajapomp.artsifra = '" + artsifra + "'";
+        if (artsifra[0].ToString() == "%" || artsifra[artsifra.Length-1].ToString() == "%") { whereStr = whereStr + " and prodajapomp.artsifra like ?"; command.Parameters.AddWithValue("artsifra", artsifra + "%"); }
+        else { whereStr = whereStr + " and prodajapomp.artsifra = ?"; command.Parameters.AddWithValue("artsifra", artsifra); }
       }
       if (artnaziv != "") {
-        if (artnaziv[0].ToString() == "%" || artnaziv[artnaziv.Length-1].ToString() == "%") whereStr = whereStr + " and prodajapomp.artnaziv like '" + artnaziv + "%'";
-        else whereStr = whereStr + " and prodajapomp.artnaziv = '" + artnaziv + "'";
+        if (artnaziv[0].ToString() == "%" || artnaziv[artnaziv.Length-1].ToString() == "%") { whereStr = whereStr + " and prodajapomp.artnaziv like ?"; command.Parameters.AddWithValue("artnaziv", artnaziv + "%"); }
+        else { whereStr = whereStr + " and prodajapomp.artnaziv = ?"; command.Parameters.AddWithValue("artnaziv", artnaziv); }
       }
 
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
 
       return komitenti;
     }
@@ -928,16 +1015,22 @@ namespace Alnenor.CPop97.FOP {
       if (as_komnazivstavka != "N") as_komnazivstavka = "D";
       
       if (as_valuta != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + as_valuta + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand as_valutaCommand = new OdbcCommand(cmdText, dbConn);
+        as_valutaCommand.Parameters.AddWithValue("as_valuta", as_valuta);
+        o = as_valutaCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) lvalutask = o.ToString(); else lvalutask = "NULL";
       } else lvalutask = "NULL";
       
       if (as_valutazad != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + as_valutazad + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand as_valutazadCommand = new OdbcCommand(cmdText, dbConn);
+        as_valutazadCommand.Parameters.AddWithValue("as_valutazad", as_valutazad);
+        o = as_valutazadCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) lvalutazadsk = o.ToString(); else lvalutazadsk = "NULL";
       } else lvalutazadsk = "NULL";
       
@@ -994,16 +1087,22 @@ namespace Alnenor.CPop97.FOP {
       if (as_komnazivstavka != "N") as_komnazivstavka = "D";
 
       if (as_valuta != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + as_valuta + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand as_valutaCommand = new OdbcCommand(cmdText, dbConn);
+        as_valutaCommand.Parameters.AddWithValue("as_valuta", as_valuta);
+        o = as_valutaCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) lvalutask = o.ToString(); else lvalutask = "NULL";
       } else lvalutask = "NULL";
 
       if (as_valutazad != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + as_valutazad + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand as_valutazadCommand = new OdbcCommand(cmdText, dbConn);
+        as_valutazadCommand.Parameters.AddWithValue("as_valutazad", as_valutazad);
+        o = as_valutazadCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) lvalutazadsk = o.ToString(); else lvalutazadsk = "NULL";
       } else lvalutazadsk = "NULL";
 
@@ -1062,9 +1161,12 @@ namespace Alnenor.CPop97.FOP {
         if (klaskom == "") klaskom = "NULL";
         if (grupakom == "") grupakom = "NULL";
         if (valutadok != "") {
-          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valutadok + "'";
+          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          o = DBData.UzmiScalar(dbConn, cmdText);
+          OdbcCommand valutadokCommand = new OdbcCommand(cmdText, dbConn);
+          valutadokCommand.Parameters.AddWithValue("valutadok", valutadok);
+          o = valutadokCommand.ExecuteScalar();
+          if (o == DBNull.Value) o = null;
           if (o != null) valutadok = o.ToString(); else valutadok = "NULL";
         } else valutadok = "NULL";
         if (kn == "") kn = "K";
@@ -1097,9 +1199,12 @@ namespace Alnenor.CPop97.FOP {
         if (klaskom == "") klaskom = "NULL";
         if (grupakom == "") grupakom = "NULL";
         if (valutadok != "") {
-          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valutadok + "'";
+          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          o = DBData.UzmiScalar(dbConn, cmdText);
+          OdbcCommand valutadokCommand = new OdbcCommand(cmdText, dbConn);
+          valutadokCommand.Parameters.AddWithValue("valutadok", valutadok);
+          o = valutadokCommand.ExecuteScalar();
+          if (o == DBNull.Value) o = null;
           if (o != null) valutadok = o.ToString(); else valutadok = "NULL";
         } else valutadok = "NULL";
         if (kn == "") kn = "K";
@@ -1131,15 +1236,21 @@ namespace Alnenor.CPop97.FOP {
         if (vrstedok == "") vrstedok = "NULL"; else vrstedok = "'" + vrstedok + "'";
         if (kreator == "") kreator = "NULL";
         if (valdok != "") {
-          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valdok + "'";
+          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          o = DBData.UzmiScalar(dbConn, cmdText);
+          OdbcCommand valdokCommand = new OdbcCommand(cmdText, dbConn);
+          valdokCommand.Parameters.AddWithValue("valdok", valdok);
+          o = valdokCommand.ExecuteScalar();
+          if (o == DBNull.Value) o = null;
           if (o != null) valdok = o.ToString(); else valdok = "NULL";
         } else valdok = "NULL";
         if (valprik != "") {
-          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valprik + "'";
+          cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          o = DBData.UzmiScalar(dbConn, cmdText);
+          OdbcCommand valprikCommand = new OdbcCommand(cmdText, dbConn);
+          valprikCommand.Parameters.AddWithValue("valprik", valprik);
+          o = valprikCommand.ExecuteScalar();
+          if (o == DBNull.Value) o = null;
           if (o != null) valprik = o.ToString(); else valprik = "NULL";
         } else valprik = "NULL";
         if (kursprik == "") kursprik = "NULL";
@@ -1162,22 +1273,26 @@ namespace Alnenor.CPop97.FOP {
       String sifra = "", String naziv = "", String pib="", String ID = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select kom.sifra KomSifra, kom.naziv KomNaziv, kom.regbroj PIB, klaskom.naziv KlasNaziv, klaskom.linijaisporuke LinijaIsporuke, \r\n                            grupakom.sifra GrupaSifra, grupakom.naziv GrupaNaziv, \r\n                            grupakom.vozac Vozac, grupakom.nacinisporuke NacinIsporuke, grupakom.vrsta Vrsta \r\n                            from dba.KlasKom key join dba.grupakom key join dba.kom_grupakom key join dba.kom \r\n                            where klaskom.sifra='Kom'";
       DataSet komitenti;
-      if (ID != "") whereStr = whereStr + " and kom.komsk=" + ID;
+      if (ID != "") { whereStr = whereStr + " and kom.komsk=?"; command.Parameters.AddWithValue("ID", ID); }
       if (sifra != "") {
-        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") whereStr = whereStr + " and kom.sifra like '" + sifra + "%'";
-        else whereStr = whereStr + " and kom.sifra = '" + sifra + "'";
+        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { whereStr = whereStr + " and kom.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+        else { whereStr = whereStr + " and kom.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
       }
       if (naziv != "") {
-        if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") whereStr = whereStr + " and kom.naziv like '" + naziv + "%'";
-        else whereStr = whereStr + " and kom.naziv = '" + naziv + "'";
+        if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { whereStr = whereStr + " and kom.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+        else { whereStr = whereStr + " and kom.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
       }
-      if (pib != "") whereStr = whereStr + " and kom.regbroj='" + pib + "'";
+      if (pib != "") { whereStr = whereStr + " and kom.regbroj=?"; command.Parameters.AddWithValue("pib", pib); }
       
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
 
       return komitenti;
     }
@@ -1208,32 +1323,48 @@ namespace Alnenor.CPop97.FOP {
     public static DataSet LTipKarticeKupca(System.Data.Odbc.OdbcConnection dbConn,  
       String sifra = "", String naziv = "") {
       String cmdText, whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select tipkarticekupcask IDTipaKarticeKupca, sifra Sifra, naziv Naziv, od_iznosa OdIzosa, do_iznosa DoIznosa, \r\n                            od_datuma OdDatuma, do_datuma DoDatuma, bodovi Tip from dba.TipKarticeKupca where 1=1 ";
 
-      if (sifra != "")
-        whereStr = whereStr + " and (sifra='" + sifra + "')";
-      if (naziv != "")
-        whereStr = whereStr + " and (naziv='" + naziv + "')";
+      if (sifra != "") {
+        whereStr = whereStr + " and (sifra=?)";
+        command.Parameters.AddWithValue("sifra", sifra);
+      }
+      if (naziv != "") {
+        whereStr = whereStr + " and (naziv=?)";
+        command.Parameters.AddWithValue("naziv", naziv);
+      }
       cmdText = cmdText + whereStr;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
       return komitenti;
     }
 
     public static DataSet LUslPlacPoTipuKarticeKupca(System.Data.Odbc.OdbcConnection dbConn,
       String IDTipa = "", String SifraTipa = "", String Uslov = "") {
       String cmdText, whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select tipkarticekupca.tipkarticekupcask IDTipaKarticeKupca, tipkarticekupca.sifra SifraTipaKarticeKupca, \r\n                            popust Popust, uslplactipakarticekupca.od_iznosa OdIznosa, uslplactipakarticekupca.do_iznosa DoIznosa,  \r\n                            uslplactipakarticekupca.grupaartsk IDGrupeArtUsl, grupaart.ceonaziv NazivGrupeArtUsl, \r\n                            uslplactipakarticekupca.artikalsk IDArtUsl, artikal.naziv NazivArtUsl \r\n                            from dba.UslPlacTipaKarticeKupca key join dba.TipKarticeKupca  \r\n                            left outer join dba.grupaart on uslplactipakarticekupca.grupaartsk=grupaart.grupaartsk \r\n                            left outer join dba.artikal on uslplactipakarticekupca.artikalsk=artikal.artikalsk where 1=1 ";
 
-      if (IDTipa != "")
-        whereStr = whereStr + " and (IDTipaKarticeKupca='" + IDTipa + "')";
-      if (SifraTipa != "")
-        whereStr = whereStr + " and (SifraTipaKarticeKupca='" + SifraTipa + "')";
+      if (IDTipa != "") {
+        whereStr = whereStr + " and (IDTipaKarticeKupca=?)";
+        command.Parameters.AddWithValue("IDTipa", IDTipa);
+      }
+      if (SifraTipa != "") {
+        whereStr = whereStr + " and (SifraTipaKarticeKupca=?)";
+        command.Parameters.AddWithValue("SifraTipa", SifraTipa);
+      }
       if (Uslov != "")
         whereStr = whereStr + " and (" + Uslov + ")";
       cmdText = cmdText + whereStr;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
       return komitenti;
     }
    
@@ -1311,24 +1442,40 @@ namespace Alnenor.CPop97.FOP {
       String SifraKartice = "", String Barkod="", String Aktivan = "D", String IDKom = "", String Email = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select kk.karticakupcask IDKarticeKupca, kk.tipkarticekupcask IDTipaKarticeKupca, kk.sifra Sifra, kk.barkod Barkod, kk.aktivan Aktivan, \r\n                            kk.komsk IDKomitenta, (select kom.naziv from dba.kom where kom.komsk=kk.komsk) NazivKomitenta, kk.naziv NazivKorisnika, \r\n                            kk.drodj DatumRodjenja, kk.Prezime Prezime, kk.ime Ime, kk.imeoca ImeOca, \r\n                            (select podr.postbr||' '||podr.naziv from dba.podr where podr.podrsk=kk.podrsk) Mesto, kk.adresa Adresa, kk.tel Telefon, \r\n                            kk.tel2 Telefon2, kk.email Email, kk.pol Pol, kk.drodjnosioca DatumRodjenjaNosioca, kk.jmbg JMBG from dba.KarticaKupca kk where 1=1 ";
 
       if (Aktivan != "N") Aktivan = "D";
-      if (IDTipa != "")
-        whereStr = whereStr + " and (IDTipaKarticeKupca='" + IDTipa + "')";
-      if (SifraKartice != "")
-        whereStr = whereStr + " and (Sifra='" + SifraKartice + "')";
-      if (Barkod != "")
-        whereStr = whereStr + " and (Barkod='" + Barkod + "')";
-      if (Aktivan != "")
-        whereStr = whereStr + " and (Aktivan='" + Aktivan + "')";
-      if (IDKom != "")
-        whereStr = whereStr + " and (IDKomitenta='" + IDKom + "')";
-      if (Email != "")
-        whereStr = whereStr + " and (Email='" + Email + "')";
+      if (IDTipa != "") {
+        whereStr = whereStr + " and (IDTipaKarticeKupca=?)";
+        command.Parameters.AddWithValue("IDTipa", IDTipa);
+      }
+      if (SifraKartice != "") {
+        whereStr = whereStr + " and (Sifra=?)";
+        command.Parameters.AddWithValue("SifraKartice", SifraKartice);
+      }
+      if (Barkod != "") {
+        whereStr = whereStr + " and (Barkod=?)";
+        command.Parameters.AddWithValue("Barkod", Barkod);
+      }
+      if (Aktivan != "") {
+        whereStr = whereStr + " and (Aktivan=?)";
+        command.Parameters.AddWithValue("Aktivan", Aktivan);
+      }
+      if (IDKom != "") {
+        whereStr = whereStr + " and (IDKomitenta=?)";
+        command.Parameters.AddWithValue("IDKom", IDKom);
+      }
+      if (Email != "") {
+        whereStr = whereStr + " and (Email=?)";
+        command.Parameters.AddWithValue("Email", Email);
+      }
       cmdText = cmdText + whereStr;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
       return komitenti;
     }
 
@@ -1336,19 +1483,29 @@ namespace Alnenor.CPop97.FOP {
       String BrojRacuna = "", String SifraKartice = "", String Barkod = "",  String Uslov = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select ppmp.prodajapompsk IDProdaje, ppmp.brojracuna BrojRacuna, ppmp.valuta Valuta, ppmp.datum Datum, ppmp.vreme Vreme, ppmp.kasir Prodavac, \r\n                            ppmp.kasa Kasa, ppmp.prodavnica Prodavnica, ppmp.iznos Iznos, ppmp.popust PopustIznos, ppmp.tipkartice TipKarticeNaziv, ppmp.brojkartice SifraKartice, \r\n                            ppmp.barkodkartice BarkodKartice, ppmp.korisniksakartice KorinikSaKartice, ppmp.komitentkartice KomitentKartice, ppmp.datumrodjenja DatumRodjenja,\r\n                            ppmp.kljucstavke IDStavke, ppmp.artsifra SifraArtUsl, ppmp.artnaziv NazivArtUsl, ppmp.jdm JDM, ppmp.kol Kolicina, ppmp.cena Cena, \r\n                            ppmp.popuststav PopustStavke, ppmp.brojbodova BrojBodova, \r\n                            (select racun_fisk.brojfiskracuna from dba.racun_fisk where racun_fisk.racunsk=ppmp.kljucracuna) BrojFiskala, \r\n                            if ppmp.fr = 'R' then \r\n                                ppmp.kljucracuna \r\n                            else \r\n                                (select operdok.operdoksk from dba.stavkaoperdok key join dba.stavkaoperdok_operdok key join dba.operdok key join dba.vrstadok key join dba.tipdok \r\n                                where left(tipdok.sifra,6)='PRFAKT' and stavkaoperdok.stavkaoperdoksk=ppmp.kljucstavke) \r\n                            endif IDDokumenta, \r\n                            ppmp.kljucracuna IDRacuna, \r\n                            if ppmp.kol < 0 then \r\n                                (select racun.poracunu from dba.racun where racun.racunsk=ppmp.kljucracuna) \r\n                            else NULL endif IDPoRacunu, \r\n                            if ppmp.kol < 0 then\r\n                                (select racun.jsonbenefits from dba.racun where racun.racunsk=ppmp.kljucracuna) \r\n                            else NULL endif Benefiti, \r\n                            if ppmp.fr = 'R' then \r\n                                (select qrcode from dba.racun_fisk where racun_fisk.racunsk=ppmp.kljucracuna) \r\n                            else \r\n                                (select qrcode from dba.racun_fisk join dba.racunpooperdok on racun_fisk.racunsk=racunpooperdok.racunsk where racunpooperdok.operdoksk=IDDokumenta)  \r\n                            endif qrcode, \r\n                            ppmp.fr fr     \r\n                            from dba.prodajapomp ppmp where 1=1 ";
       
-      if (SifraKartice != "")
-        whereStr = whereStr + " and (SifraKartice='" + SifraKartice + "')";
-      if (Barkod != "")
-        whereStr = whereStr + " and (BarkodKartice='" + Barkod + "')";
-      if (BrojRacuna != "")
-        whereStr = whereStr + " and (BrojRacuna='" + BrojRacuna + "')";
+      if (SifraKartice != "") {
+        whereStr = whereStr + " and (SifraKartice=?)";
+        command.Parameters.AddWithValue("SifraKartice", SifraKartice);
+      }
+      if (Barkod != "") {
+        whereStr = whereStr + " and (BarkodKartice=?)";
+        command.Parameters.AddWithValue("Barkod", Barkod);
+      }
+      if (BrojRacuna != "") {
+        whereStr = whereStr + " and (BrojRacuna=?)";
+        command.Parameters.AddWithValue("BrojRacuna", BrojRacuna);
+      }
       if (Uslov != "")
         whereStr = whereStr + " and (" + Uslov + ")";
       cmdText = cmdText + whereStr;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet prodaja = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet prodaja = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(prodaja);
       return prodaja;
     }
     
@@ -1356,19 +1513,29 @@ namespace Alnenor.CPop97.FOP {
       String BrojRacuna = "", String SifraKartice = "", String Barkod = "",  String Uslov = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select ppmp.prodajapompsk, coalesce(ppmp.brojracuna,sf_brojdok('racun',racun.racunsk,'B')) BrojRacuna, \r\n                            coalesce(ppmp.valuta,(select oznaka from dba.valuta where glavna='D')) Valuta, coalesce(ppmp.datum,date(racun.datumvreme)) Datum, \r\n                            coalesce(ppmp.vreme,cast(racun.datumvreme as time)) Vreme, coalesce(ppmp.kasir,(select anal.naziv from dba.anal \r\n                            where anal.analsk=racun.kasir)) Prodavac, kasa.naziv Kasa, \r\n                            (select anal.naziv from dba.anal where anal.komsk=kasa.komsk) Prodavnica, \r\n                            (select sum(st.kol*st.cena*(100-st.popust)/100) from dba.stavkaracun st where st.racunsk=racun.racunsk) Iznos, \r\n                            (select sum(st.kol*st.cena*st.popust/100) from dba.stavkaracun st where st.racunsk=racun.racunsk) PopustIznos, \r\n                            ppmp.tipkartice TipKarticeNaziv, ppmp.brojkartice SifraKartice, ppmp.barkodkartice BarKodKartice, \r\n                            ppmp.KorisnikSaKartice KorisnikSaKartice, ppmp.KomitentKartice KomitentKartice, ppmp.DatumRodjenja DatumRodjenja, \r\n                            stavkaracun.stavkaracunsk IDStavke, artikal.sifra SifraArtUsl, artikal.naziv NazivArtUsl, \r\n                            (select jedm.oznaka from dba.jedm where jedm.jedmsk=artikal.osnjedm) JDM, stavkaracun.kol Kolicina, \r\n                            stavkaracun.cena Cena, stavkaracun.popust PopustStavke, ppmp.brojbodova BrojBodova,   \r\n                            (select racun_fisk.brojfiskracuna from dba.racun_fisk where racun_fisk.racunsk=ppmp.kljucracuna) BrojFiskala, \r\n                            if ppmp.fr = 'R' then \r\n                                ppmp.kljucracuna \r\n                            else \r\n                                (select operdok.operdoksk from dba.stavkaoperdok key join dba.stavkaoperdok_operdok key join dba.operdok key join dba.vrstadok key join dba.tipdok \r\n                                where left(tipdok.sifra,6)='PRFAKT' and stavkaoperdok.stavkaoperdoksk=ppmp.kljucstavke) \r\n                            endif IDDokumenta, \r\n                            stavkaracun.racunsk IDRacuna, \r\n                            if racun.status<>'R' then racun.poracunu else NULL endif IDPoRacunu,  \r\n                            if ppmp.kol < 0 then\r\n                                (select racun.jsonbenefits from dba.racun where racun.racunsk=ppmp.kljucracuna) \r\n                            else NULL endif Benefiti \r\n                            from dba.stavkaracun left outer join dba.prodajapomp ppmp on stavkaracun.stavkaracunsk=ppmp.kljucstavke, \r\n                            dba.artikal, dba.racun, dba.kasa \r\n                            where artikal.artikalsk=stavkaracun.artikalsk and racun.racunsk=stavkaracun.racunsk and racun.kasask=kasa.kasask ";
       
-      if (SifraKartice != "")
-        whereStr = whereStr + " and (SifraKartice='" + SifraKartice + "')";
-      if (Barkod != "")
-        whereStr = whereStr + " and (BarkodKartice='" + Barkod + "')";
-      if (BrojRacuna != "")
-        whereStr = whereStr + " and (BrojRacuna='" + BrojRacuna + "')";
+      if (SifraKartice != "") {
+        whereStr = whereStr + " and (SifraKartice=?)";
+        command.Parameters.AddWithValue("SifraKartice", SifraKartice);
+      }
+      if (Barkod != "") {
+        whereStr = whereStr + " and (BarkodKartice=?)";
+        command.Parameters.AddWithValue("Barkod", Barkod);
+      }
+      if (BrojRacuna != "") {
+        whereStr = whereStr + " and (BrojRacuna=?)";
+        command.Parameters.AddWithValue("BrojRacuna", BrojRacuna);
+      }
       if (Uslov != "")
         whereStr = whereStr + " and (" + Uslov + ")";
       cmdText = cmdText + whereStr;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet prodaja = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet prodaja = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(prodaja);
       return prodaja;
     }
     
@@ -1679,16 +1846,22 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsUbaciWebQRScanKorisnik('" + email + "', '" + lozinka + "', '" +  
-        pib + "', '" + nazivfirme + "', '" +
-        kontakt + "', '" + token + "') from sys.dummy;";
+      String cmdText = "select sf_wsUbaciWebQRScanKorisnik(?, ?, ?, ?, ?, ?) from sys.dummy;";
       String logText = "select sf_wsUbaciWebQRScanKorisnik('" + email + "', '***', '" + pib + "', '" + nazivfirme + "', '" + kontakt + "', '" + token + "') from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, logText);
       if (DBData.ProveriInsDelUpd(cmdText)) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("email", email);
+      command.Parameters.AddWithValue("lozinka", lozinka);
+      command.Parameters.AddWithValue("pib", pib);
+      command.Parameters.AddWithValue("nazivfirme", nazivfirme);
+      command.Parameters.AddWithValue("kontakt", kontakt);
+      command.Parameters.AddWithValue("token", token);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2003,22 +2176,32 @@ namespace Alnenor.CPop97.FOP {
       String cmdText;
       Object o = null;
       if (valdok != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valdok + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand valdokCommand = new OdbcCommand(cmdText, dbConn);
+        valdokCommand.Parameters.AddWithValue("valdok", valdok);
+        o = valdokCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) valdok = o.ToString(); else valdok = "NULL";
       } else valdok = "NULL";
       if (valprik != "") {
-        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='" + valprik + "'";
+        cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand valprikCommand = new OdbcCommand(cmdText, dbConn);
+        valprikCommand.Parameters.AddWithValue("valprik", valprik);
+        o = valprikCommand.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) valprik = o.ToString(); else valprik = "NULL";
       } else valprik = "NULL";
       if (kd != "D") kd = "K";
       if (zr != "R") zr = "Z";
-      cmdText = "call dba.SP_RocValuteBrDanaNaplate('" + zr + "','" + kd + "','" + datumod + "','" + datumdo + "'," + valprik + "," + valdok + ");";
+      cmdText = "call dba.SP_RocValuteBrDanaNaplate('" + zr + "','" + kd + "',?,?," + valprik + "," + valdok + ");";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet rocvaluta = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("datumod", datumod);
+      command.Parameters.AddWithValue("datumdo", datumdo);
+      DataSet rocvaluta = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(rocvaluta);
       return rocvaluta;
     }
     
