@@ -54,7 +54,7 @@ namespace Alnenor.Tests
                 prezime = "Anic", ime = "Ana", imeoca = "Marko", mesto = "12", adresa = "Glavna 1", tel = "011", tel2 = "064",
                 email = "ana@x.rs", pol = "Z", jmbg = "0105990",
             });
-            Assert.Equal("select sf_wslubacikartkup(3, 'KK001', '8600001', 'Ana Anic', 'D', NULL, '1990-05-01', 'Anic', 'Ana', 'Marko', 12, "
+            Assert.Equal("select sf_wslubacikartkup('3', 'KK001', '8600001', 'Ana Anic', 'D', NULL, '1990-05-01', 'Anic', 'Ana', 'Marko', '12', "
                 + "'Glavna 1', '011', '064', 'ana@x.rs', 'Z', '0105990') from sys.dummy;", key);
         }
 

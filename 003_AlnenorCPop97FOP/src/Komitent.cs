@@ -111,7 +111,7 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "select sf_wsubacikomitenta(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sifra, naziv, pib, adresa, postbr, mesto, tel, fax, mail, tekuci, rabatk, rabatd, rokplacanjakupcu, pravnofizicko, mb))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
@@ -156,7 +156,7 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "select sf_wsubacikomitentafl(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sifra, prezime, imeoca, ime, jmbg, adresa, postbr, mesto, tel, fax, mail, pol))) {
         return "Nedozvoljeni argumenti !!!";
       }
 
@@ -238,7 +238,7 @@ namespace Alnenor.CPop97.FOP {
 
       Object o = null;
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, kljuc, sifra, naziv, pib, adresa, postbr, mesto, tel, fax, mail, tekuci, rabatk, rabatd, rokplacanjakupcu, pravnofizicko, mb))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
@@ -283,7 +283,7 @@ namespace Alnenor.CPop97.FOP {
 
       Object o = null;
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, kljuc, sifra, prezime, imeoca, ime, jmbg, adresa, postbr, mesto, tel, fax, mail, pol))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
@@ -361,7 +361,7 @@ namespace Alnenor.CPop97.FOP {
 
       Object o = null;
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, kljuc))) {
         return "Nedozvoljeni argumenti !!!";
       }
 
@@ -755,19 +755,23 @@ namespace Alnenor.CPop97.FOP {
       String sifra = "", String naziv = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select agent.agentsk ID, anal.analsk, agent.sifra, agent.naziv from dba.agent key join dba.anal where agent.agentsk is not null";
       DataSet agenti;
       if (sifra != "") {
-        if (sifra[0].ToString() == "%" || sifra[sifra.Length-1].ToString() == "%") whereStr = whereStr + " and agent.sifra like '" + sifra + "%'";
-        else whereStr = whereStr + " and agent.sifra = '" + sifra + "'";
+        if (sifra[0].ToString() == "%" || sifra[sifra.Length-1].ToString() == "%") { whereStr = whereStr + " and agent.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+        else { whereStr = whereStr + " and agent.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
       }
       if (naziv != "") {
-        if (naziv[0].ToString() == "%" || naziv[naziv.Length-1].ToString() == "%") whereStr = whereStr + " and agent.naziv like '" + naziv + "%'";
-        else whereStr = whereStr + " and agent.naziv = '" + naziv + "'";
+        if (naziv[0].ToString() == "%" || naziv[naziv.Length-1].ToString() == "%") { whereStr = whereStr + " and agent.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+        else { whereStr = whereStr + " and agent.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
       }
       cmdText = cmdText + whereStr;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      agenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      agenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(agenti);
       return agenti;
     }
 
@@ -845,21 +849,25 @@ namespace Alnenor.CPop97.FOP {
       String sifra = "", String naziv = "", String pib="", String ID = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select kom.komsk ID, (select anal.analsk from dba.anal where anal.komsk=kom.komsk) AnalID, \r\n                            kom.sifra, kom.naziv interninaziv, kom.slob_kol_1, kom.slob_kol_2, kom.slob_kol_3,\r\n                            kom.slob_kol_4, kom.slob_kol_5, kom.slob_kol_6, kom.slob_kol_7, kom.slob_kol_8, kom.slob_kol_9, kom.centrala \r\n                from dba.kom where kom.tip='E'";
       DataSet komitenti;
-      if (ID != "") whereStr = whereStr + " and kom.komsk=" + ID;
+      if (ID != "") { whereStr = whereStr + " and kom.komsk=?"; command.Parameters.AddWithValue("ID", ID); }
       if (sifra != "") {
-        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") whereStr = whereStr + " and kom.sifra like '" + sifra + "%'";
-        else whereStr = whereStr + " and kom.sifra = '" + sifra + "'";
+        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { whereStr = whereStr + " and kom.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+        else { whereStr = whereStr + " and kom.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
       }
       if (naziv != "") {
-        if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") whereStr = whereStr + " and kom.naziv like '" + naziv + "%'";
-        else whereStr = whereStr + " and kom.naziv = '" + naziv + "'";
+        if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { whereStr = whereStr + " and kom.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+        else { whereStr = whereStr + " and kom.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
       }
-      if (pib != "") whereStr = whereStr + " and kom.regbroj='" + pib + "'";
+      if (pib != "") { whereStr = whereStr + " and kom.regbroj=?"; command.Parameters.AddWithValue("pib", pib); }
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
       return komitenti;
     }
 
@@ -1375,17 +1383,33 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      if (komitent == "") komitent = "NULL";
-      if (mesto == "") mesto = "NULL";
-      String cmdText = "select sf_wslubacikartkup(" + tip + ", '" + sifra + "', '" + barkod + "', '" + naziv + "', '" + aktivna + "', " + komitent + ", '" + datrodj + "', '" + prezime + 
-        "', '" + ime + "', '" + imeoca + "', " + mesto + ", '" + adresa + "', '" + tel + "', '" + tel2 + "', '" +  
-        email + "', '" + pol + "', '" + jmbg + "') from sys.dummy;";
+      String cmdText = "select sf_wslubacikartkup(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, tip, sifra, barkod, naziv, aktivna, komitent, datrodj, prezime, ime, imeoca, mesto, adresa, tel, tel2, email, pol, jmbg))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      // prazni komitent i mesto idu kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("tip", tip);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("barkod", barkod);
+      command.Parameters.AddWithValue("naziv", naziv);
+      command.Parameters.AddWithValue("aktivna", aktivna);
+      command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
+      command.Parameters.AddWithValue("datrodj", datrodj);
+      command.Parameters.AddWithValue("prezime", prezime);
+      command.Parameters.AddWithValue("ime", ime);
+      command.Parameters.AddWithValue("imeoca", imeoca);
+      command.Parameters.AddWithValue("mesto", mesto == "" ? (object)DBNull.Value : mesto);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("tel2", tel2);
+      command.Parameters.AddWithValue("email", email);
+      command.Parameters.AddWithValue("pol", pol);
+      command.Parameters.AddWithValue("jmbg", jmbg);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
         }
       catch (Exception e) {
@@ -1399,19 +1423,34 @@ namespace Alnenor.CPop97.FOP {
       String adresa, String tel, String tel2, String email, String pol, String jmbg) {
       Object o = null;
 
-      if (komitent == "") komitent = "NULL";
-      if (mesto == "") mesto = "NULL";
-      String cmdText = "select sf_wslazurkartkup('" + kljuc + "', " + tip + ", '" + sifra + "', '" + barkod + "', '" +  
-        naziv + "', '" + aktivna + "', " + komitent + ", '" + datrodj + "', '" + prezime + "', '" + ime + "', '" + imeoca + "', " + 
-        mesto + ", '" + adresa + "', '" + tel + "', '" + tel2 + "', '" +  
-        email + "', '" + pol + "', '" + jmbg + 
-        "') from sys.dummy;";
+      String cmdText = "select sf_wslazurkartkup(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, kljuc, tip, sifra, barkod, naziv, aktivna, komitent, datrodj, prezime, ime, imeoca, mesto, adresa, tel, tel2, email, pol, jmbg))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      // prazni komitent i mesto idu kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("kljuc", kljuc);
+      command.Parameters.AddWithValue("tip", tip);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("barkod", barkod);
+      command.Parameters.AddWithValue("naziv", naziv);
+      command.Parameters.AddWithValue("aktivna", aktivna);
+      command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
+      command.Parameters.AddWithValue("datrodj", datrodj);
+      command.Parameters.AddWithValue("prezime", prezime);
+      command.Parameters.AddWithValue("ime", ime);
+      command.Parameters.AddWithValue("imeoca", imeoca);
+      command.Parameters.AddWithValue("mesto", mesto == "" ? (object)DBNull.Value : mesto);
+      command.Parameters.AddWithValue("adresa", adresa);
+      command.Parameters.AddWithValue("tel", tel);
+      command.Parameters.AddWithValue("tel2", tel2);
+      command.Parameters.AddWithValue("email", email);
+      command.Parameters.AddWithValue("pol", pol);
+      command.Parameters.AddWithValue("jmbg", jmbg);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         kljuc = o.ToString();
         }
       catch (Exception e) {
@@ -1421,15 +1460,18 @@ namespace Alnenor.CPop97.FOP {
     }
   
     public static String LIzbaciKartKup(System.Data.Odbc.OdbcConnection dbConn, String kljuc) {
-      String cmdText = "select sf_wslizbacikartkup('" + kljuc + "') from sys.dummy;";
+      String cmdText = "select sf_wslizbacikartkup(?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, kljuc))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("kljuc", kljuc);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         kljuc = o.ToString();
         }
       catch (Exception e) {
@@ -1585,6 +1627,7 @@ namespace Alnenor.CPop97.FOP {
       String OdDatuma = "", String DoDatuma = "", String MBP = "", String Uslov = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
 
       if (OdDatuma == "" && DoDatuma == "") {
         cmdText = 
@@ -1593,15 +1636,22 @@ namespace Alnenor.CPop97.FOP {
         if (OdDatuma == "") OdDatuma = "1951-01-01";
         if (DoDatuma == "") DoDatuma = "2049-12-31";
         cmdText =
-          "select radnik.mbp mbp, lice.prezime prezime, lice.ime ime, sum(v.niznos) suma  \r\n                            from dba.V_ObracunLDPoMesecimaSaAkon v join dba.radina on v.radinask=radina.radinask key join dba.radnik key join dba.lice \r\n                            where v.niznos is not null and v.oddatuma >= '" + OdDatuma + "' and v.dodatuma <= '" + DoDatuma + "' ";
+          "select radnik.mbp mbp, lice.prezime prezime, lice.ime ime, sum(v.niznos) suma  \r\n                            from dba.V_ObracunLDPoMesecimaSaAkon v join dba.radina on v.radinask=radina.radinask key join dba.radnik key join dba.lice \r\n                            where v.niznos is not null and v.oddatuma >= ? and v.dodatuma <= ? ";
+        command.Parameters.AddWithValue("OdDatuma", OdDatuma);
+        command.Parameters.AddWithValue("DoDatuma", DoDatuma);
       }
-      if (MBP != "")
-        whereStr = whereStr + " and (mbp='" + MBP + "')";
+      if (MBP != "") {
+        whereStr = whereStr + " and (mbp=?)";
+        command.Parameters.AddWithValue("MBP", MBP);
+      }
       if (Uslov != "")
         whereStr = whereStr + " and (" + Uslov + ")";
       cmdText = cmdText + whereStr + " group by mbp, prezime, ime order by mbp";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet radnici = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet radnici = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(radnici);
       return radnici;
     }
 
@@ -1768,16 +1818,24 @@ namespace Alnenor.CPop97.FOP {
       String mbp = "", String kritobrldsk = "", String uslov = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "SELECT radnisati.radnisatisk, radnik.mbp, lice.prezime, lice.ime, radnisati.licesk, radnisati.dum, radnisati.datum,   \r\n                        radnisati.fleg, radnisati.kritobrldsk, (select naziv from dba.kritobrld where kritobrldsk= radnisati.kritobrldsk) nazivkrit, \r\n                        radnisati.troskovno_mesto TrosMes, d1, d2, d3, d4, d5, d6, d7, d8, d9, d10, d11, d12, d13, d14, d15, d16, d17, d18, d19, d20, d21,\r\n                        d22, d23, d24, d25, d26, d27, d28, d29, d30, d31 \r\n                        FROM dba.radnisati key join dba.lice key join dba.radnik  \r\n                        WHERE ( lice.licesk = radnisati.licesk )";
-      if (mbp != "")
-        whereStr = whereStr + " and radnik.mbp='" + mbp + "'";
-      if (kritobrldsk != "")
-        whereStr = whereStr + " and radnisati.kritobrldsk=" + kritobrldsk;
+      if (mbp != "") {
+        whereStr = whereStr + " and radnik.mbp=?";
+        command.Parameters.AddWithValue("mbp", mbp);
+      }
+      if (kritobrldsk != "") {
+        whereStr = whereStr + " and radnisati.kritobrldsk=?";
+        command.Parameters.AddWithValue("kritobrldsk", kritobrldsk);
+      }
       if (uslov != "")
         whereStr = whereStr + " and (" + uslov + ")";
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet rsati = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet rsati = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(rsati);
       return rsati;
     }
     
@@ -1785,12 +1843,16 @@ namespace Alnenor.CPop97.FOP {
       String karnet = "", String uslov = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select tip.rbr tiprbr, tip.naziv tipnaziv, tip.opis tipopis, krit.kritobrldsk, krit.naziv kritnaziv, krit.oddatuma, krit.dodatuma, krit.karnet\r\n                         from dba.TipKriterijumaLD tip key join dba.KritObrLD krit where (1=1)";
-      if (karnet != "") whereStr = whereStr + " and krit.karnet=" + "'" + karnet + "'";
+      if (karnet != "") { whereStr = whereStr + " and krit.karnet=?"; command.Parameters.AddWithValue("karnet", karnet); }
       if (uslov != "") whereStr = whereStr + " and (" + uslov + ")";
       cmdText = cmdText + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet kritobr = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet kritobr = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(kritobr);
       return kritobr;
     }
 
@@ -1798,22 +1860,26 @@ namespace Alnenor.CPop97.FOP {
       String sifra = "", String naziv = "", String pib="", String ID = "") {
       String cmdText;
       String whereStr = "";
+      OdbcCommand command = new OdbcCommand();
       cmdText = "select lice.prezime Prezime, lice.ime Ime, licezakontakt.lokacija Lokacija, licezakontakt.tel Tel, licezakontakt.fax Fax, licezakontakt.email Email, \r\n                           licezakontakt.zafakture ZaFakture, kom.sifra SifraKom, kom.naziv NazivKom, kom.regbroj PIB, kom.komsk IDKom \r\n                           from dba.lice key join dba.LiceZaKontakt key join dba.kom ";
-      if (ID != "") { if (whereStr != "") whereStr += " and "; whereStr = whereStr + "kom.komsk=" + ID; }
+      if (ID != "") { if (whereStr != "") whereStr += " and "; whereStr = whereStr + "kom.komsk=?"; command.Parameters.AddWithValue("ID", ID); }
       if (sifra != "") {
         if (whereStr != "") whereStr += " and ";
-        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") whereStr = whereStr + "kom.sifra like '" + sifra + "%'";
-        else whereStr = whereStr + "kom.sifra = '" + sifra + "'";
+        if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { whereStr = whereStr + "kom.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+        else { whereStr = whereStr + "kom.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
       }
       if (naziv != "") {
         if (whereStr != "") whereStr += " and ";
-        if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") whereStr = whereStr + "kom.naziv like '" + naziv + "%'";
-        else whereStr = whereStr + "kom.naziv = '" + naziv + "'";
+        if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { whereStr = whereStr + "kom.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+        else { whereStr = whereStr + "kom.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
       }
-      if (pib != "") { if (whereStr != "") whereStr += " and "; whereStr = whereStr + "kom.regbroj='" + pib + "'"; }
+      if (pib != "") { if (whereStr != "") whereStr += " and "; whereStr = whereStr + "kom.regbroj=?"; command.Parameters.AddWithValue("pib", pib); }
       if (whereStr != "") cmdText = cmdText + " WHERE " + whereStr + ";";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet komitenti = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet komitenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
       return komitenti;
     }
 
@@ -1849,7 +1915,7 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "select sf_wsUbaciWebQRScanKorisnik(?, ?, ?, ?, ?, ?) from sys.dummy;";
       String logText = "select sf_wsUbaciWebQRScanKorisnik('" + email + "', '***', '" + pib + "', '" + nazivfirme + "', '" + kontakt + "', '" + token + "') from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, logText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, email, lozinka, pib, nazivfirme, kontakt, token))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText, dbConn);
