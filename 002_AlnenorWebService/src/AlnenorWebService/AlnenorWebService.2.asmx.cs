@@ -39,6 +39,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -68,6 +69,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -97,6 +99,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -126,6 +129,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -155,6 +159,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -184,6 +189,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -213,6 +219,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -242,6 +249,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -312,6 +320,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -341,6 +350,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -370,6 +380,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -399,6 +410,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -428,6 +440,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -457,6 +470,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -486,6 +500,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -516,6 +531,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -545,6 +561,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -574,6 +591,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -603,6 +621,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -632,6 +651,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -661,6 +681,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -691,6 +712,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -720,6 +742,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -749,6 +772,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -778,6 +802,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -807,6 +832,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -836,6 +862,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -866,6 +893,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -895,6 +923,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -924,6 +953,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -953,6 +983,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -982,6 +1013,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -1011,6 +1043,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {

@@ -46,6 +46,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -77,6 +78,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -111,6 +113,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -145,6 +148,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -187,6 +191,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -222,6 +227,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -257,6 +263,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -297,6 +304,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -336,6 +344,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -438,6 +447,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -542,6 +552,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -573,6 +584,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -609,6 +621,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -643,6 +656,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -673,6 +687,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -703,6 +718,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -733,6 +749,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -763,6 +780,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -793,6 +811,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -823,6 +842,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -853,6 +873,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -883,6 +904,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -913,6 +935,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -946,6 +969,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -978,6 +1002,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1010,6 +1035,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1040,6 +1066,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1070,6 +1097,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1102,6 +1130,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1132,6 +1161,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1162,6 +1192,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1193,6 +1224,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1222,6 +1254,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1255,6 +1288,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1288,6 +1322,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1317,6 +1352,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {
@@ -1346,6 +1382,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 lsErr = ex.Message;
+                throw;
             }
             finally
             {

@@ -26,6 +26,7 @@ namespace AlnenorWebService {
             }
             catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             }
             finally {
                 if (dbConSlovo != null) {
@@ -48,6 +49,7 @@ namespace AlnenorWebService {
                 dsSlovo = Komitent.DajWebQRScanObavestenja(dbConSlovo, korisniksk, token);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -69,6 +71,7 @@ namespace AlnenorWebService {
                 retobavestenjesk = Komitent.AzurWebQRScanObavestenjeProcitano(dbConSlovo, obavestenjesk, korisniksk, token, procitano);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -94,6 +97,7 @@ namespace AlnenorWebService {
                 artsk = Artikal.UbaciVredSvojArt(dbConSlovo, IDArtikla, IDSvojArt, IDVredSvojArt, vrednost, jdm);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -114,6 +118,7 @@ namespace AlnenorWebService {
                 kljuc = Artikal.AzurVredSvojArt(dbConSlovo, kljuc, IDSvojArt, IDVredSvojArt, vrednost, jdm);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -135,6 +140,7 @@ namespace AlnenorWebService {
                 artsk = Artikal.IzbaciVredSvojArt(dbConSlovo, IDVredSvojArt);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -160,6 +166,7 @@ namespace AlnenorWebService {
                 artsk = Komitent.UbaciAnalitiku(dbConSlovo, NazivVrste, Sifra, Naziv);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -180,6 +187,7 @@ namespace AlnenorWebService {
                 analsk = Komitent.AzurAnalitiku(dbConSlovo, analsk, Sifra, Naziv);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -201,6 +209,7 @@ namespace AlnenorWebService {
                 artsk = Komitent.IzbaciAnalitiku(dbConSlovo, analsk);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -226,6 +235,7 @@ namespace AlnenorWebService {
                 artsk = TipVrstaDok.UbaciWebDashboardKorisnik(dbConSlovo, pib, username, lozinka, ipadresa, rola);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -246,6 +256,7 @@ namespace AlnenorWebService {
                 korisniksk = TipVrstaDok.AzurWebDashboardKorisnik(dbConSlovo, korisniksk, username, lozinka, tipazur);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -267,6 +278,7 @@ namespace AlnenorWebService {
                 artsk = TipVrstaDok.UbaciWebDashboardIzvestaj(dbConSlovo, naziv, metoda);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -287,6 +299,7 @@ namespace AlnenorWebService {
                 korisniksk = TipVrstaDok.UbaciWebDashboardIzvestajiKorisnika(dbConSlovo, korisniksk, izvestajsk);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -308,6 +321,7 @@ namespace AlnenorWebService {
                 dsTranspInfos = TipVrstaDok.DajWebDashboardKorisnik(dbConSlovo, korisniksk);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -329,6 +343,7 @@ namespace AlnenorWebService {
                 dsTranspInfos = TipVrstaDok.DajWebDashboardIzvestajeKorisnika(dbConSlovo, korisniksk);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -354,6 +369,7 @@ namespace AlnenorWebService {
             }
             catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             }
             finally {
                 if (dbConSlovo != null) {
@@ -376,6 +392,7 @@ namespace AlnenorWebService {
                 dsSlovo = Dokument.DajZagZahZaServis(dbConSlovo, kljucdok, brojdokb, vrsta, datum, kom, mag, kre, valuta, cbf, prokmag, zavrsen, primljeno, prioritet, paritet, mestoisporuke, adresaisporuke, telkomitenta, licepodnzaht, orgjedkom, zahtevprimio, licezakontakt);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -397,6 +414,7 @@ namespace AlnenorWebService {
                 retkljuc = Dokument.AzurZagZahZaServis(dbConSlovo, kljuc, vrstadokumenta, datum, komitent, magacin, kreator, valuta, cbf, prokmag, zavrsen, napomena, primljeno, prioritet, paritet, mestoisporuke, adresaisporuke, telkomitenta, licepodnzaht, orgjedkom, zahtevprimio, licezakontakt);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -418,6 +436,7 @@ namespace AlnenorWebService {
                 artsk = Dokument.UbaciStavZahZaServis(dbConSlovo, kljucdok, sifra, naziv, kol, napomena, napomenaserv, status, oznakadokkom);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -439,6 +458,7 @@ namespace AlnenorWebService {
                 dsSlovo = Dokument.DajStavZahZaServis(dbConSlovo, kljucdok, brojdokb, kljucstav, vrsta, datum, sifra, naziv, mesto, dokkupca);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -460,6 +480,7 @@ namespace AlnenorWebService {
                 dsSlovo = Dokument.DajZakStavZahZaServis(dbConSlovo, kljucdok, brojdokb, kljucstav, vrsta, datum, sifra, naziv, mesto, dokkupca);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -481,6 +502,7 @@ namespace AlnenorWebService {
                 retkljuc = Dokument.AzurStavZahZaServis(dbConSlovo, kljucstav, sifra, naziv, nazivartstampa, jedm, dokkupca, kol, napomena, napomenaserv, mesto);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -506,6 +528,7 @@ namespace AlnenorWebService {
                 artsk = Dokument.UbaciEkstDok(dbConSlovo, id, tabela, brojotp, datumotp, datoteka, urllink, opis, pd);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -527,6 +550,7 @@ namespace AlnenorWebService {
                 artsk = Dokument.IzbaciEkstDok(dbConSlovo, id);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -548,6 +572,7 @@ namespace AlnenorWebService {
                 dsSlovo = Dokument.PodaciEkstDok(dbConSlovo, id, iddokumenta, brojdok, datumdok);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -585,6 +610,7 @@ namespace AlnenorWebService {
                 dsNalOtpFennotro = Dokument.PodaciNalOtpFennotroSve(dbConSlovo);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -606,6 +632,7 @@ namespace AlnenorWebService {
                 dsNalOtpFennotro = Dokument.PodaciNalOtpFennotro(dbConSlovo);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -627,6 +654,7 @@ namespace AlnenorWebService {
                 dsSlovo = Dokument.PodaciStavNalOtpFennotro(dbConSlovo, brojdok);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -648,6 +676,7 @@ namespace AlnenorWebService {
                 retIDDok = Dokument.AzurStatusNalOtpFennotro(dbConSlovo, IDDok, status);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -671,6 +700,7 @@ namespace AlnenorWebService {
             }
             catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             }
             finally {
                 if (dbConSlovo != null) {
@@ -693,6 +723,7 @@ namespace AlnenorWebService {
                 retIDStav = Dokument.AzurStavIsporucenaKol(dbConSlovo, IDStav, kolicina);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);
@@ -718,6 +749,7 @@ namespace AlnenorWebService {
                 dsTranspInfos = Dokument.TranspInfoSaDokPlusPlus(dbConSlovo, brojdok);
             } catch (Exception ex) {
                 errString = ex.Message;
+                throw;
             } finally {
                 if (dbConSlovo != null) {
                     DBConnection.Disconnect(dbConSlovo);

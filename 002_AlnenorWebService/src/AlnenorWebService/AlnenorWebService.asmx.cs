@@ -47,6 +47,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -75,6 +76,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -103,6 +105,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -131,6 +134,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -159,6 +163,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -187,6 +192,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -215,6 +221,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -243,6 +250,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -271,6 +279,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -299,6 +308,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -327,6 +337,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -355,6 +366,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -383,6 +395,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -411,6 +424,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -439,6 +453,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -467,6 +482,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -495,6 +511,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -523,6 +540,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -551,6 +569,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -579,6 +598,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -607,6 +627,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -635,6 +656,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -663,6 +685,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -691,6 +714,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -719,6 +743,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -747,6 +772,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -775,6 +801,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -803,6 +830,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -831,6 +859,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -859,6 +888,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -887,6 +917,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -915,6 +946,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -943,6 +975,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -971,6 +1004,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -999,6 +1033,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -1027,6 +1062,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -1055,6 +1091,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {
@@ -1083,6 +1120,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 errMessage = ex.Message;
+                throw;
             }
             finally
             {

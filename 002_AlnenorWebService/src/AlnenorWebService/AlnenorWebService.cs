@@ -32,6 +32,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -62,6 +63,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -93,6 +95,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -123,6 +126,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -153,6 +157,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -183,6 +188,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -214,6 +220,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -244,6 +251,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -275,6 +283,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -306,6 +315,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -337,6 +347,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -368,6 +379,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -400,6 +412,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -430,6 +443,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -461,6 +475,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -492,6 +507,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -523,6 +539,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -553,6 +570,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -584,6 +602,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -618,6 +637,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -651,6 +671,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -682,6 +703,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -713,6 +735,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -744,6 +767,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -775,6 +799,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -808,6 +833,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -839,6 +865,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -871,6 +898,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -902,6 +930,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -935,6 +964,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -967,6 +997,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -998,6 +1029,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -1029,6 +1061,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -1061,6 +1094,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -1093,6 +1127,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {
@@ -1125,6 +1160,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 strERR = ex.Message;
+                throw;
             }
             finally
             {

@@ -30,6 +30,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -58,6 +59,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -86,6 +88,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -113,6 +116,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -140,6 +144,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -167,6 +172,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -195,6 +201,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -304,6 +311,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -332,6 +340,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -360,6 +369,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -389,6 +399,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -417,6 +428,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -445,6 +457,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -473,6 +486,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -556,6 +570,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -584,6 +599,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -612,6 +628,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -640,6 +657,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -668,6 +686,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -696,6 +715,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -724,6 +744,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -752,6 +773,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -780,6 +802,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -808,6 +831,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -836,6 +860,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -864,6 +889,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -892,6 +918,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -948,6 +975,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -975,6 +1003,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {
@@ -1002,6 +1031,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 strError = e.Message;
+                throw;
             }
             finally
             {

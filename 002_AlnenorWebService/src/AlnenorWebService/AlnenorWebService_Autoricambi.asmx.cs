@@ -77,8 +77,8 @@ namespace AlnenorWebService
 
             string err = string.Empty;
 
-            // On any failure the caller gets null instead of a DataSet, and the exception does not
-            // reach the client.
+            // On any failure the exception reaches the client as a fault, after the connection is
+            // closed.
             try
             {
                 // Each call opens its own connection; nothing is shared between requests.
@@ -90,6 +90,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 err = e.Message;
+                throw;
             }
             finally
             {
@@ -125,6 +126,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 err = e.Message;
+                throw;
             }
             finally
             {
@@ -157,6 +159,7 @@ namespace AlnenorWebService
             catch (Exception e)
             {
                 err = e.Message;
+                throw;
             }
             finally
             {

@@ -32,6 +32,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -62,6 +63,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -93,6 +95,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -130,6 +133,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -158,6 +162,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -185,6 +190,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -237,6 +243,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -285,6 +292,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -334,6 +342,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -383,6 +392,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -412,6 +422,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -443,6 +454,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -515,6 +527,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -545,6 +558,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -574,6 +588,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -603,6 +618,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -632,6 +648,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -660,6 +677,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -688,6 +706,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -716,6 +735,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -761,6 +781,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -803,6 +824,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -831,6 +853,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -860,6 +883,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -888,6 +912,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -916,6 +941,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -947,6 +973,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -977,6 +1004,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -1020,6 +1048,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -1061,6 +1090,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
@@ -1097,6 +1127,7 @@ namespace AlnenorWebService
             catch (Exception E)
             {
                 ErrMsg = E.Message;
+                throw;
             }
             finally
             {
