@@ -39,6 +39,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -68,6 +69,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -97,6 +99,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -126,6 +129,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -155,6 +159,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -184,6 +189,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -213,6 +219,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -242,6 +249,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -317,6 +325,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -346,6 +355,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -375,6 +385,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -404,6 +415,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -433,6 +445,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -462,6 +475,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -491,6 +505,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -521,6 +536,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -550,6 +566,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -579,6 +596,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -608,6 +626,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -637,6 +656,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -666,6 +686,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -696,6 +717,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -725,6 +747,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -754,6 +777,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -783,6 +807,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -812,6 +837,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -841,6 +867,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -871,6 +898,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -900,6 +928,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -929,6 +958,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -958,6 +988,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -987,6 +1018,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
@@ -1016,6 +1048,7 @@ namespace AlnenorWebService
             catch (Exception ex)
             {
                 greska = ex.Message;
+                throw;
             }
             finally
             {
