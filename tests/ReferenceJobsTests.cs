@@ -38,6 +38,12 @@ namespace Alnenor.Tests
         }
 
         [Fact]
+        public void AnalyticAccountIsAddedWithTheCallersName()
+        {
+            Assert.Equal("select sf_wsUbaciAnalitiku('Agent', 'A1', 'O''Brien') from sys.dummy;", service.Text("UbaciAnalitiku", new { NazivVrste = "Agent", Sifra = "A1", Naziv = "O'Brien" }));
+        }
+
+        [Fact]
         public void ClientPaymentTermsAreReadForTheCallersClient()
         {
             string sql = service.Statement("DajUslovePlacanja", new { komid = "4217" });
@@ -155,6 +161,10 @@ namespace Alnenor.Tests
             {
                 email = "ana@x.rs", lozinka = "Tajna1", pib = "100200300", nazivfirme = "O'Brien doo", kontakt = "064111", token = "TK1",
             }));
+            Assert.Equal("select sf_wsAzurWebQRScanKorisnik('15','ana@x.rs', 'Tajna1', 'Tajna2', '100200300', 'O''Brien doo', '064111', 'TK1','P') from sys.dummy;", service.Text("AzurWebQRScanKorisnik", new
+            {
+                korisniksk = "15", email = "ana@x.rs", lozinka = "Tajna1", novalozinka = "Tajna2", pib = "100200300", nazivfirme = "O'Brien doo", kontakt = "064111", token = "TK1", tipazur = "P",
+            }));
         }
 
         [Fact]
@@ -201,6 +211,7 @@ namespace Alnenor.Tests
             Assert.Equal("select anal.analsk from dba.anal key join dba.kom where kom.regbroj = '100200300'", service.Text("DajAnalSKKomitenta", new { pib = "100200300", sifra = "K01", naziv = "Firma" }));
             Assert.Equal("select anal.analsk from dba.anal key join dba.kom where kom.sifra = 'K01'", service.Text("DajAnalSKKomitenta", new { sifra = "K01", naziv = "Firma" }));
             Assert.Equal("select anal.analsk from dba.anal key join dba.kom where kom.naziv = 'Firma'", service.Text("DajAnalSKKomitenta", new { naziv = "Firma" }));
+            Assert.Equal("select anal.analsk from dba.anal key join dba.kom where kom.naziv = 'O''Brien doo'", service.Text("DajAnalSKKomitenta", new { naziv = "O'Brien doo" }));
         }
 
         [Fact]

@@ -140,7 +140,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return returnID;
@@ -183,7 +183,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return returnID;
@@ -223,7 +223,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return returnID;
@@ -268,7 +268,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return kljuc;
@@ -310,7 +310,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return kljuc;
@@ -350,7 +350,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
       return kljuc;
     }
@@ -377,7 +377,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
       return kljuc;
     }
@@ -673,11 +673,15 @@ namespace Alnenor.CPop97.FOP {
       String analskStr = String.Empty;
       Object o = null;
       String cmdText;
-      if (pib != "") cmdText = "select anal.analsk from dba.anal key join dba.kom where kom.regbroj = '" + pib + "'";
-      else if (sifra != "") cmdText = "select anal.analsk from dba.anal key join dba.kom where kom.sifra = '" + sifra + "'";
-      else cmdText = "select anal.analsk from dba.anal key join dba.kom where kom.naziv = '" + naziv + "'";
+      OdbcCommand command = new OdbcCommand();
+      if (pib != "") { cmdText = "select anal.analsk from dba.anal key join dba.kom where kom.regbroj = ?"; command.Parameters.AddWithValue("pib", pib); }
+      else if (sifra != "") { cmdText = "select anal.analsk from dba.anal key join dba.kom where kom.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
+      else { cmdText = "select anal.analsk from dba.anal key join dba.kom where kom.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
       DBData.UpisiUDBLog(dbConn, cmdText);
-      o = DBData.UzmiScalar(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      o = command.ExecuteScalar();
+      if (o == DBNull.Value) o = null;
       if (o != null) {
         analskStr = o.ToString();
       }
@@ -809,7 +813,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return returnID;
@@ -897,7 +901,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return kljuc;
@@ -1716,7 +1720,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return returnID;
@@ -1783,7 +1787,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
 
       return rsatisk;
@@ -1809,7 +1813,7 @@ namespace Alnenor.CPop97.FOP {
          command.Transaction.Rollback();
       } 
       finally {
-         if (command.Transaction.Connection != null) command.Transaction.Commit(); 
+         if (command.Transaction != null && command.Transaction.Connection != null) command.Transaction.Commit(); 
       }
       return rsatisk;
     }
@@ -1942,16 +1946,26 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsAzurWebQRScanKorisnik(" + korisniksk + ",'" + email + "', '" + lozinka + "', '" + novalozinka + "', '" + pib + "', '" + nazivfirme + "', '" +
-        kontakt + "', '" + token + "','" + tipazur + "') from sys.dummy;";
+      String cmdText = "select sf_wsAzurWebQRScanKorisnik(?,?, ?, ?, ?, ?, ?, ?,?) from sys.dummy;";
       String logText = "select sf_wsAzurWebQRScanKorisnik(" + korisniksk + ",'" + email + "', '***', '***', '" + pib + "', '" + nazivfirme + "', '" +
         kontakt + "', '" + token + "','" + tipazur + "') from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, logText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, korisniksk, email, lozinka, novalozinka, pib, nazivfirme, kontakt, token, tipazur))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("korisniksk", korisniksk);
+      command.Parameters.AddWithValue("email", email);
+      command.Parameters.AddWithValue("lozinka", lozinka);
+      command.Parameters.AddWithValue("novalozinka", novalozinka);
+      command.Parameters.AddWithValue("pib", pib);
+      command.Parameters.AddWithValue("nazivfirme", nazivfirme);
+      command.Parameters.AddWithValue("kontakt", kontakt);
+      command.Parameters.AddWithValue("token", token);
+      command.Parameters.AddWithValue("tipazur", tipazur);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2183,13 +2197,18 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsUbaciAnalitiku('" + nazivvrste + "', '" + sifra + "', '" + naziv + "') from sys.dummy;";
+      String cmdText = "select sf_wsUbaciAnalitiku(?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, nazivvrste, sifra, naziv))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("nazivvrste", nazivvrste);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("naziv", naziv);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2203,13 +2222,18 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsAzurAnalitiku(" + analsk + ",'" + sifra + "', '" + naziv + "') from sys.dummy;";
+      String cmdText = "select sf_wsAzurAnalitiku(?,?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, analsk, sifra, naziv))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("analsk", analsk);
+      command.Parameters.AddWithValue("sifra", sifra);
+      command.Parameters.AddWithValue("naziv", naziv);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2221,15 +2245,18 @@ namespace Alnenor.CPop97.FOP {
     public static String IzbaciAnalitiku(System.Data.Odbc.OdbcConnection dbConn, string analsk) {
       String returnStr = String.Empty;
 
-      String cmdText = "select sf_wsIzbaciAnalitiku(" + analsk + ") from sys.dummy;";
+      String cmdText = "select sf_wsIzbaciAnalitiku(?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, analsk))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("analsk", analsk);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
