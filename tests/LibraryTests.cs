@@ -77,7 +77,7 @@ namespace Alnenor.Tests
         [Fact]
         public void AgentIsAssignedToAClient()
         {
-            Assert.Equal("select sf_wsdodeliagentakomitentu(7, 15) from sys.dummy;", Komitent.DodeliAgentaKomitentu(connection, "7", "15"));
+            Assert.Equal("select sf_wsdodeliagentakomitentu('7', '15') from sys.dummy;", Komitent.DodeliAgentaKomitentu(connection, "7", "15"));
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace Alnenor.Tests
         {
             string sql = service.Statement("DajUslovePlacanja", new { komid = "4217" });
             Assert.StartsWith("select rabat rabat1, rabat2, rabat3, popust, lom, grupaartsk grupaartID,", sql);
-            Assert.EndsWith("from dba.uslplac where uslplac.komsk=4217", sql);
+            Assert.EndsWith("from dba.uslplac where uslplac.komsk='4217'", sql);
         }
 
         [Fact]
@@ -114,7 +114,7 @@ namespace Alnenor.Tests
                 datumod = "2026-01-01", datumdo = "2026-03-31", agent = "5", komitent = "42", klaskom = "3", grupakom = "4", valutadok = "EUR",
                 kn = "N", statusdok = "S", poslovanje = "R", fapf = "F", vrstadok = "FA", negsal = "D",
             });
-            Assert.Equal("call dba.SP_WSDospecaIF('2026-01-01','2026-03-31',5,42,3,4,select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='EUR',"
+            Assert.Equal("call dba.SP_WSDospecaIF('2026-01-01','2026-03-31','5','42','3','4',select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka='EUR',"
                 + "'N','S','R','F',select vrstadoksk from dba.vrstadok where brojbpref='FA','D');", sql);
             Assert.Equal("call dba.SP_WSDospecaIF('','',NULL,NULL,NULL,NULL,NULL,'K',NULL,'Z',NULL,NULL,'N');", service.Statement("DospecaIF"));
         }
@@ -178,7 +178,7 @@ namespace Alnenor.Tests
         public void QRScanReceiptsAreStoredForTheCallersDatabase()
         {
             string key = service.Text("UbaciWebQRScanUcitaniRacuni", new { sbbaze = "SB-77", racuni = "R1;R2", korisniksk = "15", token = "TK1" });
-            Assert.Equal("select sf_wsUbaciWebQRScanUcitaniRacuni('SB-77', 'R1;R2', 15, 'TK1') from sys.dummy;", key);
+            Assert.Equal("select sf_wsUbaciWebQRScanUcitaniRacuni('SB-77', 'R1;R2', '15', 'TK1') from sys.dummy;", key);
         }
 
         [Fact]
@@ -218,7 +218,7 @@ namespace Alnenor.Tests
         public void ClientLimitIsReadByTheKeyTheDatabaseReturns()
         {
             string sql = service.Statement("DajLimitKomitenta", new { komid = "4217", nadan = "2026-02-01" });
-            Assert.EndsWith("from dba.LimitKomitenta where limitkomitentask=select SF_LimitKomSK(4217, '2026-02-01') from sys.dummy;", sql);
+            Assert.EndsWith("from dba.LimitKomitenta where limitkomitentask=select SF_LimitKomSK('4217', '2026-02-01') from sys.dummy;", sql);
         }
 
         [Fact]
@@ -268,9 +268,9 @@ namespace Alnenor.Tests
         public void WorkHoursSendEmptyDaysAsNull()
         {
             string key = service.Text("UbaciRSate", new { mbp = "0042", datum = "2026-02-01", fleg = "R", dum = "1", kritobrldsk = "9", d1 = "8", d2 = "7.5", d31 = "4" });
-            Assert.StartsWith("select sf_wsubacirsate('0042', '2026-02-01', 'R', 1, 9, 8, 7.5, null, null, ", key);
-            Assert.EndsWith(", null, 4) from sys.dummy;", key);
-            Assert.Equal(28, key.Split(new[] { ", null" }, StringSplitOptions.None).Length - 1);
+            Assert.StartsWith("select sf_wsubacirsate('0042', '2026-02-01', 'R', '1', '9', '8', '7.5', NULL, NULL, ", key);
+            Assert.EndsWith(", NULL, '4') from sys.dummy;", key);
+            Assert.Equal(28, key.Split(new[] { ", NULL" }, StringSplitOptions.None).Length - 1);
         }
 
         [Fact]
@@ -278,7 +278,7 @@ namespace Alnenor.Tests
         {
             Assert.Equal("select null, null, null, null from sys.dummy;", service.Statement("DajWebQRScanKolPoUg", new { komsk = "42" }));
             string one = service.Statement("DajWebQRScanKolPoUg", new { komsk = "42", sifusl = "QR-USL" });
-            Assert.Contains("from dba.kom where kom.komsk=42 and exists(", one);
+            Assert.Contains("from dba.kom where kom.komsk='42' and exists(", one);
             Assert.Contains("and artikal.sifra='QR-USL' and grupaart.naziv='Softverske usluge')) order by kom.naziv;", one);
             Assert.Contains("from dba.kom where exists(", service.Statement("DajWebQRScanKolPoUg", new { sifusl = "QR-USL" }));
         }

@@ -528,11 +528,15 @@ namespace Alnenor.CPop97.FOP {
       String cmdText;
       cmdText = "select vrstadok.brojbpref izvod, findok.datum datum, stavkafindok.dugparval iznos, valuta.oznaka valuta from dba.stavkafindok key join " +
                 "dba.findok key join dba.vrstadok join dba.valuta on valuta.valutask=findok.valutask join dba.anal on stavkafindok.komitentkljuc=anal.analsk " + 
-                "where stavkafindok.zu='U' and stavkafindok.kupdob='K' and anal.komsk=" + komid + " and findok.datum=(select max(fd.datum) from dba.stavkafindok sfd key join " + 
+                "where stavkafindok.zu='U' and stavkafindok.kupdob='K' and anal.komsk=? and findok.datum=(select max(fd.datum) from dba.stavkafindok sfd key join " + 
                 "dba.findok fd key join dba.vrstadok vd join dba.valuta v on v.valutask=fd.valutask join dba.anal a on sfd.komitentkljuc=a.analsk " +
-                "where sfd.zu='U' and sfd.kupdob='K' and a.komsk=" + komid + ")";
+                "where sfd.zu='U' and sfd.kupdob='K' and a.komsk=?)";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("komid", komid);
+      command.Parameters.AddWithValue("komid", komid);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -541,12 +545,17 @@ namespace Alnenor.CPop97.FOP {
       if (analsk == String.Empty) {
         analsk = "-1";
       }
-      String cmdText = "call dba.sp_karticakomitentaprikaz(" + analsk + ", '" + zr + "', today(*));";
+      String cmdText = "call dba.sp_karticakomitentaprikaz(" + analsk + ", ?, today(*));";
       DataSet lDataSet1;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      lDataSet1 = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("zr", zr);
+      lDataSet1 = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet1);
       String lXML = lDataSet1.GetXml();
-      return DBData.UzmiDataSet(dbConn, cmdText);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      return lDataSet;
     }
 
     public static DataSet UzmiKarticuKomitentaSamoFA(System.Data.Odbc.OdbcConnection dbConn, String zr = "", String pib = "", String sifra = "", String naziv = "") {
@@ -554,12 +563,17 @@ namespace Alnenor.CPop97.FOP {
       if (analsk == String.Empty) {
         analsk = "-1";
       }
-      String cmdText = "call dba.sp_karticakomitentaprikazsamofa(" + analsk + ", '" + zr + "', today(*));";
+      String cmdText = "call dba.sp_karticakomitentaprikazsamofa(" + analsk + ", ?, today(*));";
       DataSet lDataSet1;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      lDataSet1 = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("zr", zr);
+      lDataSet1 = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet1);
       String lXML = lDataSet1.GetXml();
-      return DBData.UzmiDataSet(dbConn, cmdText);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      return lDataSet;
     }
 
     public static String UzmiKarticuKomitentaTabDelimited(System.Data.Odbc.OdbcConnection dbConn, String zr = "",
@@ -591,9 +605,12 @@ namespace Alnenor.CPop97.FOP {
       Object o = null;
       lKomSK = DajAnalSKKomitenta(dbConn, pib, sifra, naziv);
       if (lKomSK != String.Empty) {
-        cmdText = "select SF_KomitentRedovnoPlaca(" + lKomSK + ", '" + zr + "') from sys.dummy";
+        cmdText = "select SF_KomitentRedovnoPlaca(" + lKomSK + ", ?) from sys.dummy";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+        command.Parameters.AddWithValue("zr", zr);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         if (o != null) {
           String lString = o.ToString();
           if (lString != "1") {
@@ -692,10 +709,13 @@ namespace Alnenor.CPop97.FOP {
     public static DataSet DajCassasContoKomitenta(System.Data.Odbc.OdbcConnection dbConn, String komid = "") {
       String cmdText;
       cmdText = "select rokplacanja, cassas, grupaartsk IDgrupaart, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=cassaskom.grupaartsk) NazivGrupaArt " +
-                "from dba.cassaskom where cassaskom.komsk=" + komid;
+                "from dba.cassaskom where cassaskom.komsk=?";
 
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("komid", komid);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
   
@@ -703,10 +723,13 @@ namespace Alnenor.CPop97.FOP {
     public static DataSet DajUslovePlacanja(System.Data.Odbc.OdbcConnection dbConn, String komid = "") {
       String cmdText;
       cmdText = "select rabat rabat1, rabat2, rabat3, popust, lom, grupaartsk grupaartID, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=uslplac.grupaartsk) NazivGrupaArt, rokplacanja, " + 
-                "tipcensk IDTipCen, (select tipcen.naziv from dba.tipcen where tipcen.tipcensk=uslplac.tipcensk) NazivTipCen from dba.uslplac where uslplac.komsk=" + komid;
+                "tipcensk IDTipCen, (select tipcen.naziv from dba.tipcen where tipcen.tipcensk=uslplac.tipcensk) NazivTipCen from dba.uslplac where uslplac.komsk=?";
 
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("komid", komid);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
   
@@ -716,11 +739,15 @@ namespace Alnenor.CPop97.FOP {
       String cmdTextUslov = "";
       cmdText1 = "select kom.komsk komID, kom.sifra komsifra, kom.naziv komnaziv, '' grkomnaziv, '' klaskomnaziv, \r\n                (select grupaart.sifra from dba.grupaart where grupaart.grupaartsk=akcpopust.grupaartsk) grartsifra, \r\n                (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=akcpopust.grupaartsk) grartnaziv, \r\n                (select artikal.sifra from dba.artikal where artikal.artikalsk=akcpopust.artikalsk) artsifra, \r\n                (select artikal.naziv from dba.artikal where artikal.artikalsk=akcpopust.artikalsk) artnaziv, \r\n                cast(sf_nulltonula(akcpopust.cena) as double) as cena, (select valuta.oznaka from dba.valuta where valuta.valutask=akcpopust.valutask) as valuta, \r\n                (if kurs='1' then 'Zvanični' else if kurs='2' then 'Realni' else 'Iznos '||kurs endif endif) as kurs,\r\n                (if popuniticenu='M' then 'MP Cena' else 'VP Cena' endif) as popuniticenu, akcpopust.primostsnizenja, \r\n                cast(sf_nulltonula(akcpopust.popust) as double) as popust, cast(sf_nulltonula(akcpopust.popust2) as double) as popust2, \r\n                cast(sf_nulltonula(akcpopust.popust3) as double) as popust3, akcpopust.datumod, akcpopust.datumdo, akcpopust.vrstaakcije from dba.akcpopust key join dba.kom ";
       cmdText2 = "select kom.komsk komID, kom.sifra komsifra, kom.naziv komnaziv, grupakom.naziv grkomnaziv, klaskom.naziv klaskomnaziv, \r\n                (select grupaart.sifra from dba.grupaart where grupaart.grupaartsk=AkcPopustKlasKom.grupaartsk) grartsifra,\r\n                (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=AkcPopustKlasKom.grupaartsk) grartnaziv,\r\n                (select artikal.sifra from dba.artikal where artikal.artikalsk=akcpopustklaskom.artikalsk) artsifra, \r\n                (select artikal.naziv from dba.artikal where artikal.artikalsk=akcpopustklaskom.artikalsk) artnaziv,\r\n                cast(sf_nulltonula(AkcPopustKlasKom.cena) as double) as cena, (select valuta.oznaka from dba.valuta where valuta.valutask=AkcPopustKlasKom.valutask) as valuta, \r\n                (if kurs='1' then 'Zvanični' else if kurs='2' then 'Realni' else 'Iznos '||kurs endif endif) as kurs,\r\n                (if popuniticenu='M' then 'MP Cena' else 'VP Cena' endif) as popuniticenu, AkcPopustKlasKom.primostsnizenja, \r\n                cast(sf_nulltonula(AkcPopustKlasKom.popust) as double) as popust, cast(sf_nulltonula(AkcPopustKlasKom.popust2) as double) as popust2, \r\n                cast(sf_nulltonula(AkcPopustKlasKom.popust3) as double) as popust3, AkcPopustKlasKom.datumod, AkcPopustKlasKom.datumdo, AkcPopustKlasKom.VrstaAkcije \r\n                from dba.AkcPopustKlasKom key join dba.grupakom key join dba.klaskom join dba.kom_grupakom on \r\n                kom_grupakom.grupakomsk=grupakom.grupakomsk join dba.kom on kom.komsk=kom_grupakom.komsk ";
-      if (komid != "") cmdTextUslov = "where komID=" + komid;
+      if (komid != "") cmdTextUslov = "where komID=?";
 
       cmdText = cmdText1 + cmdTextUslov + " union " + cmdText2 + cmdTextUslov;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      // komitent ide kao vrednost u oba dela unije
+      if (komid != "") { command.Parameters.AddWithValue("komid", komid); command.Parameters.AddWithValue("komid", komid); }
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -728,10 +755,14 @@ namespace Alnenor.CPop97.FOP {
     public static DataSet DajPopustPoProizvKomitenta(System.Data.Odbc.OdbcConnection dbConn, String komid = "") {
       String cmdText, cmdTextUslov = "";
       cmdText = "select ppp.KomSK KomitentID, (select kom.naziv from dba.kom where kom.komsk=ppp.komsk) NazivKomitenta, \r\n                ppp.ProizvodjacSK ProizvodjacID, p.Naziv NazivProizvodjaca, ppp.popust from dba.popustpoproizv ppp join \r\n                dba.kom p on ppp.proizvodjacsk=p.komsk ";
-      if (komid != "") cmdTextUslov = "where ppp.komsk=" + komid;
+      OdbcCommand command = new OdbcCommand();
+      if (komid != "") { cmdTextUslov = "where ppp.komsk=?"; command.Parameters.AddWithValue("komid", komid); }
       cmdText = cmdText + cmdTextUslov;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
  
@@ -740,9 +771,13 @@ namespace Alnenor.CPop97.FOP {
       String cmdText, limitid;
       Object o;
       DataSet lDataSet;
-      cmdText = "select SF_LimitKomSK(" + komid + ", '" + nadan + "') from sys.dummy;";
+      cmdText = "select SF_LimitKomSK(?, ?) from sys.dummy;";
       o = null;
-      o = DBData.UzmiScalar(dbConn, cmdText);
+      OdbcCommand limitCommand = new OdbcCommand(cmdText, dbConn);
+      limitCommand.Parameters.AddWithValue("komid", komid);
+      limitCommand.Parameters.AddWithValue("nadan", nadan);
+      o = limitCommand.ExecuteScalar();
+      if (o == DBNull.Value) o = null;
       limitid = o.ToString();
       
       cmdText = "select iznoszazabranu limit_zabrana, iznoszaupozorenje limit_upozorenje, danizazabranu broj_dana_zabrana, danizaupozorenje broj_dana_upozorenje, \r\n                " +
@@ -783,11 +818,15 @@ namespace Alnenor.CPop97.FOP {
     public static DataSet AgentiKomitenta(System.Data.Odbc.OdbcConnection dbConn, 
       String ID = "") {
       String cmdText;
-      cmdText = "select agent.agentsk ID, agent.sifra, agent.naziv, if agent.licesk is not null then (select lice.email from dba.lice where lice.licesk=agent.licesk)\r\n                        else if agent.komsk is not null then (select kom.email from dba.kom where kom.komsk=agent.komsk) endif endif email \r\n                        from dba.agent key join dba.KomAgenta where '" + ID + "' = '' or KomAgenta.komsk='" + ID + "'";
+      cmdText = "select agent.agentsk ID, agent.sifra, agent.naziv, if agent.licesk is not null then (select lice.email from dba.lice where lice.licesk=agent.licesk)\r\n                        else if agent.komsk is not null then (select kom.email from dba.kom where kom.komsk=agent.komsk) endif endif email \r\n                        from dba.agent key join dba.KomAgenta where ? = '' or KomAgenta.komsk=?";
       
       DataSet agenti;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      agenti = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("ID", ID);
+      command.Parameters.AddWithValue("ID", ID);
+      agenti = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(agenti);
       return agenti;
     }
 
@@ -796,13 +835,15 @@ namespace Alnenor.CPop97.FOP {
       String returnID = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsdodeliagentakomitentu(" + AgentID + ", " + KomID + ") from sys.dummy;";
+      String cmdText = "select sf_wsdodeliagentakomitentu(?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, AgentID, KomID))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("AgentID", AgentID);
+      command.Parameters.AddWithValue("KomID", KomID);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -879,18 +920,29 @@ namespace Alnenor.CPop97.FOP {
       String slob_kol_1 = "", String slob_kol_2 = "", String slob_kol_3 = "", String slob_kol_4 = "", String slob_kol_5 = "",
       String slob_kol_6 = "", String slob_kol_7 = "", String slob_kol_8 = "", String slob_kol_9 = "", String tipcenkup = "")
     {
-      String cmdText = "select sf_wsazurirajkomitentaostalo('" + kljuc + "', '" + slob_kol_1 + "', '" + slob_kol_2 + "', '" + slob_kol_3 + "', '" + slob_kol_4 + 
-        "', '" + slob_kol_5 + "', '" + slob_kol_6 + "', '" + slob_kol_7 + "', '" + slob_kol_8 + "', '" + slob_kol_9 + "',";
-      if (tipcenkup == "") tipcenkup = "NULL";
-      cmdText = cmdText + tipcenkup + " ) from sys.dummy;";
+      String cmdText = "select sf_wsazurirajkomitentaostalo(?, ?, ?, ?, ?, " + 
+        "?, ?, ?, ?, ?,";
+      cmdText = cmdText + "? ) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, kljuc, slob_kol_1, slob_kol_2, slob_kol_3, slob_kol_4, slob_kol_5, slob_kol_6, slob_kol_7, slob_kol_8, slob_kol_9, tipcenkup))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("kljuc", kljuc);
+      command.Parameters.AddWithValue("slob_kol_1", slob_kol_1);
+      command.Parameters.AddWithValue("slob_kol_2", slob_kol_2);
+      command.Parameters.AddWithValue("slob_kol_3", slob_kol_3);
+      command.Parameters.AddWithValue("slob_kol_4", slob_kol_4);
+      command.Parameters.AddWithValue("slob_kol_5", slob_kol_5);
+      command.Parameters.AddWithValue("slob_kol_6", slob_kol_6);
+      command.Parameters.AddWithValue("slob_kol_7", slob_kol_7);
+      command.Parameters.AddWithValue("slob_kol_8", slob_kol_8);
+      command.Parameters.AddWithValue("slob_kol_9", slob_kol_9);
+      // prazan tip cenovnika ide kao NULL
+      command.Parameters.AddWithValue("tipcenkup", tipcenkup == "" ? (object)DBNull.Value : tipcenkup);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -1065,19 +1117,33 @@ namespace Alnenor.CPop97.FOP {
       if (as_period8 == "") as_period8 = "0";
 
       if (as_kupdob != "D") as_kupdob = "K";
-      if (as_komsifra == "") as_komsifra = "NULL"; else as_komsifra = "'" + as_komsifra + "'";
-      if (as_komnaziv == "") as_komnaziv = "NULL"; else as_komnaziv = "'" + as_komnaziv + "'";
-      if (as_komsk == "") as_komsk = "NULL";
-      if (as_orgjed == "") as_orgjed = "NULL";
-      if (as_agent == "") as_agent = "NULL";
 
-      cmdText = "call dba.SP_WSZaduzenjeKomitenata('" + as_komnazivstavka + "', '" + as_sort + "', '" + as_zr + "', '" + as_datum + "', " + lvalutask + ", '" + as_kursvalprikaz + "', " + as_kurs +
-                  ", " + lvalutazadsk + ", '" + as_profakture + "', '" + as_miniznosabs + "', " + as_miniznos + ", " + as_period1 + ", " + as_period2 + ", " + as_period3 + ", " + as_period4 + ", " +
-                  as_period5 + ", " + as_period6 + ", " + as_period7 + ", " + as_period8 + ", '" + as_kupdob + "', " + as_komsifra + ", " + as_komnaziv + ", " +
-                  as_komsk + ", " + as_orgjed + ", '" + as_komagenta + "', " + as_agent + ", '" + as_uplatebezkom + "', '" + as_bezinternih + "');";
+      cmdText = "call dba.SP_WSZaduzenjeKomitenata('" + as_komnazivstavka + "', '" + as_sort + "', '" + as_zr + "', ?, " + lvalutask + ", '" + as_kursvalprikaz + "', ?" +
+                  ", " + lvalutazadsk + ", '" + as_profakture + "', '" + as_miniznosabs + "', ?, ?, ?, ?, ?, " +
+                  "?, ?, ?, ?, '" + as_kupdob + "', ?, ?, " +
+                  "?, ?, '" + as_komagenta + "', ?, '" + as_uplatebezkom + "', '" + as_bezinternih + "');";
       DataSet lDataSet;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      // prazna vrednost ide kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("as_datum", as_datum);
+      command.Parameters.AddWithValue("as_kurs", as_kurs);
+      command.Parameters.AddWithValue("as_miniznos", as_miniznos);
+      command.Parameters.AddWithValue("as_period1", as_period1);
+      command.Parameters.AddWithValue("as_period2", as_period2);
+      command.Parameters.AddWithValue("as_period3", as_period3);
+      command.Parameters.AddWithValue("as_period4", as_period4);
+      command.Parameters.AddWithValue("as_period5", as_period5);
+      command.Parameters.AddWithValue("as_period6", as_period6);
+      command.Parameters.AddWithValue("as_period7", as_period7);
+      command.Parameters.AddWithValue("as_period8", as_period8);
+      command.Parameters.AddWithValue("as_komsifra", as_komsifra == "" ? (object)DBNull.Value : as_komsifra);
+      command.Parameters.AddWithValue("as_komnaziv", as_komnaziv == "" ? (object)DBNull.Value : as_komnaziv);
+      command.Parameters.AddWithValue("as_komsk", as_komsk == "" ? (object)DBNull.Value : as_komsk);
+      command.Parameters.AddWithValue("as_orgjed", as_orgjed == "" ? (object)DBNull.Value : as_orgjed);
+      command.Parameters.AddWithValue("as_agent", as_agent == "" ? (object)DBNull.Value : as_agent);
+      lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
     
@@ -1137,27 +1203,44 @@ namespace Alnenor.CPop97.FOP {
       if (as_period8 == "") as_period8 = "0";
 
       if (as_kupdob != "D") as_kupdob = "K";
-      if (as_komsifra == "") as_komsifra = "NULL"; else as_komsifra = "'" + as_komsifra + "'";
-      if (as_komnaziv == "") as_komnaziv = "NULL"; else as_komnaziv = "'" + as_komnaziv + "'";
-      if (as_komsk == "") as_komsk = "NULL";
-      if (as_orgjed == "") as_orgjed = "NULL";
-      if (as_agent == "") as_agent = "NULL";
 
-      cmdText = "call dba.SP_WSZaduzenjeKomitenataZbirno('" + as_komnazivstavka + "', '" + as_sort + "', '" + as_zr + "', '" + as_datum + "', " + lvalutask + ", '" + as_kursvalprikaz + "', " + as_kurs +
-                  ", " + lvalutazadsk + ", '" + as_profakture + "', '" + as_miniznosabs + "', " + as_miniznos + ", " + as_period1 + ", " + as_period2 + ", " + as_period3 + ", " + as_period4 + ", " +
-                  as_period5 + ", " + as_period6 + ", " + as_period7 + ", " + as_period8 + ", '" + as_kupdob + "', " + as_komsifra + ", " + as_komnaziv + ", " +
-                  as_komsk + ", " + as_orgjed + ", '" + as_komagenta + "', " + as_agent + ", '" + as_uplatebezkom + "', '" + as_bezinternih + "');";
+      cmdText = "call dba.SP_WSZaduzenjeKomitenataZbirno('" + as_komnazivstavka + "', '" + as_sort + "', '" + as_zr + "', ?, " + lvalutask + ", '" + as_kursvalprikaz + "', ?" +
+                  ", " + lvalutazadsk + ", '" + as_profakture + "', '" + as_miniznosabs + "', ?, ?, ?, ?, ?, " +
+                  "?, ?, ?, ?, '" + as_kupdob + "', ?, ?, " +
+                  "?, ?, '" + as_komagenta + "', ?, '" + as_uplatebezkom + "', '" + as_bezinternih + "');";
       DataSet lDataSet;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      // prazna vrednost ide kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("as_datum", as_datum);
+      command.Parameters.AddWithValue("as_kurs", as_kurs);
+      command.Parameters.AddWithValue("as_miniznos", as_miniznos);
+      command.Parameters.AddWithValue("as_period1", as_period1);
+      command.Parameters.AddWithValue("as_period2", as_period2);
+      command.Parameters.AddWithValue("as_period3", as_period3);
+      command.Parameters.AddWithValue("as_period4", as_period4);
+      command.Parameters.AddWithValue("as_period5", as_period5);
+      command.Parameters.AddWithValue("as_period6", as_period6);
+      command.Parameters.AddWithValue("as_period7", as_period7);
+      command.Parameters.AddWithValue("as_period8", as_period8);
+      command.Parameters.AddWithValue("as_komsifra", as_komsifra == "" ? (object)DBNull.Value : as_komsifra);
+      command.Parameters.AddWithValue("as_komnaziv", as_komnaziv == "" ? (object)DBNull.Value : as_komnaziv);
+      command.Parameters.AddWithValue("as_komsk", as_komsk == "" ? (object)DBNull.Value : as_komsk);
+      command.Parameters.AddWithValue("as_orgjed", as_orgjed == "" ? (object)DBNull.Value : as_orgjed);
+      command.Parameters.AddWithValue("as_agent", as_agent == "" ? (object)DBNull.Value : as_agent);
+      lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
     public static DataSet StanjeTekucihRacuna(System.Data.Odbc.OdbcConnection dbConn, 
       String datum = "") {
-      String cmdText = "call dba.SP_WSStanjeZiroRacuna('" + datum + "');";
+      String cmdText = "call dba.SP_WSStanjeZiroRacuna(?);";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("datum", datum);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -1168,10 +1251,6 @@ namespace Alnenor.CPop97.FOP {
         String cmdText;
         Object o = null;
 
-        if (agent == "") agent = "NULL";
-        if (komitent == "") komitent = "NULL";
-        if (klaskom == "") klaskom = "NULL";
-        if (grupakom == "") grupakom = "NULL";
         if (valutadok != "") {
           cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
@@ -1182,21 +1261,36 @@ namespace Alnenor.CPop97.FOP {
           if (o != null) valutadok = o.ToString(); else valutadok = "NULL";
         } else valutadok = "NULL";
         if (kn == "") kn = "K";
-        if (statusdok == "") statusdok = "NULL"; else statusdok = "'" + statusdok + "'";
         if (poslovanje == "") poslovanje = "Z";
-        if (fapf == "") fapf = "NULL"; else fapf = "'" + fapf + "'";
         if (negsal == "") negsal = "N";
         if (vrstadok != "") {
-          cmdText = "select vrstadoksk from dba.vrstadok where brojbpref='" + vrstadok + "'";
+          cmdText = "select vrstadoksk from dba.vrstadok where brojbpref=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          o = DBData.UzmiScalar(dbConn, cmdText);
+          OdbcCommand vrstadokCommand = new OdbcCommand(cmdText, dbConn);
+          vrstadokCommand.Parameters.AddWithValue("vrstadok", vrstadok);
+          o = vrstadokCommand.ExecuteScalar();
+          if (o == DBNull.Value) o = null;
           if (o != null) vrstadok = o.ToString(); else vrstadok = "NULL";
         } else vrstadok = "NULL";
        
-        cmdText = "call dba.SP_WSDospecaIF('" + datumod + "','" + datumdo + "'," + agent + "," + komitent + "," + klaskom + "," + grupakom + "," +
-            valutadok + ",'" + kn + "'," + statusdok + ",'" + poslovanje + "'," + fapf + "," + vrstadok + ",'" + negsal + "');";
+        cmdText = "call dba.SP_WSDospecaIF(?,?,?,?,?,?," +
+            valutadok + ",?,?,?,?," + vrstadok + ",?);";
         DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+        // prazna vrednost ide kao NULL
+        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+        command.Parameters.AddWithValue("datumod", datumod);
+        command.Parameters.AddWithValue("datumdo", datumdo);
+        command.Parameters.AddWithValue("agent", agent == "" ? (object)DBNull.Value : agent);
+        command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
+        command.Parameters.AddWithValue("klaskom", klaskom == "" ? (object)DBNull.Value : klaskom);
+        command.Parameters.AddWithValue("grupakom", grupakom == "" ? (object)DBNull.Value : grupakom);
+        command.Parameters.AddWithValue("kn", kn);
+        command.Parameters.AddWithValue("statusdok", statusdok == "" ? (object)DBNull.Value : statusdok);
+        command.Parameters.AddWithValue("poslovanje", poslovanje);
+        command.Parameters.AddWithValue("fapf", fapf == "" ? (object)DBNull.Value : fapf);
+        command.Parameters.AddWithValue("negsal", negsal);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -1207,9 +1301,6 @@ namespace Alnenor.CPop97.FOP {
         String cmdText;
         Object o = null;
 
-        if (komitent == "") komitent = "NULL";
-        if (klaskom == "") klaskom = "NULL";
-        if (grupakom == "") grupakom = "NULL";
         if (valutadok != "") {
           cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
@@ -1220,21 +1311,35 @@ namespace Alnenor.CPop97.FOP {
           if (o != null) valutadok = o.ToString(); else valutadok = "NULL";
         } else valutadok = "NULL";
         if (kn == "") kn = "K";
-        if (statusdok == "") statusdok = "NULL"; else statusdok = "'" + statusdok + "'";
         if (poslovanje == "") poslovanje = "Z";
-        if (fapf == "") fapf = "NULL"; else fapf = "'" + fapf + "'";
         if (negsal == "") negsal = "N";
         if (vrstadok != "") {
-          cmdText = "select vrstadoksk from dba.vrstadok where brojbpref='" + vrstadok + "'";
+          cmdText = "select vrstadoksk from dba.vrstadok where brojbpref=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          o = DBData.UzmiScalar(dbConn, cmdText);
+          OdbcCommand vrstadokCommand = new OdbcCommand(cmdText, dbConn);
+          vrstadokCommand.Parameters.AddWithValue("vrstadok", vrstadok);
+          o = vrstadokCommand.ExecuteScalar();
+          if (o == DBNull.Value) o = null;
           if (o != null) vrstadok = o.ToString(); else vrstadok = "NULL";
         } else vrstadok = "NULL";
 
-        cmdText = "call dba.SP_WSDospecaUF('" + datumod + "','" + datumdo + "'," + komitent + "," + klaskom + "," + grupakom + "," +
-            valutadok + ",'" + kn + "'," + statusdok + ",'" + poslovanje + "'," + fapf + "," + vrstadok + ",'" + negsal + "');";
+        cmdText = "call dba.SP_WSDospecaUF(?,?,?,?,?," +
+            valutadok + ",?,?,?,?," + vrstadok + ",?);";
         DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+        // prazna vrednost ide kao NULL
+        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+        command.Parameters.AddWithValue("datumod", datumod);
+        command.Parameters.AddWithValue("datumdo", datumdo);
+        command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
+        command.Parameters.AddWithValue("klaskom", klaskom == "" ? (object)DBNull.Value : klaskom);
+        command.Parameters.AddWithValue("grupakom", grupakom == "" ? (object)DBNull.Value : grupakom);
+        command.Parameters.AddWithValue("kn", kn);
+        command.Parameters.AddWithValue("statusdok", statusdok == "" ? (object)DBNull.Value : statusdok);
+        command.Parameters.AddWithValue("poslovanje", poslovanje);
+        command.Parameters.AddWithValue("fapf", fapf == "" ? (object)DBNull.Value : fapf);
+        command.Parameters.AddWithValue("negsal", negsal);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -1245,8 +1350,6 @@ namespace Alnenor.CPop97.FOP {
         String cmdText;
         Object o = null;
 
-        if (vrstedok == "") vrstedok = "NULL"; else vrstedok = "'" + vrstedok + "'";
-        if (kreator == "") kreator = "NULL";
         if (valdok != "") {
           cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
@@ -1265,19 +1368,28 @@ namespace Alnenor.CPop97.FOP {
           if (o == DBNull.Value) o = null;
           if (o != null) valprik = o.ToString(); else valprik = "NULL";
         } else valprik = "NULL";
-        if (kursprik == "") kursprik = "NULL";
         if (kojacena == "") kojacena = "V";
-        if (primalac == "") primalac = "NULL";
-        if (agent == "") agent = "NULL";
-        if (komercijalista == "") komercijalista = "NULL";
-        if (statusdok == "") statusdok = "'S'"; else statusdok = "'" + statusdok + "'";
+        if (statusdok == "") statusdok = "S";
         if (zr != "R") zr = "Z";
        
-        cmdText = "call dba.SP_WSNajKupci(" + vrstedok + "," + kreator + ",'" + datumod + "','" + datumdo + "'," +
-            valdok + "," + valprik + "," + kursprik + ",'" + kojacena + "'," + primalac + "," + agent + "," + komercijalista + "," +
-            statusdok + ",'" + zr + "');";
+        cmdText = "call dba.SP_WSNajKupci(?,?,?,?," +
+            valdok + "," + valprik + ",?,?,?,?,?," +
+            "?,'" + zr + "');";
         DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText);
+        // prazna vrednost ide kao NULL
+        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+        command.Parameters.AddWithValue("vrstedok", vrstedok == "" ? (object)DBNull.Value : vrstedok);
+        command.Parameters.AddWithValue("kreator", kreator == "" ? (object)DBNull.Value : kreator);
+        command.Parameters.AddWithValue("datumod", datumod);
+        command.Parameters.AddWithValue("datumdo", datumdo);
+        command.Parameters.AddWithValue("kursprik", kursprik == "" ? (object)DBNull.Value : kursprik);
+        command.Parameters.AddWithValue("kojacena", kojacena);
+        command.Parameters.AddWithValue("primalac", primalac == "" ? (object)DBNull.Value : primalac);
+        command.Parameters.AddWithValue("agent", agent == "" ? (object)DBNull.Value : agent);
+        command.Parameters.AddWithValue("komercijalista", komercijalista == "" ? (object)DBNull.Value : komercijalista);
+        command.Parameters.AddWithValue("statusdok", statusdok);
+      DataSet lDataSet = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
       return lDataSet;
     }
 
@@ -1668,48 +1780,25 @@ namespace Alnenor.CPop97.FOP {
       String d30 = "", String d31 = "") {
       String returnID = String.Empty;
       Object o = null;
-      if (d1 == "") d1 = "null";
-      if (d2 == "") d2 = "null";
-      if (d3 == "") d3 = "null";
-      if (d4 == "") d4 = "null";
-      if (d5 == "") d5 = "null";
-      if (d6 == "") d6 = "null";
-      if (d7 == "") d7 = "null";
-      if (d8 == "") d8 = "null";
-      if (d9 == "") d9 = "null";
-      if (d10 == "") d10 = "null";
-      if (d11 == "") d11 = "null";
-      if (d12 == "") d12 = "null";
-      if (d13 == "") d13 = "null";
-      if (d14 == "") d14 = "null";
-      if (d15 == "") d15 = "null";
-      if (d16 == "") d16 = "null";
-      if (d17 == "") d17 = "null";
-      if (d18 == "") d18 = "null";
-      if (d19 == "") d19 = "null";
-      if (d20 == "") d20 = "null";
-      if (d21 == "") d21 = "null";
-      if (d22 == "") d22 = "null";
-      if (d23 == "") d23 = "null";
-      if (d24 == "") d24 = "null";
-      if (d25 == "") d25 = "null";
-      if (d26 == "") d26 = "null";
-      if (d27 == "") d27 = "null";
-      if (d28 == "") d28 = "null";
-      if (d29 == "") d29 = "null";
-      if (d30 == "") d30 = "null";
-      if (d31 == "") d31 = "null";
       
-      String cmdText = "select sf_wsubacirsate('" + mbp + "', '" + datum + "', '" + fleg + "', " + dum + 
-        ", " + kritobrldsk + ", " + d1 + ", " + d2 + ", " + d3 + ", " + d4 + ", " + d5 + ", " + d6 + ", " + d7 + ", " + d8 + ", " + d9 + ", " + d10 +
-        ", " + d11 + ", " + d12 + ", " + d13 + ", " + d14 + ", " + d15 + ", " + d16 + ", " + d17 + ", " + d18 + ", " + d19 + ", " + d20 + ", " + d21 + ", " + 
-        d22 + ", " + d23 + ", " + d24 + ", " + d25 + ", " + d26 + ", " + d27 + ", " + d28 + ", " + d29 + ", " + d30 + ", " + d31 + ") from sys.dummy;";
+      String cmdText = "select sf_wsubacirsate(?, ?, ?, ?" + 
+        ", ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?" +
+        ", ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, " + 
+        "?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
+      String[] dani = new String[] { d1, d2, d3, d4, d5, d6, d7, d8, d9, d10, d11, d12, d13, d14, d15, d16, d17, d18, d19, d20, d21, d22, d23, d24, d25, d26, d27, d28, d29, d30, d31 };
       DBData.UpisiUDBLog(dbConn, cmdText);
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, mbp, datum, fleg, dum, kritobrldsk, String.Join(" ", dani)))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("mbp", mbp);
+      command.Parameters.AddWithValue("datum", datum);
+      command.Parameters.AddWithValue("fleg", fleg);
+      command.Parameters.AddWithValue("dum", dum);
+      command.Parameters.AddWithValue("kritobrldsk", kritobrldsk);
+      // prazni dani idu kao NULL
+      foreach (String dan in dani) command.Parameters.AddWithValue("dan", dan == "" ? (object)DBNull.Value : dan);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -1734,49 +1823,27 @@ namespace Alnenor.CPop97.FOP {
       String d23 = "", String d24 = "", String d25 = "", String d26 = "", String d27 = "", String d28 = "", String d29 = "",
       String d30 = "", String d31 = "") {
       Object o;
-      if (d1 == "") d1 = "null";
-      if (d2 == "") d2 = "null";
-      if (d3 == "") d3 = "null";
-      if (d4 == "") d4 = "null";
-      if (d5 == "") d5 = "null";
-      if (d6 == "") d6 = "null";
-      if (d7 == "") d7 = "null";
-      if (d8 == "") d8 = "null";
-      if (d9 == "") d9 = "null";
-      if (d10 == "") d10 = "null";
-      if (d11 == "") d11 = "null";
-      if (d12 == "") d12 = "null";
-      if (d13 == "") d13 = "null";
-      if (d14 == "") d14 = "null";
-      if (d15 == "") d15 = "null";
-      if (d16 == "") d16 = "null";
-      if (d17 == "") d17 = "null";
-      if (d18 == "") d18 = "null";
-      if (d19 == "") d19 = "null";
-      if (d20 == "") d20 = "null";
-      if (d21 == "") d21 = "null";
-      if (d22 == "") d22 = "null";
-      if (d23 == "") d23 = "null";
-      if (d24 == "") d24 = "null";
-      if (d25 == "") d25 = "null";
-      if (d26 == "") d26 = "null";
-      if (d27 == "") d27 = "null";
-      if (d28 == "") d28 = "null";
-      if (d29 == "") d29 = "null";
-      if (d30 == "") d30 = "null";
-      if (d31 == "") d31 = "null";
       
-      String cmdText = "select sf_wsazurrsati(" + rsatisk + ",'" + mbp + "', '" + datum + "', '" + fleg + "', " + dum + 
-        ", " + kritobrldsk + ", " + d1 + ", " + d2 + ", " + d3 + ", " + d4 + ", " + d5 + ", " + d6 + ", " + d7 + ", " + d8 + ", " + d9 + ", " + d10 +
-        ", " + d11 + ", " + d12 + ", " + d13 + ", " + d14 + ", " + d15 + ", " + d16 + ", " + d17 + ", " + d18 + ", " + d19 + ", " + d20 + ", " + d21 + ", " + 
-        d22 + ", " + d23 + ", " + d24 + ", " + d25 + ", " + d26 + ", " + d27 + ", " + d28 + ", " + d29 + ", " + d30 + ", " + d31 + ") from sys.dummy;";
+      String cmdText = "select sf_wsazurrsati(?,?, ?, ?, ?" + 
+        ", ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?" +
+        ", ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, " + 
+        "?, ?, ?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
+      String[] dani = new String[] { d1, d2, d3, d4, d5, d6, d7, d8, d9, d10, d11, d12, d13, d14, d15, d16, d17, d18, d19, d20, d21, d22, d23, d24, d25, d26, d27, d28, d29, d30, d31 };
       DBData.UpisiUDBLog(dbConn, cmdText);
       o = null;
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, rsatisk, mbp, datum, fleg, dum, kritobrldsk, String.Join(" ", dani)))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("rsatisk", rsatisk);
+      command.Parameters.AddWithValue("mbp", mbp);
+      command.Parameters.AddWithValue("datum", datum);
+      command.Parameters.AddWithValue("fleg", fleg);
+      command.Parameters.AddWithValue("dum", dum);
+      command.Parameters.AddWithValue("kritobrldsk", kritobrldsk);
+      // prazni dani idu kao NULL
+      foreach (String dan in dani) command.Parameters.AddWithValue("dan", dan == "" ? (object)DBNull.Value : dan);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -1794,15 +1861,16 @@ namespace Alnenor.CPop97.FOP {
     }
     
     public static String IzbaciRSate(System.Data.Odbc.OdbcConnection dbConn, String rsatisk = "") {
-      String cmdText = "select sf_wsizbacirsate(" + rsatisk + ") from sys.dummy;";
+      String cmdText = "select sf_wsizbacirsate(?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
       /* Pre izvršavanja komande treba proveriti sve parametre na SQL injection. */
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, rsatisk))) {
         return "Nedozvoljeni argumenti !!!";
       }
       OdbcCommand command = new OdbcCommand(cmdText);
+      command.Parameters.AddWithValue("rsatisk", rsatisk);
       command.Connection = dbConn;
       command.Transaction = dbConn.BeginTransaction();
       try {
@@ -1977,15 +2045,18 @@ namespace Alnenor.CPop97.FOP {
     public static String IzbaciWebQRScanKorisnik(System.Data.Odbc.OdbcConnection dbConn, String korisniksk) {
       String returnStr = String.Empty;
 
-      String cmdText = "select SF_WSIzbaciWebQRScanKorisnik(" + korisniksk + ") from sys.dummy;";
+      String cmdText = "select SF_WSIzbaciWebQRScanKorisnik(?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, korisniksk))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("korisniksk", korisniksk);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -1999,13 +2070,19 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsUbaciWebQRScanUcitaniRacuni('" + sbbaze + "', '" + racuni + "', " + korisniksk + ", '" + token + "') from sys.dummy;";
+      String cmdText = "select sf_wsUbaciWebQRScanUcitaniRacuni(?, ?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sbbaze, racuni, korisniksk, token))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("sbbaze", sbbaze);
+      command.Parameters.AddWithValue("racuni", racuni);
+      command.Parameters.AddWithValue("korisniksk", korisniksk);
+      command.Parameters.AddWithValue("token", token);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2019,13 +2096,18 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select sf_wsAzurWebQRScanUcitaniRacuni(" + ucitaniracunsk + ",'" + racuni + "', '" + ucitano + "') from sys.dummy;";
+      String cmdText = "select sf_wsAzurWebQRScanUcitaniRacuni(?,?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, ucitaniracunsk, racuni, ucitano))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("ucitaniracunsk", ucitaniracunsk);
+      command.Parameters.AddWithValue("racuni", racuni);
+      command.Parameters.AddWithValue("ucitano", ucitano);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2037,15 +2119,18 @@ namespace Alnenor.CPop97.FOP {
     public static String IzbaciWebQRScanUcitaniRacuni(System.Data.Odbc.OdbcConnection dbConn, String sbbaze) {
       String returnStr = String.Empty;
 
-      String cmdText = "select sf_wsIzbaciWebQRScanUcitaniRacuni('" + sbbaze + "') from sys.dummy;";
+      String cmdText = "select sf_wsIzbaciWebQRScanUcitaniRacuni(?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sbbaze))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("sbbaze", sbbaze);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2057,13 +2142,17 @@ namespace Alnenor.CPop97.FOP {
     public static String UbaciWebQRScanBaza(System.Data.Odbc.OdbcConnection dbConn, String serijskibroj, String naziv) {
       String returnStr = String.Empty;
       Object o = null;
-      String cmdText = "select SF_WSUbaciWebQRScanBaza('" + serijskibroj + "', '" + naziv + "') from sys.dummy;";
+      String cmdText = "select SF_WSUbaciWebQRScanBaza(?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, serijskibroj, naziv))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("serijskibroj", serijskibroj);
+      command.Parameters.AddWithValue("naziv", naziv);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2075,15 +2164,18 @@ namespace Alnenor.CPop97.FOP {
     public static String IzbaciWebQRScanBaza(System.Data.Odbc.OdbcConnection dbConn, String sbbaze) {
       String returnStr = String.Empty;
 
-      String cmdText = "select SF_WSIzbaciWebQRScanBaza('" + sbbaze + "') from sys.dummy;";
+      String cmdText = "select SF_WSIzbaciWebQRScanBaza(?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sbbaze))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("sbbaze", sbbaze);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2096,13 +2188,17 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select SF_WSUbaciWebQRScanBazeKorisnika(" + bazask + ", " + korisniksk + ") from sys.dummy;";
+      String cmdText = "select SF_WSUbaciWebQRScanBazeKorisnika(?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, bazask, korisniksk))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("bazask", bazask);
+      command.Parameters.AddWithValue("korisniksk", korisniksk);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2116,14 +2212,19 @@ namespace Alnenor.CPop97.FOP {
       String returnStr = String.Empty;
       Object o = null;
 
-      String cmdText = "select SF_WSAzurWebQRScanObavestenjeKorisnika (" + obavestenjesk + "," + korisniksk + ", '" + procitano + "') from sys.dummy;";
+      String cmdText = "select SF_WSAzurWebQRScanObavestenjeKorisnika (?,?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
       
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, obavestenjesk, korisniksk, procitano))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("obavestenjesk", obavestenjesk);
+      command.Parameters.AddWithValue("korisniksk", korisniksk);
+      command.Parameters.AddWithValue("procitano", procitano);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2140,51 +2241,72 @@ namespace Alnenor.CPop97.FOP {
     }
 
     public static DataSet DajWebQRScanKorisnickoObavestenje(System.Data.Odbc.OdbcConnection dbConn, string korisniksk) {
-      String cmdText = "select WebQRScanObavestenje.Naslov, WebQRScanObavestenje.Opis, WebQRScanObavestenje.DatumOd, WebQRScanObavestenje.DatumDo, WebQrScanObavestenjeKorisnika.Procitano\r\n                        from dba.WebQRScanObavestenje key join dba.WebQRScanObavestenjeKorisnika where WebQRScanObavestenjeKorisnika.QRScanKorisnikSK = " + korisniksk +
+      String cmdText = "select WebQRScanObavestenje.Naslov, WebQRScanObavestenje.Opis, WebQRScanObavestenje.DatumOd, WebQRScanObavestenje.DatumDo, WebQrScanObavestenjeKorisnika.Procitano\r\n                        from dba.WebQRScanObavestenje key join dba.WebQRScanObavestenjeKorisnika where WebQRScanObavestenjeKorisnika.QRScanKorisnikSK = ?" +
                         " and WebQRScanObavestenje.Tip = 'U' and WebQRScanObavestenje.DatumOd <= now();";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet obavestenje = DBData.UzmiDataSet(dbConn, cmdText);
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("korisniksk", korisniksk);
+      DataSet obavestenje = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(obavestenje);
       return obavestenje;
     }
 
     public static DataSet DajWebQRScanKolPoUg(System.Data.Odbc.OdbcConnection dbConn, string komsk = "", string sifusl = "") {
       String cmdText = "select null, null, null, null from sys.dummy;";
+      OdbcCommand command = new OdbcCommand();
       if (sifusl != "") {
         if (komsk == "")  {
-          cmdText = "select kom.komsk, kom.naziv, kom.regbroj, \r\n                            (select sum(stavkaoperdok.kol)/(if operdok.zadzamesec='12' then 12 else 1 endif)\r\n                            from dba.stavkaoperdok key join dba.operdok join dba.anal on anal.analsk=operdok.primalac \r\n                            where anal.komsk=kom.komsk and operdok.aktivan='P' and \r\n                            exists(select 1 from dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and vrstadok.vrstadoksk=operdok.vrstadoksk)\r\n                            and exists(select 1 from dba.artikal where artikal.sifra='" + sifusl + "' and artikal.artikalsk=stavkaoperdok.artikalsk) group by operdok.zadzamesec) ukupno from dba.kom where exists(select 1 from dba.anal join dba.operdok on anal.analsk=operdok.primalac key join dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and anal.komsk=kom.komsk and operdok.aktivan='P' and exists(select 1 from dba.stavkaoperdok key join dba.artikal join dba.strgrupaart on artikal.grupaartikla=strgrupaart.podsk join dba.grupaart on grupaart.grupaartsk=strgrupaart.nadsk where stavkaoperdok.operdoksk=operdok.operdoksk and artikal.sifra='" + sifusl + "' and grupaart.naziv='Softverske usluge')) order by kom.naziv;";
+          cmdText = "select kom.komsk, kom.naziv, kom.regbroj, \r\n                            (select sum(stavkaoperdok.kol)/(if operdok.zadzamesec='12' then 12 else 1 endif)\r\n                            from dba.stavkaoperdok key join dba.operdok join dba.anal on anal.analsk=operdok.primalac \r\n                            where anal.komsk=kom.komsk and operdok.aktivan='P' and \r\n                            exists(select 1 from dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and vrstadok.vrstadoksk=operdok.vrstadoksk)\r\n                            and exists(select 1 from dba.artikal where artikal.sifra=? and artikal.artikalsk=stavkaoperdok.artikalsk) group by operdok.zadzamesec) ukupno from dba.kom where exists(select 1 from dba.anal join dba.operdok on anal.analsk=operdok.primalac key join dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and anal.komsk=kom.komsk and operdok.aktivan='P' and exists(select 1 from dba.stavkaoperdok key join dba.artikal join dba.strgrupaart on artikal.grupaartikla=strgrupaart.podsk join dba.grupaart on grupaart.grupaartsk=strgrupaart.nadsk where stavkaoperdok.operdoksk=operdok.operdoksk and artikal.sifra=? and grupaart.naziv='Softverske usluge')) order by kom.naziv;";
+          command.Parameters.AddWithValue("sifusl", sifusl);
+          command.Parameters.AddWithValue("sifusl", sifusl);
         }
         else {
-          cmdText = "select kom.komsk, kom.naziv, kom.regbroj, \r\n                            (select sum(stavkaoperdok.kol)/(if operdok.zadzamesec='12' then 12 else 1 endif)\r\n                            from dba.stavkaoperdok key join dba.operdok join dba.anal on anal.analsk=operdok.primalac \r\n                            where anal.komsk=kom.komsk and operdok.aktivan='P' and \r\n                            exists(select 1 from dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and vrstadok.vrstadoksk=operdok.vrstadoksk)\r\n                            and exists(select 1 from dba.artikal where artikal.sifra='" + sifusl + "' and artikal.artikalsk=stavkaoperdok.artikalsk) group by operdok.zadzamesec) ukupno from dba.kom where kom.komsk=" + komsk + " and exists(select 1 from dba.anal join dba.operdok on anal.analsk=operdok.primalac key join dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and anal.komsk=kom.komsk and operdok.aktivan='P' and exists(select 1 from dba.stavkaoperdok key join dba.artikal join dba.strgrupaart on artikal.grupaartikla=strgrupaart.podsk join dba.grupaart on grupaart.grupaartsk=strgrupaart.nadsk where stavkaoperdok.operdoksk=operdok.operdoksk and artikal.sifra='" + sifusl + "' and grupaart.naziv='Softverske usluge')) order by kom.naziv;";
+          cmdText = "select kom.komsk, kom.naziv, kom.regbroj, \r\n                            (select sum(stavkaoperdok.kol)/(if operdok.zadzamesec='12' then 12 else 1 endif)\r\n                            from dba.stavkaoperdok key join dba.operdok join dba.anal on anal.analsk=operdok.primalac \r\n                            where anal.komsk=kom.komsk and operdok.aktivan='P' and \r\n                            exists(select 1 from dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and vrstadok.vrstadoksk=operdok.vrstadoksk)\r\n                            and exists(select 1 from dba.artikal where artikal.sifra=? and artikal.artikalsk=stavkaoperdok.artikalsk) group by operdok.zadzamesec) ukupno from dba.kom where kom.komsk=? and exists(select 1 from dba.anal join dba.operdok on anal.analsk=operdok.primalac key join dba.vrstadok key join dba.tipdok where tipdok.sifra='PRUGOVORK' and anal.komsk=kom.komsk and operdok.aktivan='P' and exists(select 1 from dba.stavkaoperdok key join dba.artikal join dba.strgrupaart on artikal.grupaartikla=strgrupaart.podsk join dba.grupaart on grupaart.grupaartsk=strgrupaart.nadsk where stavkaoperdok.operdoksk=operdok.operdoksk and artikal.sifra=? and grupaart.naziv='Softverske usluge')) order by kom.naziv;";
+          command.Parameters.AddWithValue("sifusl", sifusl);
+          command.Parameters.AddWithValue("komsk", komsk);
+          command.Parameters.AddWithValue("sifusl", sifusl);
         }
       }
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lKol = DBData.UzmiDataSet(dbConn, cmdText);
+      command.CommandText = cmdText;
+      command.Connection = dbConn;
+      DataSet lKol = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lKol);
       return lKol;
     }
 
     public static DataSet DajWebQRScanObavestenja(System.Data.Odbc.OdbcConnection dbConn, string korisniksk = "", string token = "") {
-      if (korisniksk == "") korisniksk = "NULL";
-      String cmdText = "call dba.SP_WSDajWebQRScanObavestenja(" + korisniksk + ",'" + token + "');";
+      String cmdText = "call dba.SP_WSDajWebQRScanObavestenja(?,?);";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      DataSet lObavestenja = DBData.UzmiDataSet(dbConn, cmdText);
+      // prazan korisnik ide kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("korisniksk", korisniksk == "" ? (object)DBNull.Value : korisniksk);
+      command.Parameters.AddWithValue("token", token);
+      DataSet lObavestenja = new DataSet();
+      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lObavestenja);
       return lObavestenja;
     }
 
     public static String AzurWebQRScanObavestenjeProcitano(System.Data.Odbc.OdbcConnection dbConn, string obavestenjesk, string korisniksk, string token, string procitano) {
-      if (obavestenjesk == "") obavestenjesk = "NULL";
-      if (korisniksk == "") korisniksk = "NULL";
       String returnStr = String.Empty;
       
-      String cmdText = "select SF_WSAzurWebQRScanObavestenjeProcitano(" + obavestenjesk +
-            "," + korisniksk + ", '" + token + "', '" + procitano + "') from sys.dummy;";
+      String cmdText = "select SF_WSAzurWebQRScanObavestenjeProcitano(?" +
+            ",?, ?, ?) from sys.dummy;";
       DBData.UpisiUDBLog(dbConn, cmdText);
 
       Object o = null;
-      if (DBData.ProveriInsDelUpd(cmdText)) {
+      if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, obavestenjesk, korisniksk, token, procitano))) {
         return "Nedozvoljeni argumenti !!!";
       }
+      // prazni kljucevi idu kao NULL
+      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
+      command.Parameters.AddWithValue("obavestenjesk", obavestenjesk == "" ? (object)DBNull.Value : obavestenjesk);
+      command.Parameters.AddWithValue("korisniksk", korisniksk == "" ? (object)DBNull.Value : korisniksk);
+      command.Parameters.AddWithValue("token", token);
+      command.Parameters.AddWithValue("procitano", procitano);
       try {
-        o = DBData.UzmiScalar(dbConn, cmdText);
+        o = command.ExecuteScalar();
+        if (o == DBNull.Value) o = null;
         returnStr = o.ToString();
       }
       catch (Exception e) {
