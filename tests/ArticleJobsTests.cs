@@ -146,6 +146,7 @@ namespace Alnenor.Tests
             Assert.Contains("and gn.sifra='GR-7') and (stanje>5) group by", sql);
             Assert.DoesNotContain("having", sql);
             Assert.EndsWith(" order by sifra;", sql);
+            Assert.Contains(" and v_operdokkarticeknjz.naziv = 'Kafa d''Oro' group by", service.Statement("StanjeArtikla", new { nazivart = "Kafa d'Oro" }));
         }
 
         [Fact]

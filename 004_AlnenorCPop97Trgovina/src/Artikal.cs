@@ -185,6 +185,7 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
             if (datnab.ToUpper() != "D") datnab = "N";
             if (zr.ToUpper() != "R")
@@ -194,9 +195,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipcen != "")
             {
-                sqlstring = "select tipcensk from dba.tipcen where sifra='" + tipcen + "';";
+                sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipcen", tipcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -207,9 +210,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valcen != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valcen + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valcen", valcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -228,18 +233,22 @@ namespace Alnenor.CPop97.Trgovina
             }
             else
             {
-                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra='" + ojcen + "';";
+                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("ojcen", ojcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -298,21 +307,22 @@ namespace Alnenor.CPop97.Trgovina
                             "WHERE v_operdokkarticeknjz.vremesort=(select max(v.vremesort) from dba.v_operdokkarticeknjz v where v.magacin=v_operdokkarticeknjz.magacin and v.artikalsk=v_operdokkarticeknjz.artikalsk and v.datum<=today()) ";
             }
 
+            command = new OdbcCommand();
             String uslovsql = "";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -330,7 +340,10 @@ namespace Alnenor.CPop97.Trgovina
             }
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -343,9 +356,11 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
+            String nadanpar = nadan;
             if (nadan == "") nadan = "today()";
-            else nadan = "'" + nadan + "'";
+            else nadan = "?";
 
             if (datnab.ToUpper() != "D") datnab = "N";
             if (zr.ToUpper() != "R")
@@ -355,9 +370,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipcen != "")
             {
-                sqlstring = "select tipcensk from dba.tipcen where sifra='" + tipcen + "';";
+                sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipcen", tipcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -368,9 +385,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valcen != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valcen + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valcen", valcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -389,18 +408,22 @@ namespace Alnenor.CPop97.Trgovina
             }
             else
             {
-                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra='" + ojcen + "';";
+                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("ojcen", ojcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -449,21 +472,30 @@ namespace Alnenor.CPop97.Trgovina
                             "WHERE v_operdokkarticeknjz.vremesort=(select max(v.vremesort) from dba.v_operdokkarticeknjz v where v.magacin=v_operdokkarticeknjz.magacin and v.artikalsk=v_operdokkarticeknjz.artikalsk and v.datum<=" + nadan + ") ";
             }
 
+            command = new OdbcCommand();
+            if (nadanpar != "")
+            {
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+            }
             String uslovsql = "";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -481,7 +513,10 @@ namespace Alnenor.CPop97.Trgovina
             }
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -493,6 +528,7 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
             if (zr.ToUpper() != "R")
             {
@@ -501,9 +537,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -532,15 +570,16 @@ namespace Alnenor.CPop97.Trgovina
                             "WHERE v_operdokkarticeknjz.vremesort=(select max(v.vremesort) from dba.v_operdokkarticeknjz v where v.magacin=v_operdokkarticeknjz.magacin and v.artikalsk=v_operdokkarticeknjz.artikalsk and v.datum<=today()) ";
             }
 
+            command = new OdbcCommand();
             String uslovsql = "";
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -558,7 +597,10 @@ namespace Alnenor.CPop97.Trgovina
             }
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -638,6 +680,7 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet StanjeArtiklaRaster(OdbcConnection dbConn, String sifmag = "", String sifgrart = "", String sifart = "", String nazivart = "", String zr = "", String sort = "", String uslov = "", String stanje0 = "")
         {
             String sqlstring;
+            OdbcCommand command = new OdbcCommand();
 
             if (sifmag != "")
             {
@@ -648,9 +691,11 @@ namespace Alnenor.CPop97.Trgovina
                             "v_raster_stavke.o3 osobina3, v_raster_stavke.v3 vrednost3, " +
                             "(select artumag.pozicija from dba.artumag where artumag.komsk=anal.komsk and artumag.artikalsk=artikal.artikalsk) pozicija " +
                             "from dba.v_raster_stavke join dba.artikal on artikal.artikalsk=v_raster_stavke.artsk join dba.anal on anal.analsk=v_raster_stavke.magsk " +
-                            "where v_raster_stavke.ulaziukartice='D' and v_raster_stavke.prokknj='P' and anal.sifra='" + sifmag + "' " +
+                            "where v_raster_stavke.ulaziukartice='D' and v_raster_stavke.prokknj='P' and anal.sifra=? " +
                             "and v_raster_stavke.datum<=today() and v_raster_stavke.datum>=coalesce((select max(operdok.datum) from dba.operdok join dba.vrstadok on operdok.vrstadoksk=vrstadok.vrstadoksk join dba.tipdok on vrstadok.tipdoksk=tipdok.tipdoksk " +
-                            "join dba.anal on operdok.magacin=anal.analsk where tipdok.sifra='MNPOCST' and operdok.datum<=today() and anal.sifra='" + sifmag + "'), cast('2015-01-01' as date)) ";
+                            "join dba.anal on operdok.magacin=anal.analsk where tipdok.sifra='MNPOCST' and operdok.datum<=today() and anal.sifra=?), cast('2015-01-01' as date)) ";
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                command.Parameters.AddWithValue("sifmag", sifmag);
             }
             else
                 sqlstring = "select artikal.sifra, artikal.naziv, (select jedm.oznaka from dba.jedm join dba.artumag on jedm.jedmsk=artumag.jedmsk where jedm.jedmsk=artumag.jedmsk and artumag.komsk=anal.komsk and artumag.artikalsk=v_raster_stavke.artsk) jdm, " +
@@ -667,17 +712,17 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_raster_stavke.artsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_raster_stavke.artsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -695,7 +740,10 @@ namespace Alnenor.CPop97.Trgovina
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -705,15 +753,18 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
             if (zr.ToString().ToUpper() != "R") zr = "Z";
             else zr = "R";
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -722,9 +773,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifart != "")
             {
-                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.sifra='" + sifart + "' and artikal.tip='A';";
+                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.sifra=? and artikal.tip='A';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifart", sifart);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifart = objekat.ToString();
                 else
@@ -733,9 +786,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifart == "" && nazart != "")
             {
-                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.naziv='" + nazart + "' and artikal.tip='A';";
+                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.naziv=? and artikal.tip='A';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("nazart", nazart);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifart = objekat.ToString();
                 else
@@ -746,13 +801,16 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifmag != "" && sifart != "" && oddatuma != "" && dodatuma != "")
             {
+                command = new OdbcCommand();
+                command.Parameters.AddWithValue("oddatuma", oddatuma);
+                command.Parameters.AddWithValue("dodatuma", dodatuma);
                 if (zr == "R")
                 {
                     sqlstring = "select v_operdokkarticeknjr.datum datum, v_operdokkarticeknjr.sadrzaj sadrzaj, v_operdokkarticeknjr.ulaz ulaz, v_operdokkarticeknjr.izlaz izlaz, v_operdokkarticeknjr.stanje stanje, v_operdokkarticeknjr.cena cena, " +
                      "v_operdokkarticeknjr.operdoksk dokID, v_operdokkarticeknjr.ceobrojb magdok, v_operdokkarticeknjr.proddok proddok, v_operdokkarticeknjr.duguje duguje, v_operdokkarticeknjr.potrazuje potrazuje, v_operdokkarticeknjr.saldo saldo, v_operdokkarticeknjr.dugpotr dp, " +
                      "v_operdokkarticeknjr.stavkaoperdoksk stavkaID, kolstavke.vrednost1 vrednost1, kolstavke.vrednost2 vrednost2, kolstavke.vrednost3 vrednost3, kolstavke.kol kol " +
                      "from dba.v_operdokkarticeknjr, dba.kolstavke where v_operdokkarticeknjr.stavkaoperdoksk = kolstavke.stavkaoperdoksk and v_operdokkarticeknjr.artikalsk = " + sifart + " and v_operdokkarticeknjr.magacin = " + sifmag + " " +
-                     "and v_operdokkarticeknjr.datum >= '" + oddatuma + "' and v_operdokkarticeknjr.datum <= '" + dodatuma + "' order by v_operdokkarticeknjr.vremesort ASC ;";
+                     "and v_operdokkarticeknjr.datum >= ? and v_operdokkarticeknjr.datum <= ? order by v_operdokkarticeknjr.vremesort ASC ;";
                 }
                 else
                 {
@@ -760,16 +818,19 @@ namespace Alnenor.CPop97.Trgovina
                      "v_operdokkarticeknjz.operdoksk dokID, v_operdokkarticeknjz.ceobrojb magdok, v_operdokkarticeknjz.proddok proddok, v_operdokkarticeknjz.duguje duguje, v_operdokkarticeknjz.potrazuje potrazuje, v_operdokkarticeknjz.saldo saldo, v_operdokkarticeknjz.dugpotr dp, " +
                      "v_operdokkarticeknjz.stavkaoperdoksk stavkaID, kolstavke.vrednost1 vrednost1, kolstavke.vrednost2 vrednost2, kolstavke.vrednost3 vrednost3, kolstavke.kol kol " +
                      "from dba.v_operdokkarticeknjz, dba.kolstavke where v_operdokkarticeknjz.stavkaoperdoksk = kolstavke.stavkaoperdoksk and v_operdokkarticeknjz.artikalsk = " + sifart + " and v_operdokkarticeknjz.magacin = " + sifmag + " " +
-                     "and v_operdokkarticeknjz.datum >= '" + oddatuma + "' and v_operdokkarticeknjz.datum <= '" + dodatuma + "' order by v_operdokkarticeknjz.vremesort ASC ;";
+                     "and v_operdokkarticeknjz.datum >= ? and v_operdokkarticeknjz.datum <= ? order by v_operdokkarticeknjz.vremesort ASC ;";
                 }
 
             }
-            else sqlstring = "";
+            else { sqlstring = ""; command = new OdbcCommand(); }
 
 
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -780,6 +841,7 @@ namespace Alnenor.CPop97.Trgovina
             String sifkom = "", String nazkom = "", String kontbr = "", String zr = "", String nadan = "")
         {
             String sqlstring;
+            OdbcCommand command = new OdbcCommand();
 
             if (zr.ToUpper() != "R")
             {
@@ -798,43 +860,46 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            uslovsql = "StavkaDatum <= '" + nadan + "' AND Year( StavkaDatum ) = Year( '" + nadan + "' ) AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
-                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= '" + nadan + "') ) ";
+            uslovsql = "StavkaDatum <= ? AND Year( StavkaDatum ) = Year( ? ) AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
+                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= ?) ) ";
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
 
             if (sifmag != "")
             {
-                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like '" + sifmag + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = '" + sifmag + "'";
+                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like ?"; command.Parameters.AddWithValue("sifmag", sifmag + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = ?"; command.Parameters.AddWithValue("sifmag", sifmag); }
             }
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazart != "")
             {
-                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like '" + nazart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = '" + nazart + "'";
+                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like ?"; command.Parameters.AddWithValue("nazart", nazart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = ?"; command.Parameters.AddWithValue("nazart", nazart); }
             }
 
             if (sifkom != "")
             {
-                if (sifkom[0].ToString() == "%" || sifkom[sifkom.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra like '" + sifkom + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra = '" + sifkom + "'";
+                if (sifkom[0].ToString() == "%" || sifkom[sifkom.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra like ?"; command.Parameters.AddWithValue("sifkom", sifkom + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra = ?"; command.Parameters.AddWithValue("sifkom", sifkom); }
             }
 
             if (nazkom != "")
             {
-                if (nazkom[0].ToString() == "%" || nazkom[nazkom.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv like '" + nazkom + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv = '" + nazkom + "'";
+                if (nazkom[0].ToString() == "%" || nazkom[nazkom.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv like ?"; command.Parameters.AddWithValue("nazkom", nazkom + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv = ?"; command.Parameters.AddWithValue("nazkom", nazkom); }
             }
 
             if (kontbr != "")
             {
-                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like '" + kontbr + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = '" + kontbr + "'";
+                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like ?"; command.Parameters.AddWithValue("kontbr", kontbr + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = ?"; command.Parameters.AddWithValue("kontbr", kontbr); }
             }
 
 
@@ -843,7 +908,10 @@ namespace Alnenor.CPop97.Trgovina
                 "ORDER BY MagSifra, MagNaziv, ArtSifra, ArtNaziv, DokDatum, DokUlazKljuc, KontrolniBrojUlaza, V_KarticePoUlazu.PopisPoUlazuKljuc ;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -852,6 +920,7 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet StanjeArtiklaPoKBRaster(OdbcConnection dbConn, String sifmag = "", String sifart = "", String nazart = "", String kontbr = "", String zr = "", String nadan = "")
         {
             String sqlstring;
+            OdbcCommand command = new OdbcCommand();
 
             if (zr.ToUpper() != "R")
             {
@@ -867,38 +936,43 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            uslovsql = "StavkaDatum <= '" + nadan + "' AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
-                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= '" + nadan + "') ) ";
+            uslovsql = "StavkaDatum <= ? AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
+                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= ?) ) ";
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
 
             if (sifmag != "")
             {
-                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like '" + sifmag + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = '" + sifmag + "'";
+                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like ?"; command.Parameters.AddWithValue("sifmag", sifmag + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = ?"; command.Parameters.AddWithValue("sifmag", sifmag); }
             }
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazart != "")
             {
-                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like '" + nazart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = '" + nazart + "'";
+                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like ?"; command.Parameters.AddWithValue("nazart", nazart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = ?"; command.Parameters.AddWithValue("nazart", nazart); }
             }
 
             if (kontbr != "")
             {
-                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like '" + kontbr + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = '" + kontbr + "'";
+                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like ?"; command.Parameters.AddWithValue("kontbr", kontbr + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = ?"; command.Parameters.AddWithValue("kontbr", kontbr); }
             }
 
             sqlstring = sqlstring + "WHERE " + uslovsql + " GROUP BY MagSifra, MagNaziv, artkljuc, artsifra, artnaziv, kontrolnibrojulaza, stavkaulaz, vrednost1, vrednost2, vrednost3 " +
                 "ORDER BY MagSifra, MagNaziv, ArtSifra, ArtNaziv, KontrolniBrojUlaza, stavkaulaz, vrednost1, vrednost2, vrednost3 ;";
                 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
