@@ -286,7 +286,7 @@ namespace Alnenor.Tests
             Assert.Contains("cenovnik1.datum<=date('2026-04-01'))) and (kom.tip='I' and kom.komsk=0)  and artikal.sifra = 'ART-1'order by Grupa ASC", onDay);
 
             string upToToday = service.Statement("CenovnikArtUsl", new { tipcen = "VP-3", sifart = "ART-2" });
-            Assert.Contains(ServiceFixture.User + "\tselect coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk='select tipcensk from dba.tipcen where sifra='VP-3';';", service.Log());
+            Assert.Contains(ServiceFixture.User + "\tselect coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk='select tipcensk from dba.tipcen where sifra=''VP-3'';';", service.Log());
             Assert.Contains("and (cenovnik.datum in (select cenovnik1.datum from dba.cena cena1", upToToday);
             Assert.Contains("cenovnik1.datum<=date('select convert(char(10),today(),20) from sys.dummy')))", upToToday);
         }

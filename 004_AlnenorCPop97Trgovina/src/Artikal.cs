@@ -980,37 +980,45 @@ namespace Alnenor.CPop97.Trgovina
         //GRUPE ARTIKALA I USLUGA
         public static DataSet GrupaArtUsl(OdbcConnection dbConn, String artusl = "", String klasifikacija = "", String sifra = "", String naziv = "", String nivo = "", String jezik = "")
         {
-            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',ID,'Naziv','" + jezik + "','D') naziv, grupaart.ceonaziv, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',ID,'Naziv',?,'D') naziv, grupaart.ceonaziv, " +
             "(select ng.grupaartsk from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) IDnadredjene, " +
             "(select ng.sifra from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) sifranadredjene, " +
-            "(select SF_PrevodPodatka('GrupaArt',ng.grupaartsk,'Naziv','" + jezik + "','D') from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) nazivnadredjene, " +
+            "(select SF_PrevodPodatka('GrupaArt',ng.grupaartsk,'Naziv',?,'D') from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) nazivnadredjene, " +
             "(select maxnivo from dba.v_maxnivogrupaart where podsk=grupaart.grupaartsk) nivo " +
-            "from dba.grupaart where tip='" + artusl + "' ";
+            "from dba.grupaart where tip=? ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("artusl", artusl);
             String uslovsql = "";
 
             if (nivo == "") nivo = "999";
-            uslovsql = uslovsql + " and nivo <=" + nivo + " ";
+            uslovsql = uslovsql + " and nivo <=? ";
+            command.Parameters.AddWithValue("nivo", nivo);
 
             if (klasifikacija == "" || klasifikacija == "OSNOVNA") uslovsql = uslovsql + " and grupaart.klasifikacijaartsk=0";
-            else uslovsql = uslovsql + " and nivo<>0 and grupaart.klasifikacijaartsk=(select k.grupaartsk from dba.grupaart k where k.ceonaziv='" + klasifikacija + "')";
+            else { uslovsql = uslovsql + " and nivo<>0 and grupaart.klasifikacijaartsk=(select k.grupaartsk from dba.grupaart k where k.ceonaziv=?)"; command.Parameters.AddWithValue("klasifikacija", klasifikacija); }
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and grupaart.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
             
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1019,14 +1027,18 @@ namespace Alnenor.CPop97.Trgovina
         //STRUKTURA GRUPA ARTIKALA I USLUGA
         public static DataSet StrGrupaArtUsl(OdbcConnection dbConn, String IDgrupe = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select strgrupaart.podsk IDGrupe, strgrupaart.nadsk IDNadgrupe, strgrupaart.nivoh Nivo from dba.strgrupaart";
 
-            if (IDgrupe != "") sqlstring = sqlstring + " where strgrupaart.podsk = " + IDgrupe;
+            if (IDgrupe != "") { sqlstring = sqlstring + " where strgrupaart.podsk = ?"; command.Parameters.AddWithValue("IDgrupe", IDgrupe); }
 
             sqlstring = sqlstring + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1043,6 +1055,7 @@ namespace Alnenor.CPop97.Trgovina
             String koliko = "D";
 
             Object objekat = null;
+            OdbcCommand command;
 
             if (nadan == "")
             {
@@ -1058,9 +1071,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipcen != "")
             {
-                sqlstring = "select tipcensk from dba.tipcen where sifra='" + tipcen + "';";
+                sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipcen", tipcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -1071,9 +1086,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valcen != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valcen + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valcen", valcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -1089,9 +1106,11 @@ namespace Alnenor.CPop97.Trgovina
                 }
                 else
                 {
-                    sqlstring = "select coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk='" + tipcen + "';";
+                    sqlstring = "select coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk=?;";
                     DBData.UpisiUDBLog(dbConn, sqlstring);
-                    objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                    command = new OdbcCommand(sqlstring, dbConn);
+                    command.Parameters.AddWithValue("tipcen", tipcen);
+                    objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                     if (objekat != null)
                         valcen = objekat.ToString();
                 }
@@ -1100,9 +1119,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valprikaz != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprikaz + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprikaz", valprikaz);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprikaz = objekat.ToString();
             }
@@ -1117,48 +1138,56 @@ namespace Alnenor.CPop97.Trgovina
             }
             else
             {
-                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra='" + ojcen + "';";
+                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("ojcen", ojcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
 
+            command = new OdbcCommand();
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
             if (koliko == "D")
                 sqlstring = "select artikal.sifra Sifra, artikal.naziv Naziv, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=artikal.grupaartikla) Grupa, " +
                              "cenovnik.datum DatumCenovnika, cenovnik.cenovniksk CenovnikSK, ifnull(tipcen.cenovnikkomponenti, SF_CenaSaKoeficijentom(cena.cena,cena.artikalsk,vtc.tipcensk), SF_ZbirnaCenaArtiklaUCenovniku(artikal.artikalsk,tipcen.cenovnikkomponenti,cenovnik.datum,valuta.valutask,cenovnik.komsk))*SF_DajKurs(" + valprikaz +
-                             "," + valcen + ",date('" + nadan + "'),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
+                             "," + valcen + ",date(?),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
                              "cena.rabatart Rabat, cena.popustart Popust, cena.lomart Lom, valuta.oznaka ValCen, tipcen.popuniticenu KojaCena, artikal.opis Opis " +
                              "from dba.cena, dba.artikal, dba.cenovnik, dba.kom, dba.valuta, dba.tipcen, dba.tipcen vtc where (tipcen.tipcensk=cenovnik.tipcensk) and (artikal.artikalsk=cena.artikalsk) " +
                              "and (cenovnik.cenovniksk=cena.cenovniksk) and (vtc.tipcensk=" + tipcen + ") and (cenovnik.valutask=" + valcen + ") and (tipcen.tipcensk=(if vtc.baznicenovnik is null then vtc.tipcensk else vtc.baznicenovnik endif)) " +
-                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum=(select max(cenovnik1.datum) from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date('" + nadan + "'))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
+                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum=(select max(cenovnik1.datum) from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date(?))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
             else
                 sqlstring = "select artikal.sifra Sifra, artikal.naziv Naziv, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=artikal.grupaartikla) Grupa, " +
                              "cenovnik.datum DatumCenovnika, cenovnik.cenovniksk CenovnikSK, ifnull(tipcen.cenovnikkomponenti, SF_CenaSaKoeficijentom(cena.cena,cena.artikalsk,vtc.tipcensk), SF_ZbirnaCenaArtiklaUCenovniku(artikal.artikalsk,tipcen.cenovnikkomponenti,cenovnik.datum,valuta.valutask,cenovnik.komsk))*SF_DajKurs(" + valprikaz +
-                             "," + valcen + ",date('" + nadan + "'),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
+                             "," + valcen + ",date(?),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
                              "cena.rabatart Rabat, cena.popustart Popust, cena.lomart Lom, valuta.oznaka ValCen, tipcen.popuniticenu KojaCena, artikal.opis Opis " +
                              "from dba.cena, dba.artikal, dba.cenovnik, dba.kom, dba.valuta, dba.tipcen, dba.tipcen vtc where (tipcen.tipcensk=cenovnik.tipcensk) and (artikal.artikalsk=cena.artikalsk) " +
                              "and (cenovnik.cenovniksk=cena.cenovniksk) and (vtc.tipcensk=" + tipcen + ") and (cenovnik.valutask=" + valcen + ") and (tipcen.tipcensk=(if vtc.baznicenovnik is null then vtc.tipcensk else vtc.baznicenovnik endif)) " +
-                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum in (select cenovnik1.datum from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date('" + nadan + "'))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
+                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum in (select cenovnik1.datum from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date(?))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal a2 join dba.artikal_grupaartikal gp on a2.artikalsk=gp.artikalsk join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where a2.artikalsk=artikal.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal a2 join dba.artikal_grupaartikal gp on a2.artikalsk=gp.artikalsk join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where a2.artikalsk=artikal.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             sqlstring = sqlstring + uslovsql + "order by Grupa ASC, Sifra ASC, Naziv ASC, DatumCenovnika DESC, Cena ASC ;";
                         
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
