@@ -1279,12 +1279,13 @@ namespace Alnenor.CPop97.Trgovina
         //GRUPE SVOJSTAVA
         public static DataSet GrupaSvojstava(OdbcConnection dbConn, String naziv = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv, grupasvojart.grupasvojartsk from dba.grupasvojart ";
             String uslovsql = "";
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " where grupasvojart.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " where grupasvojart.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " where grupasvojart.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " where grupasvojart.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
 
@@ -1292,7 +1293,10 @@ namespace Alnenor.CPop97.Trgovina
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1300,32 +1304,36 @@ namespace Alnenor.CPop97.Trgovina
         //SVOJSTVA
         public static DataSet Svojstva(OdbcConnection dbConn, String nazivgrupe = "", String nazivsvojstva = "", String sifrasvojstva = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv, svojart.sifra, svojart.naziv, jedm.oznaka, svojart.svojartsk " +
                                 "from dba.grupasvojart, dba.svojart left outer join dba.jedm where grupasvojart.grupasvojartsk=svojart.grupasvojartsk ";
             String uslovsql = "";
             if (nazivgrupe != "")
             {
-                if (nazivgrupe[0].ToString() == "%" || nazivgrupe[nazivgrupe.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupasvojart.naziv like '" + nazivgrupe + "%'";
-                else uslovsql = uslovsql + " and grupasvojart.naziv = '" + nazivgrupe + "'";
+                if (nazivgrupe[0].ToString() == "%" || nazivgrupe[nazivgrupe.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupasvojart.naziv like ?"; command.Parameters.AddWithValue("nazivgrupe", nazivgrupe + "%"); }
+                else { uslovsql = uslovsql + " and grupasvojart.naziv = ?"; command.Parameters.AddWithValue("nazivgrupe", nazivgrupe); }
             }
 
             if (nazivsvojstva != "")
             {
-                if (nazivsvojstva[0].ToString() == "%" || nazivsvojstva[nazivsvojstva.Length - 1].ToString() == "%") uslovsql = uslovsql + " and svojart.naziv like '" + nazivsvojstva + "%'";
-                else uslovsql = uslovsql + " and svojart.naziv = '" + nazivsvojstva + "'";
+                if (nazivsvojstva[0].ToString() == "%" || nazivsvojstva[nazivsvojstva.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and svojart.naziv like ?"; command.Parameters.AddWithValue("nazivsvojstva", nazivsvojstva + "%"); }
+                else { uslovsql = uslovsql + " and svojart.naziv = ?"; command.Parameters.AddWithValue("nazivsvojstva", nazivsvojstva); }
             }
 
             if (sifrasvojstva != "")
             {
-                if (sifrasvojstva[0].ToString() == "%" || sifrasvojstva[sifrasvojstva.Length - 1].ToString() == "%") uslovsql = uslovsql + " and svojart.sifra like '" + sifrasvojstva + "%'";
-                else uslovsql = uslovsql + " and svojart.sifra = '" + sifrasvojstva + "'";
+                if (sifrasvojstva[0].ToString() == "%" || sifrasvojstva[sifrasvojstva.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and svojart.sifra like ?"; command.Parameters.AddWithValue("sifrasvojstva", sifrasvojstva + "%"); }
+                else { uslovsql = uslovsql + " and svojart.sifra = ?"; command.Parameters.AddWithValue("sifrasvojstva", sifrasvojstva); }
             }
 
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1333,19 +1341,26 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOST SVOJSTVA
         public static DataSet VrednostiSvojstava(OdbcConnection dbConn, String idsvojstva = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv, svojart.sifra, svojart.naziv, jedm.oznaka, vredsvojart.vrednost, vredsvojart.vredsvojartsk IDVrednostiSvojstva, vredsvojart.Sifra vrednostsvojstvasifra " +
                                   "from dba.grupasvojart key join dba.svojart key join dba.vredsvojart left outer join dba.jedm ";
 
             String uslovsql = "";
             if (idsvojstva != "")
-                uslovsql = uslovsql + "where vredsvojart.svojartsk = '" + idsvojstva + "'";
+            {
+                uslovsql = uslovsql + "where vredsvojart.svojartsk = ?";
+                command.Parameters.AddWithValue("idsvojstva", idsvojstva);
+            }
 
 
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1376,22 +1391,32 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOST SVOJSTVA GRUPA ARTIKALA
         public static DataSet VrednostiSvojstavaGrArt(OdbcConnection dbConn, String idgrupe = "", String idsvojstva = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv GrupaSvojstvaNaziv, svojart.sifra SvojstvoSifra, svojart.naziv SvojstvoNaziv, jedm.oznaka JDM, vredsvojgrupeart.vrednost Vrednost " +
                                   "from dba.grupasvojart key join dba.svojart key join dba.svojgrupeart key join dba.vredsvojgrupeart left outer join dba.jedm where 1=1 ";
 
             String uslovsql = "";
 
             if (idsvojstva != "")
-                uslovsql = uslovsql + "and svojgrupeart.svojartsk = '" + idsvojstva + "'";
+            {
+                uslovsql = uslovsql + "and svojgrupeart.svojartsk = ?";
+                command.Parameters.AddWithValue("idsvojstva", idsvojstva);
+            }
 
             if (idgrupe != "")
-                uslovsql = uslovsql + "and svojgrupeart.grupaartsk = '" + idgrupe + "'";
+            {
+                uslovsql = uslovsql + "and svojgrupeart.grupaartsk = ?";
+                command.Parameters.AddWithValue("idgrupe", idgrupe);
+            }
 
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1399,44 +1424,48 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOST SVOJSTVA ARTIKLA
         public static DataSet VrednostiSvojstavaArtikla(OdbcConnection dbConn, String sifart = "", String nazart = "", String nazgrsvoj = "", String nazsvoj = "", String sifsvoj = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.artikalsk artikalID, artikal.sifra artikalsifra, artikal.naziv artikalnaziv, grupasvojart.naziv grupasvojstvanaziv, svojart.sifra svojstvosifra, svojart.naziv svojstvonaziv, vredsvojkonart.vrednost vrednostsvojstva, jedm.oznaka jdm, vredsvojkonart.vredsvojkonartsk idvredsvojart, (select vredsvojart.sifra from dba.vredsvojart where vredsvojart.vredsvojartsk=vredsvojkonart.vredsvojartsk) vrednostsvojstvasifra " +
                                   "from dba.Artikal key join dba.VredSvojKonArt key join dba.SvojArt key join dba.GrupaSvojArt left outer join dba.jedm on jedm.jedmsk=vredsvojkonart.JedMSK where artikal.tip in ('A','U') ";
             String uslovsql = "";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazart != "")
             {
-                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazart + "'";
+                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazart", nazart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazart", nazart); }
             }
 
             if (nazgrsvoj != "")
             {
-                if (nazgrsvoj[0].ToString() == "%" || nazgrsvoj[nazgrsvoj.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupasvojart.naziv like '" + nazgrsvoj + "%'";
-                else uslovsql = uslovsql + " and grupasvojart.naziv = '" + nazgrsvoj + "'";
+                if (nazgrsvoj[0].ToString() == "%" || nazgrsvoj[nazgrsvoj.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupasvojart.naziv like ?"; command.Parameters.AddWithValue("nazgrsvoj", nazgrsvoj + "%"); }
+                else { uslovsql = uslovsql + " and grupasvojart.naziv = ?"; command.Parameters.AddWithValue("nazgrsvoj", nazgrsvoj); }
             }
 
             if (nazsvoj != "")
             {
-                if (nazsvoj[0].ToString() == "%" || nazsvoj[nazsvoj.Length - 1].ToString().Equals("%")) uslovsql = uslovsql + " and svojart.naziv like '" + nazsvoj + "%'";
-                else uslovsql = uslovsql + " and svojart.naziv = '" + nazsvoj + "'";
+                if (nazsvoj[0].ToString() == "%" || nazsvoj[nazsvoj.Length - 1].ToString().Equals("%")) { uslovsql = uslovsql + " and svojart.naziv like ?"; command.Parameters.AddWithValue("nazsvoj", nazsvoj + "%"); }
+                else { uslovsql = uslovsql + " and svojart.naziv = ?"; command.Parameters.AddWithValue("nazsvoj", nazsvoj); }
             }
 
             if (sifsvoj != "")
             {
-                if (sifsvoj[0].ToString() == "%" || sifsvoj[sifsvoj.Length - 1].ToString().Equals("%")) uslovsql = uslovsql + " and svojart.sifra like '" + sifsvoj + "%'";
-                else uslovsql = uslovsql + " and svojart.sifra = '" + sifsvoj + "'";
+                if (sifsvoj[0].ToString() == "%" || sifsvoj[sifsvoj.Length - 1].ToString().Equals("%")) { uslovsql = uslovsql + " and svojart.sifra like ?"; command.Parameters.AddWithValue("sifsvoj", sifsvoj + "%"); }
+                else { uslovsql = uslovsql + " and svojart.sifra = ?"; command.Parameters.AddWithValue("sifsvoj", sifsvoj); }
             }
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
 
@@ -1563,21 +1592,26 @@ namespace Alnenor.CPop97.Trgovina
         //OSOBINE ARTIKALA 
         public static DataSet OsobineArtikala(OdbcConnection dbConn, String naziv = "", String jezik = "")
         {
-            String sqlstring = "select osobinaart.osobinaartsk ID, SF_PrevodPodatka('OsobinaArt',ID,'Naziv','" + jezik + "','D') naziv from dba.osobinaart ";
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select osobinaart.osobinaartsk ID, SF_PrevodPodatka('OsobinaArt',ID,'Naziv',?,'D') naziv from dba.osobinaart ";
+            command.Parameters.AddWithValue("jezik", jezik);
             
             String uslovsql = "where 1=1 ";
             if (naziv != "")
             {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv','" + jezik + "','D') like '" + naziv + "%'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv',?,'D') like ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv + "%"); }
                 else
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv','" + jezik + "','D') = '" + naziv + "'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv',?,'D') = ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv); }
             }
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1585,31 +1619,37 @@ namespace Alnenor.CPop97.Trgovina
         //OSOBINE GRUPE ARTIKALA 
         public static DataSet OsobineGrupeArtikala(OdbcConnection dbConn, String sifra = "", String naziv = "", String jezik = "")
         {
-            String sqlstring = "select osobinagrupeart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') nazivgr, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select osobinagrupeart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') nazivgr, " +
                                "osobinagrupeart.osobinagrupeartsk o1, " +
-                                "SF_PrevodPodatka('OsobinaArt',osobinaart.osobinaartsk,'Naziv','" + jezik + "','D') nazivo1, " +
+                                "SF_PrevodPodatka('OsobinaArt',osobinaart.osobinaartsk,'Naziv',?,'D') nazivo1, " +
                                 "osobinagrupeart.redosled redosled " +
                                   "from dba.grupaart key join dba.osobinagrupeart key join dba.OsobinaArt ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
 
             String uslovsql = "where 1=1 ";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
             if (naziv != "")
             {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') like '" + naziv + "%'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') like ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv + "%"); }
                 else
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') = '" + naziv + "'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') = ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv); }
             }
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1617,29 +1657,36 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOSTI OSOBINE GRUPE ARTIKALA 
         public static DataSet VrednostOsobineGrupeArtikala(OdbcConnection dbConn, String sifra = "", String naziv = "", String jezik = "")
         {
-            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra sifragrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') nazivgrupe, " +
-                               "osobinagrupeart.osobinagrupeartsk IDosobine, SF_PrevodPodatka('OsobinaArt',osobinagrupeart.osobinaartsk,'Naziv','" + jezik + "','D') nazivosobine, " +
-                                "vredosobinegrupeart.vredosobinegrupeartsk IDVrednostiOsobine, SF_PrevodPodatka('VredOsobineGrupeArt',vredosobinegrupeart.vredosobinegrupeartsk,'Vrednost','" + jezik + "','D') vrednost " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra sifragrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') nazivgrupe, " +
+                               "osobinagrupeart.osobinagrupeartsk IDosobine, SF_PrevodPodatka('OsobinaArt',osobinagrupeart.osobinaartsk,'Naziv',?,'D') nazivosobine, " +
+                                "vredosobinegrupeart.vredosobinegrupeartsk IDVrednostiOsobine, SF_PrevodPodatka('VredOsobineGrupeArt',vredosobinegrupeart.vredosobinegrupeartsk,'Vrednost',?,'D') vrednost " +
                                   "from dba.VredOsobineGrupeArt key join dba.osobinagrupeart key join dba.osobinaart key join dba.grupaart ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
 
             String uslovsql = "where 1=1 ";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
             if (naziv != "")
             {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') like '" + naziv + "%'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') like ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv + "%"); }
                 else
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') = '" + naziv + "'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') = ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv); }
             }
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1699,6 +1746,7 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet SastavArtikla(OdbcConnection dbConn, String IDart = "", String sifart = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select (select naziv from dba.sirovinskisastavdeoart " +
                                 "where sirovinskisastavdeoart.sirovinskisastavdeoartsk=sirovinskisastav.sirovinskisastavdeoartsk) iddeoartikla," +
                                 "sirovina.naziv sirovina, sirovinskisastav.udeo udeo, jedm.oznaka jdm " +
@@ -1706,12 +1754,15 @@ namespace Alnenor.CPop97.Trgovina
 
 
             if (IDart != "")
-                sqlstring = sqlstring + "where artikalsk = " + IDart + ";";
+                { sqlstring = sqlstring + "where artikalsk = ?;"; command.Parameters.AddWithValue("IDart", IDart); }
             else if (sifart != "")
-                    sqlstring = sqlstring + "where exists(select 1 from dba.artikal where artikal.artikalsk=sirovinskisastav.artikalsk and artikal.sifra = '" + sifart + "');";
+                    { sqlstring = sqlstring + "where exists(select 1 from dba.artikal where artikal.artikalsk=sirovinskisastav.artikalsk and artikal.sifra = ?);"; command.Parameters.AddWithValue("sifart", sifart); }
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1719,13 +1770,18 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet RecepturaArtikla(OdbcConnection dbConn, String art = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select podsk IDSastojka, (select artikal.naziv from dba.artikal where artikal.artikalsk=strartikal.podsk) NazivSastojka," +
                                 "formula Kolicina, grupaartsk IDGrupeSastojka, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=strartikal.grupaartsk) NazivGrupeSastojka," +
                                 "fazaproizvodnjesk IDFazeProizvodnje, pozicija Pozicija, rbrpozicije RBRPozicije " +
-                                "from dba.strartikal where nadsk = " + art + ";";
+                                "from dba.strartikal where nadsk = ?;";
+            command.Parameters.AddWithValue("art", art);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1958,6 +2014,7 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet TipoviCenovnika(OdbcConnection dbConn, String sifra = "", String naziv = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select tipcen.tipcensk ID, tipcen.sifra Sifra, tipcen.naziv Naziv, tipcen.grupaartsk IDGrupeArtUsl, " +
                                 "(select oznaka from dba.valuta where valuta.valutask=tipcen.baznavaluta) BaznaValuta," +
                                 "tipcen.uvekbaznavaluta UvekBaznaValuta, tipcen.kursbaznevalute KursBazneValute, tipcen.popuniticenu PopunitiCenu " +
@@ -1967,14 +2024,14 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and tipcen.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and tipcen.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and tipcen.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and tipcen.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and tipcen.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and tipcen.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and tipcen.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and tipcen.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
 
@@ -1982,7 +2039,10 @@ namespace Alnenor.CPop97.Trgovina
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
