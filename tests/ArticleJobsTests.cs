@@ -92,7 +92,7 @@ namespace Alnenor.Tests
             string sql = service.Statement("KatalogProizvoda", new { ID = "12", sifra = "KAT-1", naziv = "Leto%", grupa = "G-1", jezik = "EN" });
             Assert.StartsWith("select katalogproizv.katalogproizvsk ID, katalogproizv.sifra SifraKatProiz, SF_PrevodPodatka('KatalogProizv',ID,'Naziv','EN','D') NazivKatProiz", sql);
             Assert.EndsWith("from dba.katalogproizv key join dba.grupaart where 1=1  and katalogproizv.sifra = 'KAT-1' and katalogproizv.naziv like 'Leto%%'"
-                + " and katalogproizv.katalogproizvsk = 12 and grupaart.sifra = 'G-1';", sql);
+                + " and katalogproizv.katalogproizvsk = '12' and grupaart.sifra = 'G-1';", sql);
         }
 
         [Fact]

@@ -2054,6 +2054,7 @@ namespace Alnenor.CPop97.Trgovina
             String kojacena = "", String prok = "", String valprik = "", String sifnaz = "", String zr = "")
         {
             Object objekat = null;
+            OdbcCommand command;
             string sqlstring;
 
             if (grupaart == "") grupaart = "NULL";
@@ -2061,14 +2062,16 @@ namespace Alnenor.CPop97.Trgovina
             if (komitent == "") komitent = "NULL";
             if (klaskom == "") klaskom = "NULL";
             if (grupakom == "") grupakom = "NULL";
-            if (sifrakom == "") sifrakom = "NULL";
-            else sifrakom = "'" + sifrakom + "'";
+            object sifrakompar = sifrakom;
+            if (sifrakom == "") sifrakompar = DBNull.Value;
 
             if (magacin != "")
             {
-                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra='" + magacin + "'";
+                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("magacin", magacin);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     magacin = objekat.ToString();
                 else
@@ -2078,9 +2081,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipmag != "")
             {
-                sqlstring = "select tipmagsk from dba.tipmag where sifra='" + tipmag + "'";
+                sqlstring = "select tipmagsk from dba.tipmag where sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipmag", tipmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipmag = objekat.ToString();
                 else
@@ -2097,9 +2102,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valprik != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprik + "'";
+                sqlstring = "select valutask from dba.valuta where oznaka=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprik", valprik);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprik = objekat.ToString();
                 else
@@ -2115,10 +2122,21 @@ namespace Alnenor.CPop97.Trgovina
                 //Z ili R
             }
 
-            sqlstring = "call dba.SP_WSPromArtPoMesGr('" + datumod + "','" + datumdo + "'," + grupaart + "," + proizvodjac + "," + klaskom + "," + grupakom + "," + komitent + "," + sifrakom + "," + magacin + "," + tipmag + "," + artikal + ",'" + prodnab + "','" + kojacena + "','" + prok + "'," + valprik + ",'" + sifnaz + "','" + zr + "','');";
+            sqlstring = "call dba.SP_WSPromArtPoMesGr(?,?," + grupaart + "," + proizvodjac + "," + klaskom + "," + grupakom + "," + komitent + ",?," + magacin + "," + tipmag + "," + artikal + ",?,?,?," + valprik + ",?,'" + zr + "','');";
+            command = new OdbcCommand();
+            command.Parameters.AddWithValue("datumod", datumod);
+            command.Parameters.AddWithValue("datumdo", datumdo);
+            command.Parameters.AddWithValue("sifrakom", sifrakompar);
+            command.Parameters.AddWithValue("prodnab", prodnab);
+            command.Parameters.AddWithValue("kojacena", kojacena);
+            command.Parameters.AddWithValue("prok", prok);
+            command.Parameters.AddWithValue("sifnaz", sifnaz);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2129,16 +2147,21 @@ namespace Alnenor.CPop97.Trgovina
         String prok = "", String valprik = "", String zr = "")
         {
             Object objekat = null;
+            OdbcCommand command;
             string sqlstring;
 
-            if (grupaart == "") grupaart = "NULL";
-            if (proizvodjac == "") proizvodjac = "NULL";
+            object grupaartpar = grupaart;
+            if (grupaart == "") grupaartpar = DBNull.Value;
+            object proizvodjacpar = proizvodjac;
+            if (proizvodjac == "") proizvodjacpar = DBNull.Value;
 
             if (magacin != "")
             {
-                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra='" + magacin + "'";
+                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("magacin", magacin);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     magacin = objekat.ToString();
                 else
@@ -2148,27 +2171,33 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipmag != "")
             {
-                sqlstring = "select tipmagsk from dba.tipmag where sifra='" + tipmag + "'";
+                sqlstring = "select tipmagsk from dba.tipmag where sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipmag", tipmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipmag = objekat.ToString();
                 else
                     tipmag = "NULL";
             }
             else tipmag = "NULL";
-            if (artikal == "") artikal = "NULL";
+            object artikalpar = artikal;
+            if (artikal == "") artikalpar = DBNull.Value;
 
             //"P", "V", "P"
             if (prodnab == "") prodnab = "P";
             if (kojacena == "") kojacena = "V";
             if (prok == "") prok = "P";
-            if (kojikurs == "") kojikurs = "NULL";
+            object kojikurspar = kojikurs;
+            if (kojikurs == "") kojikurspar = DBNull.Value;
             if (valprik != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprik + "'";
+                sqlstring = "select valutask from dba.valuta where oznaka=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprik", valprik);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprik = objekat.ToString();
                 else
@@ -2182,12 +2211,25 @@ namespace Alnenor.CPop97.Trgovina
                 //Z ili R
             }
 
-            sqlstring = "call dba.SP_WSNajprodavanijiArtikli('" + prodnab + "','" + kojacena + "','" + datumod + "','" + datumdo + "'," +
-            kojikurs + "," + grupaart + "," + proizvodjac + "," + magacin + "," + tipmag + "," +
-            artikal + ",'" + prok + "'," + valprik + ",'" + zr + "');";
+            sqlstring = "call dba.SP_WSNajprodavanijiArtikli(?,?,?,?," +
+            "?,?,?," + magacin + "," + tipmag + "," +
+            "?,?," + valprik + ",'" + zr + "');";
+            command = new OdbcCommand();
+            command.Parameters.AddWithValue("prodnab", prodnab);
+            command.Parameters.AddWithValue("kojacena", kojacena);
+            command.Parameters.AddWithValue("datumod", datumod);
+            command.Parameters.AddWithValue("datumdo", datumdo);
+            command.Parameters.AddWithValue("kojikurs", kojikurspar);
+            command.Parameters.AddWithValue("grupaart", grupaartpar);
+            command.Parameters.AddWithValue("proizvodjac", proizvodjacpar);
+            command.Parameters.AddWithValue("artikal", artikalpar);
+            command.Parameters.AddWithValue("prok", prok);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2196,35 +2238,41 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet KatalogProizvoda(OdbcConnection dbConn, String ID = "", String sifra = "", String naziv = "", 
             String grupa = "", String jezik = "")
         {
-            String sqlstring = "select katalogproizv.katalogproizvsk ID, katalogproizv.sifra SifraKatProiz, SF_PrevodPodatka('KatalogProizv',ID,'Naziv','"+jezik+"','D') NazivKatProiz, grupaart.sifra SifraGrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','"+jezik+"','D') NazivGrupe, grupaart.sifra||katalogproizv.sifra Pozicija " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select katalogproizv.katalogproizvsk ID, katalogproizv.sifra SifraKatProiz, SF_PrevodPodatka('KatalogProizv',ID,'Naziv',?,'D') NazivKatProiz, grupaart.sifra SifraGrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') NazivGrupe, grupaart.sifra||katalogproizv.sifra Pozicija " +
                                 "from dba.katalogproizv key join dba.grupaart ";
+            command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
             String uslovsql = "where 1=1 ";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
-            if (ID != "") uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = " + ID;
+            if (ID != "") { uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = ?"; command.Parameters.AddWithValue("ID", ID); }
 
             if (grupa != "")
             {
-                if (grupa[0].ToString() == "%" || grupa[grupa.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + grupa + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + grupa + "'";
+                if (grupa[0].ToString() == "%" || grupa[grupa.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("grupa", grupa + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("grupa", grupa); }
             }
 
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2235,53 +2283,67 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet ArtikalUKataloguProizvoda(OdbcConnection dbConn, String IDKataloga = "", String sifraart = "", 
             String nazivart = "", String sifrakat = "", String nazivkat = "", String jezik = "")
         {
-            String sqlstring = "select SF_PrevodPodatka('Artikal',artikal.artikalsk,'sifra','" + jezik + "','D') SifArt, "+
-                                "SF_PrevodPodatka('Artikal',artikal.artikalsk,'Naziv','" + jezik + "','D') NazivArt, "+
-                                "katalogproizv.sifra SifraKat, SF_PrevodPodatka('KatalogProizv',katalogproizv.katalogproizvsk,'Naziv','" + jezik + "','D') NazivKat, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select SF_PrevodPodatka('Artikal',artikal.artikalsk,'sifra',?,'D') SifArt, "+
+                                "SF_PrevodPodatka('Artikal',artikal.artikalsk,'Naziv',?,'D') NazivArt, "+
+                                "katalogproizv.sifra SifraKat, SF_PrevodPodatka('KatalogProizv',katalogproizv.katalogproizvsk,'Naziv',?,'D') NazivKat, " +
                                 "katalogproizv.katalogproizvsk IDKat, katalogproizvart.sifrakat SifraArtUKat, grupaart.sifra SifraGrupe, " +
-                                "SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') NazivGrupe, (select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga "+
+                                "SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') NazivGrupe, (select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga "+
                                 "where voga.osobinagrupeartsk=Osob1 and voga.vrednost=Vr1) IDVredOsob1, katalogproizvart.Osobina1 Osob1, " +
-                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost1','" + jezik + "','D') Vr1, "+
+                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost1',?,'D') Vr1, "+
                                 "(select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga "+
                                 "where voga.osobinagrupeartsk=Osob2 and voga.vrednost=Vr2) IDVredOsob2, katalogproizvart.Osobina2 Osob2, " +
-                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost2','" + jezik + "','D') Vr2, "+
+                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost2',?,'D') Vr2, "+
                                 "(select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga " +
                                 "where voga.osobinagrupeartsk=Osob3 and voga.vrednost=Vr3) IDVredOsob3, katalogproizvart.Osobina3 Osob3, " +
-                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost3','" + jezik + "','D') Vr3, " +
+                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost3',?,'D') Vr3, " +
                                 "grupaart.sifra||katalogproizv.Sifra||katalogproizvart.SifraKat Pozicija " +
                                 "from dba.katalogproizvart key join dba.katalogproizv key join dba.artikal, dba.grupaart where katalogproizv.grupaartsk=grupaart.grupaartsk ";
+            command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
             String uslovsql = "";
 
             if (IDKataloga != "")
-                uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = " + IDKataloga;
+            {
+                uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = ?";
+                command.Parameters.AddWithValue("IDKataloga", IDKataloga);
+            }
 
             if (sifraart != "")
             {
-                if (sifraart[0].ToString() == "%" || sifraart[sifraart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifraart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifraart + "'";
+                if (sifraart[0].ToString() == "%" || sifraart[sifraart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifraart", sifraart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifraart", sifraart); }
             }
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
             if (sifrakat != "")
             {
-                if (sifrakat[0].ToString() == "%" || sifrakat[sifrakat.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.sifra like '" + sifrakat + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.sifra = '" + sifrakat + "'";
+                if (sifrakat[0].ToString() == "%" || sifrakat[sifrakat.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.sifra like ?"; command.Parameters.AddWithValue("sifrakat", sifrakat + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.sifra = ?"; command.Parameters.AddWithValue("sifrakat", sifrakat); }
             }
 
             if (nazivkat != "")
             {
-                if (nazivkat[0].ToString() == "%" || nazivkat[nazivkat.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.naziv like '" + nazivkat + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.naziv = '" + nazivkat + "'";
+                if (nazivkat[0].ToString() == "%" || nazivkat[nazivkat.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.naziv like ?"; command.Parameters.AddWithValue("nazivkat", nazivkat + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.naziv = ?"; command.Parameters.AddWithValue("nazivkat", nazivkat); }
             }
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2290,6 +2352,7 @@ namespace Alnenor.CPop97.Trgovina
         //Artikli za potrebe online prodaje
         public static DataSet AR_ArtikliKataloskiBroj(OdbcConnection dbConn, String sifra = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra, " +
                 "(select list(katbrart.broj, '#' order by katbrart.broj) from dba.katbrart " +
                 " where katbrart.artikalsk = artikal.artikalsk and katbrart.broj is not null and trim(katbrart.broj) <> '') kataloskibrojevi " +
@@ -2297,19 +2360,23 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            if (sifra != "") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "'";
+            if (sifra != "") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra); }
 
             sqlstring = sqlstring + uslovsql; 
             sqlstring = sqlstring + " order by artikal.sifra, artikal.naziv";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
 
         public static DataSet AR_ArtikliGrupaBrend(OdbcConnection dbConn, String sifra = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra, " +
                 "(select grupaart.naziv from dba.grupaart where grupaart.grupaartsk = artikal.grupaartikla) grupanaziv, " +
                 "(select ga.naziv from dba.artikal_grupaartikal key join dba.grupaart ga, dba.grupaart gaklas " +
@@ -2318,19 +2385,23 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            if (sifra != "") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "'";
+            if (sifra != "") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra); }
 
             sqlstring = sqlstring + uslovsql; 
             sqlstring = sqlstring + " order by artikal.sifra, artikal.naziv";
          
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
 
         public static DataSet AR_ArtikliCenaStanje(OdbcConnection dbConn, String sifra = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra, " +
                 "string(sf_cenacenovnikdatum(artikal.artikalsk, (select tc.tipcensk from dba.tipcen tc where tc.sifra = 'MP'), " +
                 "   0, (select valuta.valutask from dba.valuta where valuta.intoznaka = 'EUR'), dateformat(today(), 'yyyy-mm-dd'))) cenaeur, " +
@@ -2354,13 +2425,16 @@ namespace Alnenor.CPop97.Trgovina
                 "from dba.artikal where artikal.tip = 'A'";
             String uslovsql = "";
 
-            if (sifra != "") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "'";
+            if (sifra != "") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra); }
 
             sqlstring = sqlstring + uslovsql;
             sqlstring = sqlstring + " order by artikal.sifra, artikal.naziv";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
