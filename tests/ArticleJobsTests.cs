@@ -67,7 +67,7 @@ namespace Alnenor.Tests
             });
             Assert.StartsWith("select tipsifart.naziv tipsifnaz,", sql);
             Assert.EndsWith("where 1=1  and artikal.sifra = 'ART-1' and artikal.naziv like '%Kafa%' and tipsifnaz = 'Dobavljac' and sifsifart = 'SA-1'"
-                + " and nazsifart = 'Sifarnik A' and komsk = 33 and nazkom = 'Kom doo' and artid = 501;", sql);
+                + " and nazsifart = 'Sifarnik A' and komsk = '33' and nazkom = 'Kom doo' and artid = '501';", sql);
         }
 
         [Fact]
@@ -289,6 +289,7 @@ namespace Alnenor.Tests
             Assert.Contains(ServiceFixture.User + "\tselect coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk='select tipcensk from dba.tipcen where sifra=''VP-3'';';", service.Log());
             Assert.Contains("and (cenovnik.datum in (select cenovnik1.datum from dba.cena cena1", upToToday);
             Assert.Contains("cenovnik1.datum<=date('select convert(char(10),today(),20) from sys.dummy')))", upToToday);
+            Assert.Contains(" and artikal.naziv = 'Kafa d''Oro'order by Grupa ASC", service.Statement("CenovnikArtUsl", new { tipcen = "VP-3", nazivart = "Kafa d'Oro" }));
         }
     }
 }

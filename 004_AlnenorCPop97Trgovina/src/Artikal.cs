@@ -2445,15 +2445,18 @@ command.Parameters.AddWithValue("jezik", jezik);
             String komitent = "", String proizvodjac = "", String zr = "")
         {
             Object objekat = null;
+            OdbcCommand command;
             String sqlstring;
 
             if (zr != "R") zr = "Z";
 
             if (valprikaz != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprikaz + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprikaz", valprikaz);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprikaz = objekat.ToString();
             }
@@ -2494,22 +2497,25 @@ command.Parameters.AddWithValue("jezik", jezik);
             String obr = "ORDER BY nazivartusl";
 
             string cpo = "";
+            command = new OdbcCommand();
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") cpo = cpo + " and artikal.sifra like '" + sifart + "%'";
-                else cpo = cpo + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { cpo = cpo + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { cpo = cpo + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") cpo = cpo + " and artikal.naziv like '" + nazivart + "%'";
-                else cpo = cpo + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { cpo = cpo + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { cpo = cpo + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
             if (datumod == "") datumod = "1951-01-01";
             if (datumdo == "") datumdo = "2049-12-31";
-            cpo = cpo + " and stavkaoperdok.datum between '" + datumod + "' and '" + datumdo + "'";
+            cpo = cpo + " and stavkaoperdok.datum between ? and ?";
+            command.Parameters.AddWithValue("datumod", datumod);
+            command.Parameters.AddWithValue("datumdo", datumdo);
 
             string uslovsql1 = "";
             if (klasifikacija != "")
@@ -2517,9 +2523,11 @@ command.Parameters.AddWithValue("jezik", jezik);
                 if (klasifikacija == "OSNOVNA") uslovsql1 = "0";
                 else
                 {
-                    sqlstring = "select grupaartsk from dba.grupaart where naziv='" + klasifikacija + "';";
+                    sqlstring = "select grupaartsk from dba.grupaart where naziv=?;";
                     DBData.UpisiUDBLog(dbConn, sqlstring);
-                    objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                    OdbcCommand upit = new OdbcCommand(sqlstring, dbConn);
+                    upit.Parameters.AddWithValue("klasifikacija", klasifikacija);
+                    objekat = upit.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                     if (objekat != null)
                         uslovsql1 = objekat.ToString();
                 }
@@ -2528,18 +2536,21 @@ command.Parameters.AddWithValue("jezik", jezik);
 
             }
 
-            if (nazivgrupe != "") cpo = cpo + " and exists(select 1 from dba.artikal_grupaartikal aga join dba.strgrupaart str on aga.grupaartsk=str.podsk join dba.grupaart ga on str.nadsk=ga.grupaartsk where aga.artikalsk=artikal.artikalsk and ga.naziv='" + nazivgrupe + "')";
+            if (nazivgrupe != "") { cpo = cpo + " and exists(select 1 from dba.artikal_grupaartikal aga join dba.strgrupaart str on aga.grupaartsk=str.podsk join dba.grupaart ga on str.nadsk=ga.grupaartsk where aga.artikalsk=artikal.artikalsk and ga.naziv=?)"; command.Parameters.AddWithValue("nazivgrupe", nazivgrupe); }
 
-            if (agent != "") cpo = cpo + " and operdok.agentprodaje=" + agent;
+            if (agent != "") { cpo = cpo + " and operdok.agentprodaje=?"; command.Parameters.AddWithValue("agent", agent); }
 
-            if (komitent != "") cpo = cpo + " and operdok.primalac=" + komitent;
+            if (komitent != "") { cpo = cpo + " and operdok.primalac=?"; command.Parameters.AddWithValue("komitent", komitent); }
 
-            if (proizvodjac != "") cpo = cpo + " and artikal.komsk=(select komsk from dba.anal where anal.analsk=" + proizvodjac + ")";
+            if (proizvodjac != "") { cpo = cpo + " and artikal.komsk=(select komsk from dba.anal where anal.analsk=?)"; command.Parameters.AddWithValue("proizvodjac", proizvodjac); }
 
             sqlstring = sqlstring + cpo + gby + obr;
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2727,6 +2738,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             String nazsifart = "", String komid = "", String nazkom = "", String artid = "",
             String artosnsif = "", String artosnnaz = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select tipsifart.naziv tipsifnaz, tipsifart.proizvodjac tipsifpro, tipsifart.dobavljac tipsifdob, " +
                                 "sifart.sifartsk sifartsk, sifart.sifra sifsifart, sifart.naziv nazsifart, " +
                                 "sifart.komsk komsk, (select kom.naziv from dba.kom where kom.komsk=sifart.komsk) nazkom, " +
@@ -2737,29 +2749,32 @@ command.Parameters.AddWithValue("jezik", jezik);
             String uslovsql = "";
             if (artosnsif != "")
             {
-                if (artosnsif[0].ToString() == "%" || artosnsif[artosnsif.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + artosnsif + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + artosnsif + "'";
+                if (artosnsif[0].ToString() == "%" || artosnsif[artosnsif.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("artosnsif", artosnsif + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("artosnsif", artosnsif); }
             }
 
             if (artosnnaz != "")
             {
-                if (artosnnaz[0].ToString() == "%" || artosnnaz[artosnnaz.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + artosnnaz + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + artosnnaz + "'";
+                if (artosnnaz[0].ToString() == "%" || artosnnaz[artosnnaz.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("artosnnaz", artosnnaz + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("artosnnaz", artosnnaz); }
             }
 
-            if (tipsifnaz != "") uslovsql = uslovsql + " and tipsifnaz = '" + tipsifnaz + "'";
-            if (sifsifart != "") uslovsql = uslovsql + " and sifsifart = '" + sifsifart + "'";
-            if (nazsifart != "") uslovsql = uslovsql + " and nazsifart = '" + nazsifart + "'";
-            if (komid != "") uslovsql = uslovsql + " and komsk = " + komid;
-            if (nazkom != "") uslovsql = uslovsql + " and nazkom = '" + nazkom + "'";
-            if (artid != "") uslovsql = uslovsql + " and artid = " + artid;
+            if (tipsifnaz != "") { uslovsql = uslovsql + " and tipsifnaz = ?"; command.Parameters.AddWithValue("tipsifnaz", tipsifnaz); }
+            if (sifsifart != "") { uslovsql = uslovsql + " and sifsifart = ?"; command.Parameters.AddWithValue("sifsifart", sifsifart); }
+            if (nazsifart != "") { uslovsql = uslovsql + " and nazsifart = ?"; command.Parameters.AddWithValue("nazsifart", nazsifart); }
+            if (komid != "") { uslovsql = uslovsql + " and komsk = ?"; command.Parameters.AddWithValue("komid", komid); }
+            if (nazkom != "") { uslovsql = uslovsql + " and nazkom = ?"; command.Parameters.AddWithValue("nazkom", nazkom); }
+            if (artid != "") { uslovsql = uslovsql + " and artid = ?"; command.Parameters.AddWithValue("artid", artid); }
 
 
 
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -3024,21 +3039,25 @@ command.Parameters.AddWithValue("jezik", jezik);
         public static DataSet DajCenovnik(OdbcConnection dbConn, String TipCen = "", String Valuta = "", String Datum = "",
             String OrgJed = "", String KljucCen = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select tipcen.tipcensk TipCenSK, tipcen.sifra SifraTipCen, tipcen.naziv NazivTipCen, valuta.oznaka ValutaCen, kom.komsk OJSK, kom.sifra SifraOJ, kom.naziv NazivOJ, " +
                                 "cenovnik.datum DatumCen, cenovnik.cenovniksk KljucCen from dba.tipcen key join dba.cenovnik key join dba.valuta, dba.kom where kom.komsk=cenovnik.komsk ";
 
             String uslovsql = "";
 
-            if (TipCen != "") uslovsql = uslovsql + " and tipcen.sifra = '" + TipCen + "'";
-            if (Valuta != "") uslovsql = uslovsql + " and valuta.oznaka = '" + Valuta + "'";
-            if (Datum != "") uslovsql = uslovsql + " and cenovnik.datum = date('" + Datum + "')";
-            if (OrgJed != "") uslovsql = uslovsql + " and kom.sifra = '" + OrgJed + "'";
-            if (KljucCen != "") uslovsql = uslovsql + " and cenovnik.cenovniksk = " + KljucCen;
+            if (TipCen != "") { uslovsql = uslovsql + " and tipcen.sifra = ?"; command.Parameters.AddWithValue("TipCen", TipCen); }
+            if (Valuta != "") { uslovsql = uslovsql + " and valuta.oznaka = ?"; command.Parameters.AddWithValue("Valuta", Valuta); }
+            if (Datum != "") { uslovsql = uslovsql + " and cenovnik.datum = date(?)"; command.Parameters.AddWithValue("Datum", Datum); }
+            if (OrgJed != "") { uslovsql = uslovsql + " and kom.sifra = ?"; command.Parameters.AddWithValue("OrgJed", OrgJed); }
+            if (KljucCen != "") { uslovsql = uslovsql + " and cenovnik.cenovniksk = ?"; command.Parameters.AddWithValue("KljucCen", KljucCen); }
 
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -3175,25 +3194,30 @@ command.Parameters.AddWithValue("jezik", jezik);
 
         public static DataSet DajCeneCenovnika(OdbcConnection dbConn, String KljucCen = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select cena.cenask KljucCene, cena.cenovniksk KljucCen, cena.artikalsk ArtikalSK, artikal.sifra SifraArtikla, artikal.naziv NazivArtikla, " +
                                 "(select jedm.oznaka from dba.jedm where jedm.jedmsk=artikal.osnjedm) JDM, cena.cena Cena, cena.rbrcenovnik RBR, cena.rabatart Rabat, cena.popustArt Popust, " +
                                 "cena.lomart Lom, cena.brojpoena BrojPoena from dba.cena key join dba.artikal where 1=1 ";
 
             String uslovsql = "";
 
-            if (KljucCen != "") uslovsql = uslovsql + " and cena.cenovniksk = " + KljucCen;
+            if (KljucCen != "") { uslovsql = uslovsql + " and cena.cenovniksk = ?"; command.Parameters.AddWithValue("KljucCen", KljucCen); }
 
             sqlstring = sqlstring + uslovsql + ";";
 
                 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
 
         public static DataSet DajKolicinskiPopust(OdbcConnection dbConn, String ArtikalID = "", String Veza = "", String GrupaID = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra artsifra, artikal.naziv artnaziv, popust.viseod, popust.popust, popust.veza, " +
                                 "(select grupaart.ceonaziv from dba.grupaart where grupaart.grupaartsk=popust.grupaartsk) grupanaziv, " +
                                 "popust.primostsnizenja " +
@@ -3202,16 +3226,28 @@ command.Parameters.AddWithValue("jezik", jezik);
             String uslovsql = "";
 
             if (ArtikalID != "")
-                uslovsql = uslovsql + " and popust.artikalsk = " + ArtikalID;
+            {
+                uslovsql = uslovsql + " and popust.artikalsk = ?";
+                command.Parameters.AddWithValue("ArtikalID", ArtikalID);
+            }
             if (Veza != "")
-                uslovsql = uslovsql + " and popust.Veza = '" + Veza + "'";
+            {
+                uslovsql = uslovsql + " and popust.Veza = ?";
+                command.Parameters.AddWithValue("Veza", Veza);
+            }
             if (GrupaID != "")
-                uslovsql = uslovsql + " and popust.grupaartsk = " + GrupaID;
+            {
+                uslovsql = uslovsql + " and popust.grupaartsk = ?";
+                command.Parameters.AddWithValue("GrupaID", GrupaID);
+            }
 
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
