@@ -67,7 +67,7 @@ namespace Alnenor.Tests
             });
             Assert.StartsWith("select tipsifart.naziv tipsifnaz,", sql);
             Assert.EndsWith("where 1=1  and artikal.sifra = 'ART-1' and artikal.naziv like '%Kafa%' and tipsifnaz = 'Dobavljac' and sifsifart = 'SA-1'"
-                + " and nazsifart = 'Sifarnik A' and komsk = 33 and nazkom = 'Kom doo' and artid = 501;", sql);
+                + " and nazsifart = 'Sifarnik A' and komsk = '33' and nazkom = 'Kom doo' and artid = '501';", sql);
         }
 
         [Fact]
@@ -92,7 +92,7 @@ namespace Alnenor.Tests
             string sql = service.Statement("KatalogProizvoda", new { ID = "12", sifra = "KAT-1", naziv = "Leto%", grupa = "G-1", jezik = "EN" });
             Assert.StartsWith("select katalogproizv.katalogproizvsk ID, katalogproizv.sifra SifraKatProiz, SF_PrevodPodatka('KatalogProizv',ID,'Naziv','EN','D') NazivKatProiz", sql);
             Assert.EndsWith("from dba.katalogproizv key join dba.grupaart where 1=1  and katalogproizv.sifra = 'KAT-1' and katalogproizv.naziv like 'Leto%%'"
-                + " and katalogproizv.katalogproizvsk = 12 and grupaart.sifra = 'G-1';", sql);
+                + " and katalogproizv.katalogproizvsk = '12' and grupaart.sifra = 'G-1';", sql);
         }
 
         [Fact]
@@ -146,6 +146,7 @@ namespace Alnenor.Tests
             Assert.Contains("and gn.sifra='GR-7') and (stanje>5) group by", sql);
             Assert.DoesNotContain("having", sql);
             Assert.EndsWith(" order by sifra;", sql);
+            Assert.Contains(" and v_operdokkarticeknjz.naziv = 'Kafa d''Oro' group by", service.Statement("StanjeArtikla", new { nazivart = "Kafa d'Oro" }));
         }
 
         [Fact]
@@ -285,9 +286,10 @@ namespace Alnenor.Tests
             Assert.Contains("cenovnik1.datum<=date('2026-04-01'))) and (kom.tip='I' and kom.komsk=0)  and artikal.sifra = 'ART-1'order by Grupa ASC", onDay);
 
             string upToToday = service.Statement("CenovnikArtUsl", new { tipcen = "VP-3", sifart = "ART-2" });
-            Assert.Contains(ServiceFixture.User + "\tselect coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk='select tipcensk from dba.tipcen where sifra='VP-3';';", service.Log());
+            Assert.Contains(ServiceFixture.User + "\tselect coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk='select tipcensk from dba.tipcen where sifra=''VP-3'';';", service.Log());
             Assert.Contains("and (cenovnik.datum in (select cenovnik1.datum from dba.cena cena1", upToToday);
             Assert.Contains("cenovnik1.datum<=date('select convert(char(10),today(),20) from sys.dummy')))", upToToday);
+            Assert.Contains(" and artikal.naziv = 'Kafa d''Oro'order by Grupa ASC", service.Statement("CenovnikArtUsl", new { tipcen = "VP-3", nazivart = "Kafa d'Oro" }));
         }
     }
 }

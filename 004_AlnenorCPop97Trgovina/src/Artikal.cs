@@ -185,6 +185,7 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
             if (datnab.ToUpper() != "D") datnab = "N";
             if (zr.ToUpper() != "R")
@@ -194,9 +195,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipcen != "")
             {
-                sqlstring = "select tipcensk from dba.tipcen where sifra='" + tipcen + "';";
+                sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipcen", tipcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -207,9 +210,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valcen != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valcen + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valcen", valcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -228,18 +233,22 @@ namespace Alnenor.CPop97.Trgovina
             }
             else
             {
-                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra='" + ojcen + "';";
+                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("ojcen", ojcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -298,21 +307,22 @@ namespace Alnenor.CPop97.Trgovina
                             "WHERE v_operdokkarticeknjz.vremesort=(select max(v.vremesort) from dba.v_operdokkarticeknjz v where v.magacin=v_operdokkarticeknjz.magacin and v.artikalsk=v_operdokkarticeknjz.artikalsk and v.datum<=today()) ";
             }
 
+            command = new OdbcCommand();
             String uslovsql = "";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -330,7 +340,10 @@ namespace Alnenor.CPop97.Trgovina
             }
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -343,9 +356,11 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
+            String nadanpar = nadan;
             if (nadan == "") nadan = "today()";
-            else nadan = "'" + nadan + "'";
+            else nadan = "?";
 
             if (datnab.ToUpper() != "D") datnab = "N";
             if (zr.ToUpper() != "R")
@@ -355,9 +370,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipcen != "")
             {
-                sqlstring = "select tipcensk from dba.tipcen where sifra='" + tipcen + "';";
+                sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipcen", tipcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -368,9 +385,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valcen != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valcen + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valcen", valcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -389,18 +408,22 @@ namespace Alnenor.CPop97.Trgovina
             }
             else
             {
-                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra='" + ojcen + "';";
+                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("ojcen", ojcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -449,21 +472,30 @@ namespace Alnenor.CPop97.Trgovina
                             "WHERE v_operdokkarticeknjz.vremesort=(select max(v.vremesort) from dba.v_operdokkarticeknjz v where v.magacin=v_operdokkarticeknjz.magacin and v.artikalsk=v_operdokkarticeknjz.artikalsk and v.datum<=" + nadan + ") ";
             }
 
+            command = new OdbcCommand();
+            if (nadanpar != "")
+            {
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+                command.Parameters.AddWithValue("nadan", nadanpar);
+            }
             String uslovsql = "";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -481,7 +513,10 @@ namespace Alnenor.CPop97.Trgovina
             }
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -493,6 +528,7 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
             if (zr.ToUpper() != "R")
             {
@@ -501,9 +537,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -532,15 +570,16 @@ namespace Alnenor.CPop97.Trgovina
                             "WHERE v_operdokkarticeknjz.vremesort=(select max(v.vremesort) from dba.v_operdokkarticeknjz v where v.magacin=v_operdokkarticeknjz.magacin and v.artikalsk=v_operdokkarticeknjz.artikalsk and v.datum<=today()) ";
             }
 
+            command = new OdbcCommand();
             String uslovsql = "";
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and v_operdokkarticeknjz.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_operdokkarticeknjz.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -558,7 +597,10 @@ namespace Alnenor.CPop97.Trgovina
             }
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -638,6 +680,7 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet StanjeArtiklaRaster(OdbcConnection dbConn, String sifmag = "", String sifgrart = "", String sifart = "", String nazivart = "", String zr = "", String sort = "", String uslov = "", String stanje0 = "")
         {
             String sqlstring;
+            OdbcCommand command = new OdbcCommand();
 
             if (sifmag != "")
             {
@@ -648,9 +691,11 @@ namespace Alnenor.CPop97.Trgovina
                             "v_raster_stavke.o3 osobina3, v_raster_stavke.v3 vrednost3, " +
                             "(select artumag.pozicija from dba.artumag where artumag.komsk=anal.komsk and artumag.artikalsk=artikal.artikalsk) pozicija " +
                             "from dba.v_raster_stavke join dba.artikal on artikal.artikalsk=v_raster_stavke.artsk join dba.anal on anal.analsk=v_raster_stavke.magsk " +
-                            "where v_raster_stavke.ulaziukartice='D' and v_raster_stavke.prokknj='P' and anal.sifra='" + sifmag + "' " +
+                            "where v_raster_stavke.ulaziukartice='D' and v_raster_stavke.prokknj='P' and anal.sifra=? " +
                             "and v_raster_stavke.datum<=today() and v_raster_stavke.datum>=coalesce((select max(operdok.datum) from dba.operdok join dba.vrstadok on operdok.vrstadoksk=vrstadok.vrstadoksk join dba.tipdok on vrstadok.tipdoksk=tipdok.tipdoksk " +
-                            "join dba.anal on operdok.magacin=anal.analsk where tipdok.sifra='MNPOCST' and operdok.datum<=today() and anal.sifra='" + sifmag + "'), cast('2015-01-01' as date)) ";
+                            "join dba.anal on operdok.magacin=anal.analsk where tipdok.sifra='MNPOCST' and operdok.datum<=today() and anal.sifra=?), cast('2015-01-01' as date)) ";
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                command.Parameters.AddWithValue("sifmag", sifmag);
             }
             else
                 sqlstring = "select artikal.sifra, artikal.naziv, (select jedm.oznaka from dba.jedm join dba.artumag on jedm.jedmsk=artumag.jedmsk where jedm.jedmsk=artumag.jedmsk and artumag.komsk=anal.komsk and artumag.artikalsk=v_raster_stavke.artsk) jdm, " +
@@ -667,17 +712,17 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_raster_stavke.artsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal key join dba.grupaart gp join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where artikal.artikalsk=v_raster_stavke.artsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             if (uslov != "") uslovsql = uslovsql + " and (" + uslov + ")";
 
@@ -695,7 +740,10 @@ namespace Alnenor.CPop97.Trgovina
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -705,15 +753,18 @@ namespace Alnenor.CPop97.Trgovina
         {
             String sqlstring;
             Object objekat = null;
+            OdbcCommand command;
 
             if (zr.ToString().ToUpper() != "R") zr = "Z";
             else zr = "R";
 
             if (sifmag != "")
             {
-                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra='" + sifmag + "' and kom.tip='I';";
+                sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifmag", sifmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -722,9 +773,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifart != "")
             {
-                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.sifra='" + sifart + "' and artikal.tip='A';";
+                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.sifra=? and artikal.tip='A';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("sifart", sifart);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifart = objekat.ToString();
                 else
@@ -733,9 +786,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifart == "" && nazart != "")
             {
-                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.naziv='" + nazart + "' and artikal.tip='A';";
+                sqlstring = "select artikal.artikalsk from dba.artikal where artikal.naziv=? and artikal.tip='A';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("nazart", nazart);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     sifart = objekat.ToString();
                 else
@@ -746,13 +801,16 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifmag != "" && sifart != "" && oddatuma != "" && dodatuma != "")
             {
+                command = new OdbcCommand();
+                command.Parameters.AddWithValue("oddatuma", oddatuma);
+                command.Parameters.AddWithValue("dodatuma", dodatuma);
                 if (zr == "R")
                 {
                     sqlstring = "select v_operdokkarticeknjr.datum datum, v_operdokkarticeknjr.sadrzaj sadrzaj, v_operdokkarticeknjr.ulaz ulaz, v_operdokkarticeknjr.izlaz izlaz, v_operdokkarticeknjr.stanje stanje, v_operdokkarticeknjr.cena cena, " +
                      "v_operdokkarticeknjr.operdoksk dokID, v_operdokkarticeknjr.ceobrojb magdok, v_operdokkarticeknjr.proddok proddok, v_operdokkarticeknjr.duguje duguje, v_operdokkarticeknjr.potrazuje potrazuje, v_operdokkarticeknjr.saldo saldo, v_operdokkarticeknjr.dugpotr dp, " +
                      "v_operdokkarticeknjr.stavkaoperdoksk stavkaID, kolstavke.vrednost1 vrednost1, kolstavke.vrednost2 vrednost2, kolstavke.vrednost3 vrednost3, kolstavke.kol kol " +
                      "from dba.v_operdokkarticeknjr, dba.kolstavke where v_operdokkarticeknjr.stavkaoperdoksk = kolstavke.stavkaoperdoksk and v_operdokkarticeknjr.artikalsk = " + sifart + " and v_operdokkarticeknjr.magacin = " + sifmag + " " +
-                     "and v_operdokkarticeknjr.datum >= '" + oddatuma + "' and v_operdokkarticeknjr.datum <= '" + dodatuma + "' order by v_operdokkarticeknjr.vremesort ASC ;";
+                     "and v_operdokkarticeknjr.datum >= ? and v_operdokkarticeknjr.datum <= ? order by v_operdokkarticeknjr.vremesort ASC ;";
                 }
                 else
                 {
@@ -760,16 +818,19 @@ namespace Alnenor.CPop97.Trgovina
                      "v_operdokkarticeknjz.operdoksk dokID, v_operdokkarticeknjz.ceobrojb magdok, v_operdokkarticeknjz.proddok proddok, v_operdokkarticeknjz.duguje duguje, v_operdokkarticeknjz.potrazuje potrazuje, v_operdokkarticeknjz.saldo saldo, v_operdokkarticeknjz.dugpotr dp, " +
                      "v_operdokkarticeknjz.stavkaoperdoksk stavkaID, kolstavke.vrednost1 vrednost1, kolstavke.vrednost2 vrednost2, kolstavke.vrednost3 vrednost3, kolstavke.kol kol " +
                      "from dba.v_operdokkarticeknjz, dba.kolstavke where v_operdokkarticeknjz.stavkaoperdoksk = kolstavke.stavkaoperdoksk and v_operdokkarticeknjz.artikalsk = " + sifart + " and v_operdokkarticeknjz.magacin = " + sifmag + " " +
-                     "and v_operdokkarticeknjz.datum >= '" + oddatuma + "' and v_operdokkarticeknjz.datum <= '" + dodatuma + "' order by v_operdokkarticeknjz.vremesort ASC ;";
+                     "and v_operdokkarticeknjz.datum >= ? and v_operdokkarticeknjz.datum <= ? order by v_operdokkarticeknjz.vremesort ASC ;";
                 }
 
             }
-            else sqlstring = "";
+            else { sqlstring = ""; command = new OdbcCommand(); }
 
 
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -780,6 +841,7 @@ namespace Alnenor.CPop97.Trgovina
             String sifkom = "", String nazkom = "", String kontbr = "", String zr = "", String nadan = "")
         {
             String sqlstring;
+            OdbcCommand command = new OdbcCommand();
 
             if (zr.ToUpper() != "R")
             {
@@ -798,43 +860,46 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            uslovsql = "StavkaDatum <= '" + nadan + "' AND Year( StavkaDatum ) = Year( '" + nadan + "' ) AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
-                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= '" + nadan + "') ) ";
+            uslovsql = "StavkaDatum <= ? AND Year( StavkaDatum ) = Year( ? ) AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
+                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= ?) ) ";
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
 
             if (sifmag != "")
             {
-                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like '" + sifmag + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = '" + sifmag + "'";
+                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like ?"; command.Parameters.AddWithValue("sifmag", sifmag + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = ?"; command.Parameters.AddWithValue("sifmag", sifmag); }
             }
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazart != "")
             {
-                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like '" + nazart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = '" + nazart + "'";
+                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like ?"; command.Parameters.AddWithValue("nazart", nazart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = ?"; command.Parameters.AddWithValue("nazart", nazart); }
             }
 
             if (sifkom != "")
             {
-                if (sifkom[0].ToString() == "%" || sifkom[sifkom.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra like '" + sifkom + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra = '" + sifkom + "'";
+                if (sifkom[0].ToString() == "%" || sifkom[sifkom.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra like ?"; command.Parameters.AddWithValue("sifkom", sifkom + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomSifra = ?"; command.Parameters.AddWithValue("sifkom", sifkom); }
             }
 
             if (nazkom != "")
             {
-                if (nazkom[0].ToString() == "%" || nazkom[nazkom.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv like '" + nazkom + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv = '" + nazkom + "'";
+                if (nazkom[0].ToString() == "%" || nazkom[nazkom.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv like ?"; command.Parameters.AddWithValue("nazkom", nazkom + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.DokKomNaziv = ?"; command.Parameters.AddWithValue("nazkom", nazkom); }
             }
 
             if (kontbr != "")
             {
-                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like '" + kontbr + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = '" + kontbr + "'";
+                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like ?"; command.Parameters.AddWithValue("kontbr", kontbr + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = ?"; command.Parameters.AddWithValue("kontbr", kontbr); }
             }
 
 
@@ -843,7 +908,10 @@ namespace Alnenor.CPop97.Trgovina
                 "ORDER BY MagSifra, MagNaziv, ArtSifra, ArtNaziv, DokDatum, DokUlazKljuc, KontrolniBrojUlaza, V_KarticePoUlazu.PopisPoUlazuKljuc ;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -852,6 +920,7 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet StanjeArtiklaPoKBRaster(OdbcConnection dbConn, String sifmag = "", String sifart = "", String nazart = "", String kontbr = "", String zr = "", String nadan = "")
         {
             String sqlstring;
+            OdbcCommand command = new OdbcCommand();
 
             if (zr.ToUpper() != "R")
             {
@@ -867,38 +936,43 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            uslovsql = "StavkaDatum <= '" + nadan + "' AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
-                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= '" + nadan + "') ) ";
+            uslovsql = "StavkaDatum <= ? AND DokCB <> ( if '" + zr + "' = 'Z' then 'C' else 'F' endif ) "
+                        + "AND ( TipDokSifra not in ('PRPROFAKT','MNREZ') OR (DokRezervisanoDo is null OR DokRezervisanoDo >= ?) ) ";
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
 
             if (sifmag != "")
             {
-                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like '" + sifmag + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = '" + sifmag + "'";
+                if (sifmag[0].ToString() == "%" || sifmag[sifmag.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra like ?"; command.Parameters.AddWithValue("sifmag", sifmag + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.MagSifra = ?"; command.Parameters.AddWithValue("sifmag", sifmag); }
             }
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtSifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazart != "")
             {
-                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like '" + nazart + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = '" + nazart + "'";
+                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv like ?"; command.Parameters.AddWithValue("nazart", nazart + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.ArtNaziv = ?"; command.Parameters.AddWithValue("nazart", nazart); }
             }
 
             if (kontbr != "")
             {
-                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like '" + kontbr + "%'";
-                else uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = '" + kontbr + "'";
+                if (kontbr[0].ToString() == "%" || kontbr[kontbr.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza like ?"; command.Parameters.AddWithValue("kontbr", kontbr + "%"); }
+                else { uslovsql = uslovsql + " and V_KarticePoUlazu.KontrolniBrojUlaza = ?"; command.Parameters.AddWithValue("kontbr", kontbr); }
             }
 
             sqlstring = sqlstring + "WHERE " + uslovsql + " GROUP BY MagSifra, MagNaziv, artkljuc, artsifra, artnaziv, kontrolnibrojulaza, stavkaulaz, vrednost1, vrednost2, vrednost3 " +
                 "ORDER BY MagSifra, MagNaziv, ArtSifra, ArtNaziv, KontrolniBrojUlaza, stavkaulaz, vrednost1, vrednost2, vrednost3 ;";
                 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -906,37 +980,45 @@ namespace Alnenor.CPop97.Trgovina
         //GRUPE ARTIKALA I USLUGA
         public static DataSet GrupaArtUsl(OdbcConnection dbConn, String artusl = "", String klasifikacija = "", String sifra = "", String naziv = "", String nivo = "", String jezik = "")
         {
-            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',ID,'Naziv','" + jezik + "','D') naziv, grupaart.ceonaziv, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',ID,'Naziv',?,'D') naziv, grupaart.ceonaziv, " +
             "(select ng.grupaartsk from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) IDnadredjene, " +
             "(select ng.sifra from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) sifranadredjene, " +
-            "(select SF_PrevodPodatka('GrupaArt',ng.grupaartsk,'Naziv','" + jezik + "','D') from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) nazivnadredjene, " +
+            "(select SF_PrevodPodatka('GrupaArt',ng.grupaartsk,'Naziv',?,'D') from dba.grupaart ng join dba.strgrupaart on ng.grupaartsk=strgrupaart.nadsk where strgrupaart.podsk=grupaart.grupaartsk and strgrupaart.nivoh=1) nazivnadredjene, " +
             "(select maxnivo from dba.v_maxnivogrupaart where podsk=grupaart.grupaartsk) nivo " +
-            "from dba.grupaart where tip='" + artusl + "' ";
+            "from dba.grupaart where tip=? ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("artusl", artusl);
             String uslovsql = "";
 
             if (nivo == "") nivo = "999";
-            uslovsql = uslovsql + " and nivo <=" + nivo + " ";
+            uslovsql = uslovsql + " and nivo <=? ";
+            command.Parameters.AddWithValue("nivo", nivo);
 
             if (klasifikacija == "" || klasifikacija == "OSNOVNA") uslovsql = uslovsql + " and grupaart.klasifikacijaartsk=0";
-            else uslovsql = uslovsql + " and nivo<>0 and grupaart.klasifikacijaartsk=(select k.grupaartsk from dba.grupaart k where k.ceonaziv='" + klasifikacija + "')";
+            else { uslovsql = uslovsql + " and nivo<>0 and grupaart.klasifikacijaartsk=(select k.grupaartsk from dba.grupaart k where k.ceonaziv=?)"; command.Parameters.AddWithValue("klasifikacija", klasifikacija); }
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and grupaart.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
             
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -945,14 +1027,18 @@ namespace Alnenor.CPop97.Trgovina
         //STRUKTURA GRUPA ARTIKALA I USLUGA
         public static DataSet StrGrupaArtUsl(OdbcConnection dbConn, String IDgrupe = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select strgrupaart.podsk IDGrupe, strgrupaart.nadsk IDNadgrupe, strgrupaart.nivoh Nivo from dba.strgrupaart";
 
-            if (IDgrupe != "") sqlstring = sqlstring + " where strgrupaart.podsk = " + IDgrupe;
+            if (IDgrupe != "") { sqlstring = sqlstring + " where strgrupaart.podsk = ?"; command.Parameters.AddWithValue("IDgrupe", IDgrupe); }
 
             sqlstring = sqlstring + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -969,6 +1055,7 @@ namespace Alnenor.CPop97.Trgovina
             String koliko = "D";
 
             Object objekat = null;
+            OdbcCommand command;
 
             if (nadan == "")
             {
@@ -984,9 +1071,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipcen != "")
             {
-                sqlstring = "select tipcensk from dba.tipcen where sifra='" + tipcen + "';";
+                sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipcen", tipcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -997,9 +1086,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valcen != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valcen + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valcen", valcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -1015,9 +1106,11 @@ namespace Alnenor.CPop97.Trgovina
                 }
                 else
                 {
-                    sqlstring = "select coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk='" + tipcen + "';";
+                    sqlstring = "select coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk=?;";
                     DBData.UpisiUDBLog(dbConn, sqlstring);
-                    objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                    command = new OdbcCommand(sqlstring, dbConn);
+                    command.Parameters.AddWithValue("tipcen", tipcen);
+                    objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                     if (objekat != null)
                         valcen = objekat.ToString();
                 }
@@ -1026,9 +1119,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valprikaz != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprikaz + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprikaz", valprikaz);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprikaz = objekat.ToString();
             }
@@ -1043,48 +1138,56 @@ namespace Alnenor.CPop97.Trgovina
             }
             else
             {
-                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra='" + ojcen + "';";
+                sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("ojcen", ojcen);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
 
+            command = new OdbcCommand();
+            command.Parameters.AddWithValue("nadan", nadan);
+            command.Parameters.AddWithValue("nadan", nadan);
             if (koliko == "D")
                 sqlstring = "select artikal.sifra Sifra, artikal.naziv Naziv, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=artikal.grupaartikla) Grupa, " +
                              "cenovnik.datum DatumCenovnika, cenovnik.cenovniksk CenovnikSK, ifnull(tipcen.cenovnikkomponenti, SF_CenaSaKoeficijentom(cena.cena,cena.artikalsk,vtc.tipcensk), SF_ZbirnaCenaArtiklaUCenovniku(artikal.artikalsk,tipcen.cenovnikkomponenti,cenovnik.datum,valuta.valutask,cenovnik.komsk))*SF_DajKurs(" + valprikaz +
-                             "," + valcen + ",date('" + nadan + "'),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
+                             "," + valcen + ",date(?),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
                              "cena.rabatart Rabat, cena.popustart Popust, cena.lomart Lom, valuta.oznaka ValCen, tipcen.popuniticenu KojaCena, artikal.opis Opis " +
                              "from dba.cena, dba.artikal, dba.cenovnik, dba.kom, dba.valuta, dba.tipcen, dba.tipcen vtc where (tipcen.tipcensk=cenovnik.tipcensk) and (artikal.artikalsk=cena.artikalsk) " +
                              "and (cenovnik.cenovniksk=cena.cenovniksk) and (vtc.tipcensk=" + tipcen + ") and (cenovnik.valutask=" + valcen + ") and (tipcen.tipcensk=(if vtc.baznicenovnik is null then vtc.tipcensk else vtc.baznicenovnik endif)) " +
-                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum=(select max(cenovnik1.datum) from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date('" + nadan + "'))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
+                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum=(select max(cenovnik1.datum) from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date(?))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
             else
                 sqlstring = "select artikal.sifra Sifra, artikal.naziv Naziv, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=artikal.grupaartikla) Grupa, " +
                              "cenovnik.datum DatumCenovnika, cenovnik.cenovniksk CenovnikSK, ifnull(tipcen.cenovnikkomponenti, SF_CenaSaKoeficijentom(cena.cena,cena.artikalsk,vtc.tipcensk), SF_ZbirnaCenaArtiklaUCenovniku(artikal.artikalsk,tipcen.cenovnikkomponenti,cenovnik.datum,valuta.valutask,cenovnik.komsk))*SF_DajKurs(" + valprikaz +
-                             "," + valcen + ",date('" + nadan + "'),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
+                             "," + valcen + ",date(?),if tipcen.kursbaznevalute is null then 1 else tipcen.kursbaznevalute endif) Cena," +
                              "cena.rabatart Rabat, cena.popustart Popust, cena.lomart Lom, valuta.oznaka ValCen, tipcen.popuniticenu KojaCena, artikal.opis Opis " +
                              "from dba.cena, dba.artikal, dba.cenovnik, dba.kom, dba.valuta, dba.tipcen, dba.tipcen vtc where (tipcen.tipcensk=cenovnik.tipcensk) and (artikal.artikalsk=cena.artikalsk) " +
                              "and (cenovnik.cenovniksk=cena.cenovniksk) and (vtc.tipcensk=" + tipcen + ") and (cenovnik.valutask=" + valcen + ") and (tipcen.tipcensk=(if vtc.baznicenovnik is null then vtc.tipcensk else vtc.baznicenovnik endif)) " +
-                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum in (select cenovnik1.datum from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date('" + nadan + "'))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
+                             "and (kom.komsk=cenovnik.komsk) and (valuta.valutask=cenovnik.valutask) and (cenovnik.datum in (select cenovnik1.datum from dba.cena cena1 key join dba.cenovnik cenovnik1 join dba.tipcen vtc2 on cenovnik1.tipcensk=(if vtc2.baznicenovnik is null then vtc2.tipcensk else vtc2.baznicenovnik endif) where vtc2.tipcensk=" + tipcen + " and cena1.artikalsk=artikal.artikalsk and cenovnik1.komsk=cenovnik.komsk and cenovnik1.valutask=valuta.valutask and cenovnik1.datum<=date(?))) and (kom.tip='I' and kom.komsk=" + ojcen + ") ";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
-            if (sifgrart != "") uslovsql = uslovsql + " and exists(select 1 from dba.artikal a2 join dba.artikal_grupaartikal gp on a2.artikalsk=gp.artikalsk join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where a2.artikalsk=artikal.artikalsk and gn.sifra='" + sifgrart + "')";
+            if (sifgrart != "") { uslovsql = uslovsql + " and exists(select 1 from dba.artikal a2 join dba.artikal_grupaartikal gp on a2.artikalsk=gp.artikalsk join dba.strgrupaart str on str.podsk=gp.grupaartsk join dba.grupaart gn on str.nadsk=gn.grupaartsk where a2.artikalsk=artikal.artikalsk and gn.sifra=?)"; command.Parameters.AddWithValue("sifgrart", sifgrart); }
 
             sqlstring = sqlstring + uslovsql + "order by Grupa ASC, Sifra ASC, Naziv ASC, DatumCenovnika DESC, Cena ASC ;";
                         
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1176,12 +1279,13 @@ namespace Alnenor.CPop97.Trgovina
         //GRUPE SVOJSTAVA
         public static DataSet GrupaSvojstava(OdbcConnection dbConn, String naziv = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv, grupasvojart.grupasvojartsk from dba.grupasvojart ";
             String uslovsql = "";
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " where grupasvojart.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " where grupasvojart.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " where grupasvojart.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " where grupasvojart.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
 
@@ -1189,7 +1293,10 @@ namespace Alnenor.CPop97.Trgovina
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1197,32 +1304,36 @@ namespace Alnenor.CPop97.Trgovina
         //SVOJSTVA
         public static DataSet Svojstva(OdbcConnection dbConn, String nazivgrupe = "", String nazivsvojstva = "", String sifrasvojstva = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv, svojart.sifra, svojart.naziv, jedm.oznaka, svojart.svojartsk " +
                                 "from dba.grupasvojart, dba.svojart left outer join dba.jedm where grupasvojart.grupasvojartsk=svojart.grupasvojartsk ";
             String uslovsql = "";
             if (nazivgrupe != "")
             {
-                if (nazivgrupe[0].ToString() == "%" || nazivgrupe[nazivgrupe.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupasvojart.naziv like '" + nazivgrupe + "%'";
-                else uslovsql = uslovsql + " and grupasvojart.naziv = '" + nazivgrupe + "'";
+                if (nazivgrupe[0].ToString() == "%" || nazivgrupe[nazivgrupe.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupasvojart.naziv like ?"; command.Parameters.AddWithValue("nazivgrupe", nazivgrupe + "%"); }
+                else { uslovsql = uslovsql + " and grupasvojart.naziv = ?"; command.Parameters.AddWithValue("nazivgrupe", nazivgrupe); }
             }
 
             if (nazivsvojstva != "")
             {
-                if (nazivsvojstva[0].ToString() == "%" || nazivsvojstva[nazivsvojstva.Length - 1].ToString() == "%") uslovsql = uslovsql + " and svojart.naziv like '" + nazivsvojstva + "%'";
-                else uslovsql = uslovsql + " and svojart.naziv = '" + nazivsvojstva + "'";
+                if (nazivsvojstva[0].ToString() == "%" || nazivsvojstva[nazivsvojstva.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and svojart.naziv like ?"; command.Parameters.AddWithValue("nazivsvojstva", nazivsvojstva + "%"); }
+                else { uslovsql = uslovsql + " and svojart.naziv = ?"; command.Parameters.AddWithValue("nazivsvojstva", nazivsvojstva); }
             }
 
             if (sifrasvojstva != "")
             {
-                if (sifrasvojstva[0].ToString() == "%" || sifrasvojstva[sifrasvojstva.Length - 1].ToString() == "%") uslovsql = uslovsql + " and svojart.sifra like '" + sifrasvojstva + "%'";
-                else uslovsql = uslovsql + " and svojart.sifra = '" + sifrasvojstva + "'";
+                if (sifrasvojstva[0].ToString() == "%" || sifrasvojstva[sifrasvojstva.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and svojart.sifra like ?"; command.Parameters.AddWithValue("sifrasvojstva", sifrasvojstva + "%"); }
+                else { uslovsql = uslovsql + " and svojart.sifra = ?"; command.Parameters.AddWithValue("sifrasvojstva", sifrasvojstva); }
             }
 
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1230,19 +1341,26 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOST SVOJSTVA
         public static DataSet VrednostiSvojstava(OdbcConnection dbConn, String idsvojstva = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv, svojart.sifra, svojart.naziv, jedm.oznaka, vredsvojart.vrednost, vredsvojart.vredsvojartsk IDVrednostiSvojstva, vredsvojart.Sifra vrednostsvojstvasifra " +
                                   "from dba.grupasvojart key join dba.svojart key join dba.vredsvojart left outer join dba.jedm ";
 
             String uslovsql = "";
             if (idsvojstva != "")
-                uslovsql = uslovsql + "where vredsvojart.svojartsk = '" + idsvojstva + "'";
+            {
+                uslovsql = uslovsql + "where vredsvojart.svojartsk = ?";
+                command.Parameters.AddWithValue("idsvojstva", idsvojstva);
+            }
 
 
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1273,22 +1391,32 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOST SVOJSTVA GRUPA ARTIKALA
         public static DataSet VrednostiSvojstavaGrArt(OdbcConnection dbConn, String idgrupe = "", String idsvojstva = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select grupasvojart.naziv GrupaSvojstvaNaziv, svojart.sifra SvojstvoSifra, svojart.naziv SvojstvoNaziv, jedm.oznaka JDM, vredsvojgrupeart.vrednost Vrednost " +
                                   "from dba.grupasvojart key join dba.svojart key join dba.svojgrupeart key join dba.vredsvojgrupeart left outer join dba.jedm where 1=1 ";
 
             String uslovsql = "";
 
             if (idsvojstva != "")
-                uslovsql = uslovsql + "and svojgrupeart.svojartsk = '" + idsvojstva + "'";
+            {
+                uslovsql = uslovsql + "and svojgrupeart.svojartsk = ?";
+                command.Parameters.AddWithValue("idsvojstva", idsvojstva);
+            }
 
             if (idgrupe != "")
-                uslovsql = uslovsql + "and svojgrupeart.grupaartsk = '" + idgrupe + "'";
+            {
+                uslovsql = uslovsql + "and svojgrupeart.grupaartsk = ?";
+                command.Parameters.AddWithValue("idgrupe", idgrupe);
+            }
 
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1296,44 +1424,48 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOST SVOJSTVA ARTIKLA
         public static DataSet VrednostiSvojstavaArtikla(OdbcConnection dbConn, String sifart = "", String nazart = "", String nazgrsvoj = "", String nazsvoj = "", String sifsvoj = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.artikalsk artikalID, artikal.sifra artikalsifra, artikal.naziv artikalnaziv, grupasvojart.naziv grupasvojstvanaziv, svojart.sifra svojstvosifra, svojart.naziv svojstvonaziv, vredsvojkonart.vrednost vrednostsvojstva, jedm.oznaka jdm, vredsvojkonart.vredsvojkonartsk idvredsvojart, (select vredsvojart.sifra from dba.vredsvojart where vredsvojart.vredsvojartsk=vredsvojkonart.vredsvojartsk) vrednostsvojstvasifra " +
                                   "from dba.Artikal key join dba.VredSvojKonArt key join dba.SvojArt key join dba.GrupaSvojArt left outer join dba.jedm on jedm.jedmsk=vredsvojkonart.JedMSK where artikal.tip in ('A','U') ";
             String uslovsql = "";
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazart != "")
             {
-                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazart + "'";
+                if (nazart[0].ToString() == "%" || nazart[nazart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazart", nazart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazart", nazart); }
             }
 
             if (nazgrsvoj != "")
             {
-                if (nazgrsvoj[0].ToString() == "%" || nazgrsvoj[nazgrsvoj.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupasvojart.naziv like '" + nazgrsvoj + "%'";
-                else uslovsql = uslovsql + " and grupasvojart.naziv = '" + nazgrsvoj + "'";
+                if (nazgrsvoj[0].ToString() == "%" || nazgrsvoj[nazgrsvoj.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupasvojart.naziv like ?"; command.Parameters.AddWithValue("nazgrsvoj", nazgrsvoj + "%"); }
+                else { uslovsql = uslovsql + " and grupasvojart.naziv = ?"; command.Parameters.AddWithValue("nazgrsvoj", nazgrsvoj); }
             }
 
             if (nazsvoj != "")
             {
-                if (nazsvoj[0].ToString() == "%" || nazsvoj[nazsvoj.Length - 1].ToString().Equals("%")) uslovsql = uslovsql + " and svojart.naziv like '" + nazsvoj + "%'";
-                else uslovsql = uslovsql + " and svojart.naziv = '" + nazsvoj + "'";
+                if (nazsvoj[0].ToString() == "%" || nazsvoj[nazsvoj.Length - 1].ToString().Equals("%")) { uslovsql = uslovsql + " and svojart.naziv like ?"; command.Parameters.AddWithValue("nazsvoj", nazsvoj + "%"); }
+                else { uslovsql = uslovsql + " and svojart.naziv = ?"; command.Parameters.AddWithValue("nazsvoj", nazsvoj); }
             }
 
             if (sifsvoj != "")
             {
-                if (sifsvoj[0].ToString() == "%" || sifsvoj[sifsvoj.Length - 1].ToString().Equals("%")) uslovsql = uslovsql + " and svojart.sifra like '" + sifsvoj + "%'";
-                else uslovsql = uslovsql + " and svojart.sifra = '" + sifsvoj + "'";
+                if (sifsvoj[0].ToString() == "%" || sifsvoj[sifsvoj.Length - 1].ToString().Equals("%")) { uslovsql = uslovsql + " and svojart.sifra like ?"; command.Parameters.AddWithValue("sifsvoj", sifsvoj + "%"); }
+                else { uslovsql = uslovsql + " and svojart.sifra = ?"; command.Parameters.AddWithValue("sifsvoj", sifsvoj); }
             }
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
 
@@ -1460,21 +1592,26 @@ namespace Alnenor.CPop97.Trgovina
         //OSOBINE ARTIKALA 
         public static DataSet OsobineArtikala(OdbcConnection dbConn, String naziv = "", String jezik = "")
         {
-            String sqlstring = "select osobinaart.osobinaartsk ID, SF_PrevodPodatka('OsobinaArt',ID,'Naziv','" + jezik + "','D') naziv from dba.osobinaart ";
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select osobinaart.osobinaartsk ID, SF_PrevodPodatka('OsobinaArt',ID,'Naziv',?,'D') naziv from dba.osobinaart ";
+            command.Parameters.AddWithValue("jezik", jezik);
             
             String uslovsql = "where 1=1 ";
             if (naziv != "")
             {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv','" + jezik + "','D') like '" + naziv + "%'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv',?,'D') like ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv + "%"); }
                 else
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv','" + jezik + "','D') = '" + naziv + "'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('OsobinaArt',ID,'Naziv',?,'D') = ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv); }
             }
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1482,31 +1619,37 @@ namespace Alnenor.CPop97.Trgovina
         //OSOBINE GRUPE ARTIKALA 
         public static DataSet OsobineGrupeArtikala(OdbcConnection dbConn, String sifra = "", String naziv = "", String jezik = "")
         {
-            String sqlstring = "select osobinagrupeart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') nazivgr, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select osobinagrupeart.grupaartsk ID, grupaart.sifra, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') nazivgr, " +
                                "osobinagrupeart.osobinagrupeartsk o1, " +
-                                "SF_PrevodPodatka('OsobinaArt',osobinaart.osobinaartsk,'Naziv','" + jezik + "','D') nazivo1, " +
+                                "SF_PrevodPodatka('OsobinaArt',osobinaart.osobinaartsk,'Naziv',?,'D') nazivo1, " +
                                 "osobinagrupeart.redosled redosled " +
                                   "from dba.grupaart key join dba.osobinagrupeart key join dba.OsobinaArt ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
 
             String uslovsql = "where 1=1 ";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
             if (naziv != "")
             {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') like '" + naziv + "%'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') like ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv + "%"); }
                 else
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') = '" + naziv + "'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') = ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv); }
             }
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1514,29 +1657,36 @@ namespace Alnenor.CPop97.Trgovina
         //VREDNOSTI OSOBINE GRUPE ARTIKALA 
         public static DataSet VrednostOsobineGrupeArtikala(OdbcConnection dbConn, String sifra = "", String naziv = "", String jezik = "")
         {
-            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra sifragrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') nazivgrupe, " +
-                               "osobinagrupeart.osobinagrupeartsk IDosobine, SF_PrevodPodatka('OsobinaArt',osobinagrupeart.osobinaartsk,'Naziv','" + jezik + "','D') nazivosobine, " +
-                                "vredosobinegrupeart.vredosobinegrupeartsk IDVrednostiOsobine, SF_PrevodPodatka('VredOsobineGrupeArt',vredosobinegrupeart.vredosobinegrupeartsk,'Vrednost','" + jezik + "','D') vrednost " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select grupaart.grupaartsk ID, grupaart.sifra sifragrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') nazivgrupe, " +
+                               "osobinagrupeart.osobinagrupeartsk IDosobine, SF_PrevodPodatka('OsobinaArt',osobinagrupeart.osobinaartsk,'Naziv',?,'D') nazivosobine, " +
+                                "vredosobinegrupeart.vredosobinegrupeartsk IDVrednostiOsobine, SF_PrevodPodatka('VredOsobineGrupeArt',vredosobinegrupeart.vredosobinegrupeartsk,'Vrednost',?,'D') vrednost " +
                                   "from dba.VredOsobineGrupeArt key join dba.osobinagrupeart key join dba.osobinaart key join dba.grupaart ";
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
+            command.Parameters.AddWithValue("jezik", jezik);
 
             String uslovsql = "where 1=1 ";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
             if (naziv != "")
             {
                 if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%")
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') like '" + naziv + "%'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') like ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv + "%"); }
                 else
-                    uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') = '" + naziv + "'";
+                    { uslovsql = uslovsql + " and SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') = ?"; command.Parameters.AddWithValue("jezik", jezik); command.Parameters.AddWithValue("naziv", naziv); }
             }
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1596,6 +1746,7 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet SastavArtikla(OdbcConnection dbConn, String IDart = "", String sifart = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select (select naziv from dba.sirovinskisastavdeoart " +
                                 "where sirovinskisastavdeoart.sirovinskisastavdeoartsk=sirovinskisastav.sirovinskisastavdeoartsk) iddeoartikla," +
                                 "sirovina.naziv sirovina, sirovinskisastav.udeo udeo, jedm.oznaka jdm " +
@@ -1603,12 +1754,15 @@ namespace Alnenor.CPop97.Trgovina
 
 
             if (IDart != "")
-                sqlstring = sqlstring + "where artikalsk = " + IDart + ";";
+                { sqlstring = sqlstring + "where artikalsk = ?;"; command.Parameters.AddWithValue("IDart", IDart); }
             else if (sifart != "")
-                    sqlstring = sqlstring + "where exists(select 1 from dba.artikal where artikal.artikalsk=sirovinskisastav.artikalsk and artikal.sifra = '" + sifart + "');";
+                    { sqlstring = sqlstring + "where exists(select 1 from dba.artikal where artikal.artikalsk=sirovinskisastav.artikalsk and artikal.sifra = ?);"; command.Parameters.AddWithValue("sifart", sifart); }
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1616,13 +1770,18 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet RecepturaArtikla(OdbcConnection dbConn, String art = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select podsk IDSastojka, (select artikal.naziv from dba.artikal where artikal.artikalsk=strartikal.podsk) NazivSastojka," +
                                 "formula Kolicina, grupaartsk IDGrupeSastojka, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=strartikal.grupaartsk) NazivGrupeSastojka," +
                                 "fazaproizvodnjesk IDFazeProizvodnje, pozicija Pozicija, rbrpozicije RBRPozicije " +
-                                "from dba.strartikal where nadsk = " + art + ";";
+                                "from dba.strartikal where nadsk = ?;";
+            command.Parameters.AddWithValue("art", art);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1855,6 +2014,7 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet TipoviCenovnika(OdbcConnection dbConn, String sifra = "", String naziv = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select tipcen.tipcensk ID, tipcen.sifra Sifra, tipcen.naziv Naziv, tipcen.grupaartsk IDGrupeArtUsl, " +
                                 "(select oznaka from dba.valuta where valuta.valutask=tipcen.baznavaluta) BaznaValuta," +
                                 "tipcen.uvekbaznavaluta UvekBaznaValuta, tipcen.kursbaznevalute KursBazneValute, tipcen.popuniticenu PopunitiCenu " +
@@ -1864,14 +2024,14 @@ namespace Alnenor.CPop97.Trgovina
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and tipcen.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and tipcen.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and tipcen.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and tipcen.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and tipcen.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and tipcen.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and tipcen.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and tipcen.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
 
@@ -1879,7 +2039,10 @@ namespace Alnenor.CPop97.Trgovina
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1891,6 +2054,7 @@ namespace Alnenor.CPop97.Trgovina
             String kojacena = "", String prok = "", String valprik = "", String sifnaz = "", String zr = "")
         {
             Object objekat = null;
+            OdbcCommand command;
             string sqlstring;
 
             if (grupaart == "") grupaart = "NULL";
@@ -1898,14 +2062,16 @@ namespace Alnenor.CPop97.Trgovina
             if (komitent == "") komitent = "NULL";
             if (klaskom == "") klaskom = "NULL";
             if (grupakom == "") grupakom = "NULL";
-            if (sifrakom == "") sifrakom = "NULL";
-            else sifrakom = "'" + sifrakom + "'";
+            object sifrakompar = sifrakom;
+            if (sifrakom == "") sifrakompar = DBNull.Value;
 
             if (magacin != "")
             {
-                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra='" + magacin + "'";
+                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("magacin", magacin);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     magacin = objekat.ToString();
                 else
@@ -1915,9 +2081,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipmag != "")
             {
-                sqlstring = "select tipmagsk from dba.tipmag where sifra='" + tipmag + "'";
+                sqlstring = "select tipmagsk from dba.tipmag where sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipmag", tipmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipmag = objekat.ToString();
                 else
@@ -1934,9 +2102,11 @@ namespace Alnenor.CPop97.Trgovina
 
             if (valprik != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprik + "'";
+                sqlstring = "select valutask from dba.valuta where oznaka=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprik", valprik);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprik = objekat.ToString();
                 else
@@ -1952,10 +2122,21 @@ namespace Alnenor.CPop97.Trgovina
                 //Z ili R
             }
 
-            sqlstring = "call dba.SP_WSPromArtPoMesGr('" + datumod + "','" + datumdo + "'," + grupaart + "," + proizvodjac + "," + klaskom + "," + grupakom + "," + komitent + "," + sifrakom + "," + magacin + "," + tipmag + "," + artikal + ",'" + prodnab + "','" + kojacena + "','" + prok + "'," + valprik + ",'" + sifnaz + "','" + zr + "','');";
+            sqlstring = "call dba.SP_WSPromArtPoMesGr(?,?," + grupaart + "," + proizvodjac + "," + klaskom + "," + grupakom + "," + komitent + ",?," + magacin + "," + tipmag + "," + artikal + ",?,?,?," + valprik + ",?,'" + zr + "','');";
+            command = new OdbcCommand();
+            command.Parameters.AddWithValue("datumod", datumod);
+            command.Parameters.AddWithValue("datumdo", datumdo);
+            command.Parameters.AddWithValue("sifrakom", sifrakompar);
+            command.Parameters.AddWithValue("prodnab", prodnab);
+            command.Parameters.AddWithValue("kojacena", kojacena);
+            command.Parameters.AddWithValue("prok", prok);
+            command.Parameters.AddWithValue("sifnaz", sifnaz);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -1966,16 +2147,21 @@ namespace Alnenor.CPop97.Trgovina
         String prok = "", String valprik = "", String zr = "")
         {
             Object objekat = null;
+            OdbcCommand command;
             string sqlstring;
 
-            if (grupaart == "") grupaart = "NULL";
-            if (proizvodjac == "") proizvodjac = "NULL";
+            object grupaartpar = grupaart;
+            if (grupaart == "") grupaartpar = DBNull.Value;
+            object proizvodjacpar = proizvodjac;
+            if (proizvodjac == "") proizvodjacpar = DBNull.Value;
 
             if (magacin != "")
             {
-                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra='" + magacin + "'";
+                sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("magacin", magacin);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     magacin = objekat.ToString();
                 else
@@ -1985,27 +2171,33 @@ namespace Alnenor.CPop97.Trgovina
 
             if (tipmag != "")
             {
-                sqlstring = "select tipmagsk from dba.tipmag where sifra='" + tipmag + "'";
+                sqlstring = "select tipmagsk from dba.tipmag where sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("tipmag", tipmag);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     tipmag = objekat.ToString();
                 else
                     tipmag = "NULL";
             }
             else tipmag = "NULL";
-            if (artikal == "") artikal = "NULL";
+            object artikalpar = artikal;
+            if (artikal == "") artikalpar = DBNull.Value;
 
             //"P", "V", "P"
             if (prodnab == "") prodnab = "P";
             if (kojacena == "") kojacena = "V";
             if (prok == "") prok = "P";
-            if (kojikurs == "") kojikurs = "NULL";
+            object kojikurspar = kojikurs;
+            if (kojikurs == "") kojikurspar = DBNull.Value;
             if (valprik != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprik + "'";
+                sqlstring = "select valutask from dba.valuta where oznaka=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprik", valprik);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprik = objekat.ToString();
                 else
@@ -2019,12 +2211,25 @@ namespace Alnenor.CPop97.Trgovina
                 //Z ili R
             }
 
-            sqlstring = "call dba.SP_WSNajprodavanijiArtikli('" + prodnab + "','" + kojacena + "','" + datumod + "','" + datumdo + "'," +
-            kojikurs + "," + grupaart + "," + proizvodjac + "," + magacin + "," + tipmag + "," +
-            artikal + ",'" + prok + "'," + valprik + ",'" + zr + "');";
+            sqlstring = "call dba.SP_WSNajprodavanijiArtikli(?,?,?,?," +
+            "?,?,?," + magacin + "," + tipmag + "," +
+            "?,?," + valprik + ",'" + zr + "');";
+            command = new OdbcCommand();
+            command.Parameters.AddWithValue("prodnab", prodnab);
+            command.Parameters.AddWithValue("kojacena", kojacena);
+            command.Parameters.AddWithValue("datumod", datumod);
+            command.Parameters.AddWithValue("datumdo", datumdo);
+            command.Parameters.AddWithValue("kojikurs", kojikurspar);
+            command.Parameters.AddWithValue("grupaart", grupaartpar);
+            command.Parameters.AddWithValue("proizvodjac", proizvodjacpar);
+            command.Parameters.AddWithValue("artikal", artikalpar);
+            command.Parameters.AddWithValue("prok", prok);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2033,35 +2238,41 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet KatalogProizvoda(OdbcConnection dbConn, String ID = "", String sifra = "", String naziv = "", 
             String grupa = "", String jezik = "")
         {
-            String sqlstring = "select katalogproizv.katalogproizvsk ID, katalogproizv.sifra SifraKatProiz, SF_PrevodPodatka('KatalogProizv',ID,'Naziv','"+jezik+"','D') NazivKatProiz, grupaart.sifra SifraGrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','"+jezik+"','D') NazivGrupe, grupaart.sifra||katalogproizv.sifra Pozicija " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select katalogproizv.katalogproizvsk ID, katalogproizv.sifra SifraKatProiz, SF_PrevodPodatka('KatalogProizv',ID,'Naziv',?,'D') NazivKatProiz, grupaart.sifra SifraGrupe, SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') NazivGrupe, grupaart.sifra||katalogproizv.sifra Pozicija " +
                                 "from dba.katalogproizv key join dba.grupaart ";
+            command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
             String uslovsql = "where 1=1 ";
 
             if (sifra != "")
             {
-                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.sifra like '" + sifra + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.sifra = '" + sifra + "'";
+                if (sifra[0].ToString() == "%" || sifra[sifra.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.sifra = ?"; command.Parameters.AddWithValue("sifra", sifra); }
             }
 
             if (naziv != "")
             {
-                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.naziv like '" + naziv + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.naziv = '" + naziv + "'";
+                if (naziv[0].ToString() == "%" || naziv[naziv.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.naziv like ?"; command.Parameters.AddWithValue("naziv", naziv + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.naziv = ?"; command.Parameters.AddWithValue("naziv", naziv); }
             }
 
-            if (ID != "") uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = " + ID;
+            if (ID != "") { uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = ?"; command.Parameters.AddWithValue("ID", ID); }
 
             if (grupa != "")
             {
-                if (grupa[0].ToString() == "%" || grupa[grupa.Length - 1].ToString() == "%") uslovsql = uslovsql + " and grupaart.sifra like '" + grupa + "%'";
-                else uslovsql = uslovsql + " and grupaart.sifra = '" + grupa + "'";
+                if (grupa[0].ToString() == "%" || grupa[grupa.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and grupaart.sifra like ?"; command.Parameters.AddWithValue("grupa", grupa + "%"); }
+                else { uslovsql = uslovsql + " and grupaart.sifra = ?"; command.Parameters.AddWithValue("grupa", grupa); }
             }
 
             sqlstring = sqlstring + uslovsql + ";";
 
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2072,53 +2283,67 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet ArtikalUKataloguProizvoda(OdbcConnection dbConn, String IDKataloga = "", String sifraart = "", 
             String nazivart = "", String sifrakat = "", String nazivkat = "", String jezik = "")
         {
-            String sqlstring = "select SF_PrevodPodatka('Artikal',artikal.artikalsk,'sifra','" + jezik + "','D') SifArt, "+
-                                "SF_PrevodPodatka('Artikal',artikal.artikalsk,'Naziv','" + jezik + "','D') NazivArt, "+
-                                "katalogproizv.sifra SifraKat, SF_PrevodPodatka('KatalogProizv',katalogproizv.katalogproizvsk,'Naziv','" + jezik + "','D') NazivKat, " +
+            OdbcCommand command = new OdbcCommand();
+            String sqlstring = "select SF_PrevodPodatka('Artikal',artikal.artikalsk,'sifra',?,'D') SifArt, "+
+                                "SF_PrevodPodatka('Artikal',artikal.artikalsk,'Naziv',?,'D') NazivArt, "+
+                                "katalogproizv.sifra SifraKat, SF_PrevodPodatka('KatalogProizv',katalogproizv.katalogproizvsk,'Naziv',?,'D') NazivKat, " +
                                 "katalogproizv.katalogproizvsk IDKat, katalogproizvart.sifrakat SifraArtUKat, grupaart.sifra SifraGrupe, " +
-                                "SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv','" + jezik + "','D') NazivGrupe, (select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga "+
+                                "SF_PrevodPodatka('GrupaArt',grupaart.grupaartsk,'Naziv',?,'D') NazivGrupe, (select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga "+
                                 "where voga.osobinagrupeartsk=Osob1 and voga.vrednost=Vr1) IDVredOsob1, katalogproizvart.Osobina1 Osob1, " +
-                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost1','" + jezik + "','D') Vr1, "+
+                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost1',?,'D') Vr1, "+
                                 "(select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga "+
                                 "where voga.osobinagrupeartsk=Osob2 and voga.vrednost=Vr2) IDVredOsob2, katalogproizvart.Osobina2 Osob2, " +
-                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost2','" + jezik + "','D') Vr2, "+
+                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost2',?,'D') Vr2, "+
                                 "(select voga.vredosobinegrupeartsk from dba.vredosobinegrupeart voga " +
                                 "where voga.osobinagrupeartsk=Osob3 and voga.vrednost=Vr3) IDVredOsob3, katalogproizvart.Osobina3 Osob3, " +
-                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost3','" + jezik + "','D') Vr3, " +
+                                "SF_PrevodPodatka('KatalogProizvArt',katalogproizvart.katalogproizvartsk,'Vrednost3',?,'D') Vr3, " +
                                 "grupaart.sifra||katalogproizv.Sifra||katalogproizvart.SifraKat Pozicija " +
                                 "from dba.katalogproizvart key join dba.katalogproizv key join dba.artikal, dba.grupaart where katalogproizv.grupaartsk=grupaart.grupaartsk ";
+            command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
+command.Parameters.AddWithValue("jezik", jezik);
             String uslovsql = "";
 
             if (IDKataloga != "")
-                uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = " + IDKataloga;
+            {
+                uslovsql = uslovsql + " and katalogproizv.katalogproizvsk = ?";
+                command.Parameters.AddWithValue("IDKataloga", IDKataloga);
+            }
 
             if (sifraart != "")
             {
-                if (sifraart[0].ToString() == "%" || sifraart[sifraart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + sifraart + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + sifraart + "'";
+                if (sifraart[0].ToString() == "%" || sifraart[sifraart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifraart", sifraart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifraart", sifraart); }
             }
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + nazivart + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
             if (sifrakat != "")
             {
-                if (sifrakat[0].ToString() == "%" || sifrakat[sifrakat.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.sifra like '" + sifrakat + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.sifra = '" + sifrakat + "'";
+                if (sifrakat[0].ToString() == "%" || sifrakat[sifrakat.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.sifra like ?"; command.Parameters.AddWithValue("sifrakat", sifrakat + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.sifra = ?"; command.Parameters.AddWithValue("sifrakat", sifrakat); }
             }
 
             if (nazivkat != "")
             {
-                if (nazivkat[0].ToString() == "%" || nazivkat[nazivkat.Length - 1].ToString() == "%") uslovsql = uslovsql + " and katalogproizv.naziv like '" + nazivkat + "%'";
-                else uslovsql = uslovsql + " and katalogproizv.naziv = '" + nazivkat + "'";
+                if (nazivkat[0].ToString() == "%" || nazivkat[nazivkat.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and katalogproizv.naziv like ?"; command.Parameters.AddWithValue("nazivkat", nazivkat + "%"); }
+                else { uslovsql = uslovsql + " and katalogproizv.naziv = ?"; command.Parameters.AddWithValue("nazivkat", nazivkat); }
             }
 
             sqlstring = sqlstring + uslovsql + ";";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2127,6 +2352,7 @@ namespace Alnenor.CPop97.Trgovina
         //Artikli za potrebe online prodaje
         public static DataSet AR_ArtikliKataloskiBroj(OdbcConnection dbConn, String sifra = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra, " +
                 "(select list(katbrart.broj, '#' order by katbrart.broj) from dba.katbrart " +
                 " where katbrart.artikalsk = artikal.artikalsk and katbrart.broj is not null and trim(katbrart.broj) <> '') kataloskibrojevi " +
@@ -2134,19 +2360,23 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            if (sifra != "") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "'";
+            if (sifra != "") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra); }
 
             sqlstring = sqlstring + uslovsql; 
             sqlstring = sqlstring + " order by artikal.sifra, artikal.naziv";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
 
         public static DataSet AR_ArtikliGrupaBrend(OdbcConnection dbConn, String sifra = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra, " +
                 "(select grupaart.naziv from dba.grupaart where grupaart.grupaartsk = artikal.grupaartikla) grupanaziv, " +
                 "(select ga.naziv from dba.artikal_grupaartikal key join dba.grupaart ga, dba.grupaart gaklas " +
@@ -2155,19 +2385,23 @@ namespace Alnenor.CPop97.Trgovina
 
             String uslovsql = "";
 
-            if (sifra != "") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "'";
+            if (sifra != "") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra); }
 
             sqlstring = sqlstring + uslovsql; 
             sqlstring = sqlstring + " order by artikal.sifra, artikal.naziv";
          
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
 
         public static DataSet AR_ArtikliCenaStanje(OdbcConnection dbConn, String sifra = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra, " +
                 "string(sf_cenacenovnikdatum(artikal.artikalsk, (select tc.tipcensk from dba.tipcen tc where tc.sifra = 'MP'), " +
                 "   0, (select valuta.valutask from dba.valuta where valuta.intoznaka = 'EUR'), dateformat(today(), 'yyyy-mm-dd'))) cenaeur, " +
@@ -2191,13 +2425,16 @@ namespace Alnenor.CPop97.Trgovina
                 "from dba.artikal where artikal.tip = 'A'";
             String uslovsql = "";
 
-            if (sifra != "") uslovsql = uslovsql + " and artikal.sifra like '" + sifra + "'";
+            if (sifra != "") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifra", sifra); }
 
             sqlstring = sqlstring + uslovsql;
             sqlstring = sqlstring + " order by artikal.sifra, artikal.naziv";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2208,15 +2445,18 @@ namespace Alnenor.CPop97.Trgovina
             String komitent = "", String proizvodjac = "", String zr = "")
         {
             Object objekat = null;
+            OdbcCommand command;
             String sqlstring;
 
             if (zr != "R") zr = "Z";
 
             if (valprikaz != "")
             {
-                sqlstring = "select valutask from dba.valuta where oznaka='" + valprikaz + "';";
+                sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                command = new OdbcCommand(sqlstring, dbConn);
+                command.Parameters.AddWithValue("valprikaz", valprikaz);
+                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                 if (objekat != null)
                     valprikaz = objekat.ToString();
             }
@@ -2257,22 +2497,25 @@ namespace Alnenor.CPop97.Trgovina
             String obr = "ORDER BY nazivartusl";
 
             string cpo = "";
+            command = new OdbcCommand();
 
             if (sifart != "")
             {
-                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") cpo = cpo + " and artikal.sifra like '" + sifart + "%'";
-                else cpo = cpo + " and artikal.sifra = '" + sifart + "'";
+                if (sifart[0].ToString() == "%" || sifart[sifart.Length - 1].ToString() == "%") { cpo = cpo + " and artikal.sifra like ?"; command.Parameters.AddWithValue("sifart", sifart + "%"); }
+                else { cpo = cpo + " and artikal.sifra = ?"; command.Parameters.AddWithValue("sifart", sifart); }
             }
 
             if (nazivart != "")
             {
-                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") cpo = cpo + " and artikal.naziv like '" + nazivart + "%'";
-                else cpo = cpo + " and artikal.naziv = '" + nazivart + "'";
+                if (nazivart[0].ToString() == "%" || nazivart[nazivart.Length - 1].ToString() == "%") { cpo = cpo + " and artikal.naziv like ?"; command.Parameters.AddWithValue("nazivart", nazivart + "%"); }
+                else { cpo = cpo + " and artikal.naziv = ?"; command.Parameters.AddWithValue("nazivart", nazivart); }
             }
 
             if (datumod == "") datumod = "1951-01-01";
             if (datumdo == "") datumdo = "2049-12-31";
-            cpo = cpo + " and stavkaoperdok.datum between '" + datumod + "' and '" + datumdo + "'";
+            cpo = cpo + " and stavkaoperdok.datum between ? and ?";
+            command.Parameters.AddWithValue("datumod", datumod);
+            command.Parameters.AddWithValue("datumdo", datumdo);
 
             string uslovsql1 = "";
             if (klasifikacija != "")
@@ -2280,9 +2523,11 @@ namespace Alnenor.CPop97.Trgovina
                 if (klasifikacija == "OSNOVNA") uslovsql1 = "0";
                 else
                 {
-                    sqlstring = "select grupaartsk from dba.grupaart where naziv='" + klasifikacija + "';";
+                    sqlstring = "select grupaartsk from dba.grupaart where naziv=?;";
                     DBData.UpisiUDBLog(dbConn, sqlstring);
-                    objekat = DBData.UzmiScalar(dbConn, sqlstring);
+                    OdbcCommand upit = new OdbcCommand(sqlstring, dbConn);
+                    upit.Parameters.AddWithValue("klasifikacija", klasifikacija);
+                    objekat = upit.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
                     if (objekat != null)
                         uslovsql1 = objekat.ToString();
                 }
@@ -2291,18 +2536,21 @@ namespace Alnenor.CPop97.Trgovina
 
             }
 
-            if (nazivgrupe != "") cpo = cpo + " and exists(select 1 from dba.artikal_grupaartikal aga join dba.strgrupaart str on aga.grupaartsk=str.podsk join dba.grupaart ga on str.nadsk=ga.grupaartsk where aga.artikalsk=artikal.artikalsk and ga.naziv='" + nazivgrupe + "')";
+            if (nazivgrupe != "") { cpo = cpo + " and exists(select 1 from dba.artikal_grupaartikal aga join dba.strgrupaart str on aga.grupaartsk=str.podsk join dba.grupaart ga on str.nadsk=ga.grupaartsk where aga.artikalsk=artikal.artikalsk and ga.naziv=?)"; command.Parameters.AddWithValue("nazivgrupe", nazivgrupe); }
 
-            if (agent != "") cpo = cpo + " and operdok.agentprodaje=" + agent;
+            if (agent != "") { cpo = cpo + " and operdok.agentprodaje=?"; command.Parameters.AddWithValue("agent", agent); }
 
-            if (komitent != "") cpo = cpo + " and operdok.primalac=" + komitent;
+            if (komitent != "") { cpo = cpo + " and operdok.primalac=?"; command.Parameters.AddWithValue("komitent", komitent); }
 
-            if (proizvodjac != "") cpo = cpo + " and artikal.komsk=(select komsk from dba.anal where anal.analsk=" + proizvodjac + ")";
+            if (proizvodjac != "") { cpo = cpo + " and artikal.komsk=(select komsk from dba.anal where anal.analsk=?)"; command.Parameters.AddWithValue("proizvodjac", proizvodjac); }
 
             sqlstring = sqlstring + cpo + gby + obr;
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2490,6 +2738,7 @@ namespace Alnenor.CPop97.Trgovina
             String nazsifart = "", String komid = "", String nazkom = "", String artid = "",
             String artosnsif = "", String artosnnaz = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select tipsifart.naziv tipsifnaz, tipsifart.proizvodjac tipsifpro, tipsifart.dobavljac tipsifdob, " +
                                 "sifart.sifartsk sifartsk, sifart.sifra sifsifart, sifart.naziv nazsifart, " +
                                 "sifart.komsk komsk, (select kom.naziv from dba.kom where kom.komsk=sifart.komsk) nazkom, " +
@@ -2500,29 +2749,32 @@ namespace Alnenor.CPop97.Trgovina
             String uslovsql = "";
             if (artosnsif != "")
             {
-                if (artosnsif[0].ToString() == "%" || artosnsif[artosnsif.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.sifra like '" + artosnsif + "%'";
-                else uslovsql = uslovsql + " and artikal.sifra = '" + artosnsif + "'";
+                if (artosnsif[0].ToString() == "%" || artosnsif[artosnsif.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.sifra like ?"; command.Parameters.AddWithValue("artosnsif", artosnsif + "%"); }
+                else { uslovsql = uslovsql + " and artikal.sifra = ?"; command.Parameters.AddWithValue("artosnsif", artosnsif); }
             }
 
             if (artosnnaz != "")
             {
-                if (artosnnaz[0].ToString() == "%" || artosnnaz[artosnnaz.Length - 1].ToString() == "%") uslovsql = uslovsql + " and artikal.naziv like '" + artosnnaz + "%'";
-                else uslovsql = uslovsql + " and artikal.naziv = '" + artosnnaz + "'";
+                if (artosnnaz[0].ToString() == "%" || artosnnaz[artosnnaz.Length - 1].ToString() == "%") { uslovsql = uslovsql + " and artikal.naziv like ?"; command.Parameters.AddWithValue("artosnnaz", artosnnaz + "%"); }
+                else { uslovsql = uslovsql + " and artikal.naziv = ?"; command.Parameters.AddWithValue("artosnnaz", artosnnaz); }
             }
 
-            if (tipsifnaz != "") uslovsql = uslovsql + " and tipsifnaz = '" + tipsifnaz + "'";
-            if (sifsifart != "") uslovsql = uslovsql + " and sifsifart = '" + sifsifart + "'";
-            if (nazsifart != "") uslovsql = uslovsql + " and nazsifart = '" + nazsifart + "'";
-            if (komid != "") uslovsql = uslovsql + " and komsk = " + komid;
-            if (nazkom != "") uslovsql = uslovsql + " and nazkom = '" + nazkom + "'";
-            if (artid != "") uslovsql = uslovsql + " and artid = " + artid;
+            if (tipsifnaz != "") { uslovsql = uslovsql + " and tipsifnaz = ?"; command.Parameters.AddWithValue("tipsifnaz", tipsifnaz); }
+            if (sifsifart != "") { uslovsql = uslovsql + " and sifsifart = ?"; command.Parameters.AddWithValue("sifsifart", sifsifart); }
+            if (nazsifart != "") { uslovsql = uslovsql + " and nazsifart = ?"; command.Parameters.AddWithValue("nazsifart", nazsifart); }
+            if (komid != "") { uslovsql = uslovsql + " and komsk = ?"; command.Parameters.AddWithValue("komid", komid); }
+            if (nazkom != "") { uslovsql = uslovsql + " and nazkom = ?"; command.Parameters.AddWithValue("nazkom", nazkom); }
+            if (artid != "") { uslovsql = uslovsql + " and artid = ?"; command.Parameters.AddWithValue("artid", artid); }
 
 
 
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2787,21 +3039,25 @@ namespace Alnenor.CPop97.Trgovina
         public static DataSet DajCenovnik(OdbcConnection dbConn, String TipCen = "", String Valuta = "", String Datum = "",
             String OrgJed = "", String KljucCen = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select tipcen.tipcensk TipCenSK, tipcen.sifra SifraTipCen, tipcen.naziv NazivTipCen, valuta.oznaka ValutaCen, kom.komsk OJSK, kom.sifra SifraOJ, kom.naziv NazivOJ, " +
                                 "cenovnik.datum DatumCen, cenovnik.cenovniksk KljucCen from dba.tipcen key join dba.cenovnik key join dba.valuta, dba.kom where kom.komsk=cenovnik.komsk ";
 
             String uslovsql = "";
 
-            if (TipCen != "") uslovsql = uslovsql + " and tipcen.sifra = '" + TipCen + "'";
-            if (Valuta != "") uslovsql = uslovsql + " and valuta.oznaka = '" + Valuta + "'";
-            if (Datum != "") uslovsql = uslovsql + " and cenovnik.datum = date('" + Datum + "')";
-            if (OrgJed != "") uslovsql = uslovsql + " and kom.sifra = '" + OrgJed + "'";
-            if (KljucCen != "") uslovsql = uslovsql + " and cenovnik.cenovniksk = " + KljucCen;
+            if (TipCen != "") { uslovsql = uslovsql + " and tipcen.sifra = ?"; command.Parameters.AddWithValue("TipCen", TipCen); }
+            if (Valuta != "") { uslovsql = uslovsql + " and valuta.oznaka = ?"; command.Parameters.AddWithValue("Valuta", Valuta); }
+            if (Datum != "") { uslovsql = uslovsql + " and cenovnik.datum = date(?)"; command.Parameters.AddWithValue("Datum", Datum); }
+            if (OrgJed != "") { uslovsql = uslovsql + " and kom.sifra = ?"; command.Parameters.AddWithValue("OrgJed", OrgJed); }
+            if (KljucCen != "") { uslovsql = uslovsql + " and cenovnik.cenovniksk = ?"; command.Parameters.AddWithValue("KljucCen", KljucCen); }
 
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
@@ -2938,25 +3194,30 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet DajCeneCenovnika(OdbcConnection dbConn, String KljucCen = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select cena.cenask KljucCene, cena.cenovniksk KljucCen, cena.artikalsk ArtikalSK, artikal.sifra SifraArtikla, artikal.naziv NazivArtikla, " +
                                 "(select jedm.oznaka from dba.jedm where jedm.jedmsk=artikal.osnjedm) JDM, cena.cena Cena, cena.rbrcenovnik RBR, cena.rabatart Rabat, cena.popustArt Popust, " +
                                 "cena.lomart Lom, cena.brojpoena BrojPoena from dba.cena key join dba.artikal where 1=1 ";
 
             String uslovsql = "";
 
-            if (KljucCen != "") uslovsql = uslovsql + " and cena.cenovniksk = " + KljucCen;
+            if (KljucCen != "") { uslovsql = uslovsql + " and cena.cenovniksk = ?"; command.Parameters.AddWithValue("KljucCen", KljucCen); }
 
             sqlstring = sqlstring + uslovsql + ";";
 
                 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
 
         public static DataSet DajKolicinskiPopust(OdbcConnection dbConn, String ArtikalID = "", String Veza = "", String GrupaID = "")
         {
+            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select artikal.sifra artsifra, artikal.naziv artnaziv, popust.viseod, popust.popust, popust.veza, " +
                                 "(select grupaart.ceonaziv from dba.grupaart where grupaart.grupaartsk=popust.grupaartsk) grupanaziv, " +
                                 "popust.primostsnizenja " +
@@ -2965,16 +3226,28 @@ namespace Alnenor.CPop97.Trgovina
             String uslovsql = "";
 
             if (ArtikalID != "")
-                uslovsql = uslovsql + " and popust.artikalsk = " + ArtikalID;
+            {
+                uslovsql = uslovsql + " and popust.artikalsk = ?";
+                command.Parameters.AddWithValue("ArtikalID", ArtikalID);
+            }
             if (Veza != "")
-                uslovsql = uslovsql + " and popust.Veza = '" + Veza + "'";
+            {
+                uslovsql = uslovsql + " and popust.Veza = ?";
+                command.Parameters.AddWithValue("Veza", Veza);
+            }
             if (GrupaID != "")
-                uslovsql = uslovsql + " and popust.grupaartsk = " + GrupaID;
+            {
+                uslovsql = uslovsql + " and popust.grupaartsk = ?";
+                command.Parameters.AddWithValue("GrupaID", GrupaID);
+            }
 
             sqlstring = sqlstring + uslovsql + ";";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring);
+            command.CommandText = sqlstring;
+            command.Connection = dbConn;
+            DataSet dsItem = new DataSet();
+            new OdbcDataAdapter(command).Fill(dsItem);
 
             return dsItem;
         }
