@@ -13,7 +13,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljuc, vrstadokumenta, datum, komitent, magacin, kreator, valuta, cbf, prokmag, zavrsen, napomena, primljeno, prioritet, paritet, mestoisporuke, adresaisporuke, telkomitenta, licepodnzaht, orgjedkom, zahtevprimio, licezakontakt)))
                return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljuc", kljuc);
@@ -63,7 +63,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljuc)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljuc", kljuc);
@@ -95,7 +95,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljuc, ojkom, pibkomitenta, naruke, telkomitenta, mestokomitenta, adresakomitenta, mestoisporuke, adresaisporuke, nacinisporuke, paritetisporuke, objekatugovora, predmetugovora, rokisporuke, datumrokaisporuke, punaadresaprimaoca, punaadresaisporuke, vozacradnik, brojrataugovora, vozacime, vozacbrlk, voziloregbroj, tipkoleta, brojkoleta, netomasa, brutomasa, tippalete, brojpaleta, treciucesniknaziv, treciucesnikmesto, treciucesnikadresa, treciucesnikpib, treciucesnikdostavnica, primalacrobe, dokokretotpad, brojknjcar, emailzaslanje, predvidjenidatumotpreme, kurirskasluzba, vremeskenvozac, skenpocetakmag, skenzavrsetakmag, planvremezavotp, stvarnovremeotp, pocetakvoznje)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljuc", kljuc);
@@ -293,7 +293,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljuc, dodatuma)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljuc", kljuc);
@@ -324,7 +324,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljucdok, nastaood)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
             Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
@@ -347,7 +347,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             string sOut = "OK";
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljuc)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
             Cmd.Parameters.AddWithValue("kljuc", kljuc);
@@ -385,7 +385,7 @@ namespace Alnenor.CPop97.Trgovina
             string StrKomanda = "select sf_wsubacistavdok(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?,?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljucdok, magacin, artusl, sifartusl, nazartusl, tarifa, kolicina, poruceno, nabcena, vpcena, mpcena, popust, poulazu, kb, napomena, rabatk, popustk, lomk, rabatd, popustd, lomd, cenovniksk, zaproizvod)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
@@ -438,7 +438,7 @@ namespace Alnenor.CPop97.Trgovina
             string StrKomanda = "select sf_wsubacistavzahzaservis(?, ?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljucdok, sifra, naziv, kol, napomena, napomenaserv, status, oznakadokkom)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
@@ -475,7 +475,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljucstav, magacin, artusl, sifartusl, nazartusl, tarifa, kolicina, poruceno, nabcena, vpcena, mpcena, popust, poulazu, kb, napomena, rabatk, popustk, lomk, rabatd, popustd, lomd, cenovniksk, zaproizvod)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
@@ -527,7 +527,7 @@ namespace Alnenor.CPop97.Trgovina
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
             object SqlResult = null;
-            if (DBData.ProveriInsDelUpd(StrKomanda))
+            if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljucstav, sifra, naziv, nazivartstampa, jedm, dokkupca, kol, napomena, napomenaserv, mesto)))
                 return "Nedozvoljeni argumenti !!!";
             OdbcCommand Cmd = new OdbcCommand(StrKomanda);
             Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
