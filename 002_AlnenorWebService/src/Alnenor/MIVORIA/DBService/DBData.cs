@@ -15,12 +15,23 @@ namespace Alnenor.MIVORIA.DBService
 
         /// <summary>
         /// Puni novi DataSet rezultatom komande. Ne otvara transakciju, jer neke komande pozivaju
-        /// procedure koje upisuju; greska ide pozivaocu.
+        /// procedure koje upisuju; greska ide pozivaocu. Vrednosti idu redom za ? u tekstu komande.
         /// </summary>
-        public static DataSet UzmiDataSet(OdbcConnection connection, string commandText)
+        public static DataSet UzmiDataSet(OdbcConnection connection, string commandText, params object[] vrednosti)
+        {
+            using (OdbcCommand command = Komanda(connection, commandText, vrednosti))
+            {
+                return UzmiDataSet(command);
+            }
+        }
+
+        /// <summary>
+        /// Puni novi DataSet rezultatom komande koja vec nosi tekst, konekciju i parametre.
+        /// </summary>
+        public static DataSet UzmiDataSet(OdbcCommand command)
         {
             DataSet ds = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(commandText, connection))
+            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command))
             {
                 adapter.Fill(ds);
             }
@@ -38,15 +49,26 @@ namespace Alnenor.MIVORIA.DBService
         }
 
         /// <summary>
-        /// Prva kolona prvog reda; NULL iz baze vraca kao null.
+        /// Prva kolona prvog reda; NULL iz baze vraca kao null. Vrednosti idu redom za ? u tekstu.
         /// </summary>
-        public static object UzmiScalar(OdbcConnection connection, string commandText)
+        public static object UzmiScalar(OdbcConnection connection, string commandText, params object[] vrednosti)
         {
-            using (OdbcCommand command = new OdbcCommand(commandText, connection))
+            using (OdbcCommand command = Komanda(connection, commandText, vrednosti))
             {
                 object result = command.ExecuteScalar();
                 return result == DBNull.Value ? null : result;
             }
+        }
+
+        /// <summary>
+        /// Komanda na konekciji s vrednostima za ? u tekstu, redom.
+        /// </summary>
+        static OdbcCommand Komanda(OdbcConnection connection, string commandText, object[] vrednosti)
+        {
+            OdbcCommand command = new OdbcCommand(commandText, connection);
+            foreach (object vrednost in vrednosti)
+                command.Parameters.AddWithValue("", vrednost);
+            return command;
         }
 
         /// <summary>
