@@ -46,8 +46,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
         }
 
@@ -205,8 +204,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
         }
 
@@ -361,10 +359,7 @@ namespace Alnenor.CPop97.FOP
             sql += ";";
 
             DBData.UpisiUDBLog(dbConn, sql);
-            OdbcCommand command = new OdbcCommand(sql, dbConn);
-            command.Parameters.AddWithValue("kljuc", kljuc);
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(dbConn, sql, kljuc);
             return res;
         }
 
@@ -808,8 +803,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
 
             return res;
         }
@@ -878,8 +872,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
         }
 
@@ -901,8 +894,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
          }
             
@@ -916,15 +908,9 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
       
         resob = null;
-        OdbcCommand command = new OdbcCommand(sql, dbConn);
-        command.Parameters.AddWithValue("valuta1", valuta1);
-        command.Parameters.AddWithValue("valuta2", valuta2);
-        command.Parameters.AddWithValue("datum", datum);
-        command.Parameters.AddWithValue("koji", koji);
         try
         {
-            resob = command.ExecuteScalar();
-            if (resob == DBNull.Value) resob = null;
+            resob = DBData.UzmiScalar(dbConn, sql, valuta1, valuta2, datum, koji);
             res = resob.ToString();
         }
         catch (Exception ex)
@@ -1133,8 +1119,7 @@ namespace Alnenor.CPop97.FOP
                 foreach (OdbcParameter p in stmPar.Parameters) command.Parameters.AddWithValue(p.ParameterName, p.Value);
                 foreach (OdbcParameter p in havingPar.Parameters) command.Parameters.AddWithValue(p.ParameterName, p.Value);
             }
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
         }
 
@@ -1180,8 +1165,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
         }
 
@@ -1207,8 +1191,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
         }
 
@@ -1230,8 +1213,7 @@ namespace Alnenor.CPop97.FOP
             DBData.UpisiUDBLog(dbConn, sql);
             command.CommandText = sql;
             command.Connection = dbConn;
-            DataSet res = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(res);
+            DataSet res = DBData.UzmiDataSet(command);
             return res;
         }
     }

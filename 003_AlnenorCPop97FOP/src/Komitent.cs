@@ -71,8 +71,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      komitenti = DBData.UzmiDataSet(command);
 
       return komitenti;
     }
@@ -96,8 +95,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      komitenti = DBData.UzmiDataSet(command);
       return komitenti;
     }
     
@@ -410,10 +408,7 @@ namespace Alnenor.CPop97.FOP {
       if (valuta != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand valutaCommand = new OdbcCommand(cmdText, dbConn);
-        valutaCommand.Parameters.AddWithValue("valuta", valuta);
-        o = valutaCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, valuta);
         if (o != null) valuta = o.ToString(); else valuta = glavnavaluta.ToString();
       } else valuta = glavnavaluta.ToString();
       if (kurs != "P") kurs = "S";
@@ -422,10 +417,7 @@ namespace Alnenor.CPop97.FOP {
       if (valzad != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand valzadCommand = new OdbcCommand(cmdText, dbConn);
-        valzadCommand.Parameters.AddWithValue("valzad", valzad);
-        o = valzadCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, valzad);
         if (o != null) valzad = o.ToString(); else valzad = "NULL";
       } else valzad = "NULL";
       if (valzadfiksno != "D" && valzadfiksno != "K") valzadfiksno = "N";
@@ -442,17 +434,15 @@ namespace Alnenor.CPop97.FOP {
 
       DBData.UpisiUDBLog(dbConn, cmdText);
       // prazna vrednost ide kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("nadan", nadan);
-      command.Parameters.AddWithValue("komid", komid == "" ? (object)DBNull.Value : komid);
-      command.Parameters.AddWithValue("orgjedid", orgjedid == "" ? (object)DBNull.Value : orgjedid);
-      command.Parameters.AddWithValue("komsifra", komsifra == "" ? (object)DBNull.Value : komsifra);
-      command.Parameters.AddWithValue("klaskom", klaskom == "" ? (object)DBNull.Value : klaskom);
-      command.Parameters.AddWithValue("grupakom", grupakom == "" ? (object)DBNull.Value : grupakom);
-      command.Parameters.AddWithValue("zaduzenjaod", zaduzenjaod == "" ? (object)DBNull.Value : zaduzenjaod);
-      command.Parameters.AddWithValue("zaduzenjado", zaduzenjado == "" ? (object)DBNull.Value : zaduzenjado);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText,
+        nadan,
+        komid == "" ? (object)DBNull.Value : komid,
+        orgjedid == "" ? (object)DBNull.Value : orgjedid,
+        komsifra == "" ? (object)DBNull.Value : komsifra,
+        klaskom == "" ? (object)DBNull.Value : klaskom,
+        grupakom == "" ? (object)DBNull.Value : grupakom,
+        zaduzenjaod == "" ? (object)DBNull.Value : zaduzenjaod,
+        zaduzenjado == "" ? (object)DBNull.Value : zaduzenjado);
       return lDataSet;
     }
 
@@ -482,10 +472,7 @@ namespace Alnenor.CPop97.FOP {
       if (valuta != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand valutaCommand = new OdbcCommand(cmdText, dbConn);
-        valutaCommand.Parameters.AddWithValue("valuta", valuta);
-        o = valutaCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, valuta);
         if (o != null) valuta = o.ToString(); else valuta = glavnavaluta.ToString();
       } else valuta = glavnavaluta.ToString();
       if (kurs != "P") kurs = "S";
@@ -494,10 +481,7 @@ namespace Alnenor.CPop97.FOP {
       if (valzad != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand valzadCommand = new OdbcCommand(cmdText, dbConn);
-        valzadCommand.Parameters.AddWithValue("valzad", valzad);
-        o = valzadCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, valzad);
         if (o != null) valzad = o.ToString(); else valzad = "NULL";
       } else valzad = "NULL";
       if (valzadfiksno != "D" && valzadfiksno != "K") valzadfiksno = "N";
@@ -512,15 +496,13 @@ namespace Alnenor.CPop97.FOP {
 
       DBData.UpisiUDBLog(dbConn, cmdText);
       // prazna vrednost ide kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("nadan", nadan);
-      command.Parameters.AddWithValue("komid", komid == "" ? (object)DBNull.Value : komid);
-      command.Parameters.AddWithValue("orgjedid", orgjedid == "" ? (object)DBNull.Value : orgjedid);
-      command.Parameters.AddWithValue("zaduzenjaod", zaduzenjaod == "" ? (object)DBNull.Value : zaduzenjaod);
-      command.Parameters.AddWithValue("zaduzenjado", zaduzenjado == "" ? (object)DBNull.Value : zaduzenjado);
-      command.Parameters.AddWithValue("kreator", kreator == "" ? (object)DBNull.Value : kreator);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText,
+        nadan,
+        komid == "" ? (object)DBNull.Value : komid,
+        orgjedid == "" ? (object)DBNull.Value : orgjedid,
+        zaduzenjaod == "" ? (object)DBNull.Value : zaduzenjaod,
+        zaduzenjado == "" ? (object)DBNull.Value : zaduzenjado,
+        kreator == "" ? (object)DBNull.Value : kreator);
       return lDataSet;
     }
 
@@ -532,11 +514,7 @@ namespace Alnenor.CPop97.FOP {
                 "dba.findok fd key join dba.vrstadok vd join dba.valuta v on v.valutask=fd.valutask join dba.anal a on sfd.komitentkljuc=a.analsk " +
                 "where sfd.zu='U' and sfd.kupdob='K' and a.komsk=?)";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("komid", komid);
-      command.Parameters.AddWithValue("komid", komid);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText, komid, komid);
       return lDataSet;
     }
 
@@ -548,14 +526,9 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "call dba.sp_karticakomitentaprikaz(" + analsk + ", ?, today(*));";
       DataSet lDataSet1;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("zr", zr);
-      lDataSet1 = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet1);
+      lDataSet1 = DBData.UzmiDataSet(dbConn, cmdText, zr);
       String lXML = lDataSet1.GetXml();
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
-      return lDataSet;
+      return DBData.UzmiDataSet(dbConn, cmdText, zr);
     }
 
     public static DataSet UzmiKarticuKomitentaSamoFA(System.Data.Odbc.OdbcConnection dbConn, String zr = "", String pib = "", String sifra = "", String naziv = "") {
@@ -566,14 +539,9 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "call dba.sp_karticakomitentaprikazsamofa(" + analsk + ", ?, today(*));";
       DataSet lDataSet1;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("zr", zr);
-      lDataSet1 = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet1);
+      lDataSet1 = DBData.UzmiDataSet(dbConn, cmdText, zr);
       String lXML = lDataSet1.GetXml();
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
-      return lDataSet;
+      return DBData.UzmiDataSet(dbConn, cmdText, zr);
     }
 
     public static String UzmiKarticuKomitentaTabDelimited(System.Data.Odbc.OdbcConnection dbConn, String zr = "",
@@ -607,10 +575,7 @@ namespace Alnenor.CPop97.FOP {
       if (lKomSK != String.Empty) {
         cmdText = "select SF_KomitentRedovnoPlaca(" + lKomSK + ", ?) from sys.dummy";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-        command.Parameters.AddWithValue("zr", zr);
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, zr);
         if (o != null) {
           String lString = o.ToString();
           if (lString != "1") {
@@ -712,10 +677,7 @@ namespace Alnenor.CPop97.FOP {
                 "from dba.cassaskom where cassaskom.komsk=?";
 
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("komid", komid);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText, komid);
       return lDataSet;
     }
   
@@ -726,10 +688,7 @@ namespace Alnenor.CPop97.FOP {
                 "tipcensk IDTipCen, (select tipcen.naziv from dba.tipcen where tipcen.tipcensk=uslplac.tipcensk) NazivTipCen from dba.uslplac where uslplac.komsk=?";
 
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("komid", komid);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText, komid);
       return lDataSet;
     }
   
@@ -746,8 +705,7 @@ namespace Alnenor.CPop97.FOP {
       OdbcCommand command = new OdbcCommand(cmdText, dbConn);
       // komitent ide kao vrednost u oba dela unije
       if (komid != "") { command.Parameters.AddWithValue("komid", komid); command.Parameters.AddWithValue("komid", komid); }
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(command);
       return lDataSet;
     }
 
@@ -761,8 +719,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(command);
       return lDataSet;
     }
  
@@ -773,11 +730,7 @@ namespace Alnenor.CPop97.FOP {
       DataSet lDataSet;
       cmdText = "select SF_LimitKomSK(?, ?) from sys.dummy;";
       o = null;
-      OdbcCommand limitCommand = new OdbcCommand(cmdText, dbConn);
-      limitCommand.Parameters.AddWithValue("komid", komid);
-      limitCommand.Parameters.AddWithValue("nadan", nadan);
-      o = limitCommand.ExecuteScalar();
-      if (o == DBNull.Value) o = null;
+      o = DBData.UzmiScalar(dbConn, cmdText, komid, nadan);
       limitid = o.ToString();
       
       cmdText = "select iznoszazabranu limit_zabrana, iznoszaupozorenje limit_upozorenje, danizazabranu broj_dana_zabrana, danizaupozorenje broj_dana_upozorenje, \r\n                " +
@@ -809,8 +762,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      agenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(agenti);
+      agenti = DBData.UzmiDataSet(command);
       return agenti;
     }
 
@@ -822,11 +774,7 @@ namespace Alnenor.CPop97.FOP {
       
       DataSet agenti;
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("ID", ID);
-      command.Parameters.AddWithValue("ID", ID);
-      agenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(agenti);
+      agenti = DBData.UzmiDataSet(dbConn, cmdText, ID, ID);
       return agenti;
     }
 
@@ -884,8 +832,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      grupekomitenata = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(grupekomitenata);
+      grupekomitenata = DBData.UzmiDataSet(command);
       return grupekomitenata;
     }
 
@@ -911,8 +858,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      komitenti = DBData.UzmiDataSet(command);
       return komitenti;
     }
 
@@ -990,8 +936,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      komitenti = DBData.UzmiDataSet(command);
 
       return komitenti;
     }
@@ -1019,8 +964,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      komitenti = DBData.UzmiDataSet(command);
 
       return komitenti;
     }
@@ -1055,8 +999,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      komitenti = DBData.UzmiDataSet(command);
 
       return komitenti;
     }
@@ -1081,20 +1024,14 @@ namespace Alnenor.CPop97.FOP {
       if (as_valuta != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand as_valutaCommand = new OdbcCommand(cmdText, dbConn);
-        as_valutaCommand.Parameters.AddWithValue("as_valuta", as_valuta);
-        o = as_valutaCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, as_valuta);
         if (o != null) lvalutask = o.ToString(); else lvalutask = "NULL";
       } else lvalutask = "NULL";
       
       if (as_valutazad != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand as_valutazadCommand = new OdbcCommand(cmdText, dbConn);
-        as_valutazadCommand.Parameters.AddWithValue("as_valutazad", as_valutazad);
-        o = as_valutazadCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, as_valutazad);
         if (o != null) lvalutazadsk = o.ToString(); else lvalutazadsk = "NULL";
       } else lvalutazadsk = "NULL";
       
@@ -1125,25 +1062,13 @@ namespace Alnenor.CPop97.FOP {
       DataSet lDataSet;
       DBData.UpisiUDBLog(dbConn, cmdText);
       // prazna vrednost ide kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("as_datum", as_datum);
-      command.Parameters.AddWithValue("as_kurs", as_kurs);
-      command.Parameters.AddWithValue("as_miniznos", as_miniznos);
-      command.Parameters.AddWithValue("as_period1", as_period1);
-      command.Parameters.AddWithValue("as_period2", as_period2);
-      command.Parameters.AddWithValue("as_period3", as_period3);
-      command.Parameters.AddWithValue("as_period4", as_period4);
-      command.Parameters.AddWithValue("as_period5", as_period5);
-      command.Parameters.AddWithValue("as_period6", as_period6);
-      command.Parameters.AddWithValue("as_period7", as_period7);
-      command.Parameters.AddWithValue("as_period8", as_period8);
-      command.Parameters.AddWithValue("as_komsifra", as_komsifra == "" ? (object)DBNull.Value : as_komsifra);
-      command.Parameters.AddWithValue("as_komnaziv", as_komnaziv == "" ? (object)DBNull.Value : as_komnaziv);
-      command.Parameters.AddWithValue("as_komsk", as_komsk == "" ? (object)DBNull.Value : as_komsk);
-      command.Parameters.AddWithValue("as_orgjed", as_orgjed == "" ? (object)DBNull.Value : as_orgjed);
-      command.Parameters.AddWithValue("as_agent", as_agent == "" ? (object)DBNull.Value : as_agent);
-      lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      lDataSet = DBData.UzmiDataSet(dbConn, cmdText,
+        as_datum, as_kurs, as_miniznos, as_period1, as_period2, as_period3, as_period4, as_period5, as_period6, as_period7, as_period8,
+        as_komsifra == "" ? (object)DBNull.Value : as_komsifra,
+        as_komnaziv == "" ? (object)DBNull.Value : as_komnaziv,
+        as_komsk == "" ? (object)DBNull.Value : as_komsk,
+        as_orgjed == "" ? (object)DBNull.Value : as_orgjed,
+        as_agent == "" ? (object)DBNull.Value : as_agent);
       return lDataSet;
     }
     
@@ -1167,20 +1092,14 @@ namespace Alnenor.CPop97.FOP {
       if (as_valuta != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand as_valutaCommand = new OdbcCommand(cmdText, dbConn);
-        as_valutaCommand.Parameters.AddWithValue("as_valuta", as_valuta);
-        o = as_valutaCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, as_valuta);
         if (o != null) lvalutask = o.ToString(); else lvalutask = "NULL";
       } else lvalutask = "NULL";
 
       if (as_valutazad != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand as_valutazadCommand = new OdbcCommand(cmdText, dbConn);
-        as_valutazadCommand.Parameters.AddWithValue("as_valutazad", as_valutazad);
-        o = as_valutazadCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, as_valutazad);
         if (o != null) lvalutazadsk = o.ToString(); else lvalutazadsk = "NULL";
       } else lvalutazadsk = "NULL";
 
@@ -1211,25 +1130,13 @@ namespace Alnenor.CPop97.FOP {
       DataSet lDataSet;
       DBData.UpisiUDBLog(dbConn, cmdText);
       // prazna vrednost ide kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("as_datum", as_datum);
-      command.Parameters.AddWithValue("as_kurs", as_kurs);
-      command.Parameters.AddWithValue("as_miniznos", as_miniznos);
-      command.Parameters.AddWithValue("as_period1", as_period1);
-      command.Parameters.AddWithValue("as_period2", as_period2);
-      command.Parameters.AddWithValue("as_period3", as_period3);
-      command.Parameters.AddWithValue("as_period4", as_period4);
-      command.Parameters.AddWithValue("as_period5", as_period5);
-      command.Parameters.AddWithValue("as_period6", as_period6);
-      command.Parameters.AddWithValue("as_period7", as_period7);
-      command.Parameters.AddWithValue("as_period8", as_period8);
-      command.Parameters.AddWithValue("as_komsifra", as_komsifra == "" ? (object)DBNull.Value : as_komsifra);
-      command.Parameters.AddWithValue("as_komnaziv", as_komnaziv == "" ? (object)DBNull.Value : as_komnaziv);
-      command.Parameters.AddWithValue("as_komsk", as_komsk == "" ? (object)DBNull.Value : as_komsk);
-      command.Parameters.AddWithValue("as_orgjed", as_orgjed == "" ? (object)DBNull.Value : as_orgjed);
-      command.Parameters.AddWithValue("as_agent", as_agent == "" ? (object)DBNull.Value : as_agent);
-      lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      lDataSet = DBData.UzmiDataSet(dbConn, cmdText,
+        as_datum, as_kurs, as_miniznos, as_period1, as_period2, as_period3, as_period4, as_period5, as_period6, as_period7, as_period8,
+        as_komsifra == "" ? (object)DBNull.Value : as_komsifra,
+        as_komnaziv == "" ? (object)DBNull.Value : as_komnaziv,
+        as_komsk == "" ? (object)DBNull.Value : as_komsk,
+        as_orgjed == "" ? (object)DBNull.Value : as_orgjed,
+        as_agent == "" ? (object)DBNull.Value : as_agent);
       return lDataSet;
     }
 
@@ -1237,10 +1144,7 @@ namespace Alnenor.CPop97.FOP {
       String datum = "") {
       String cmdText = "call dba.SP_WSStanjeZiroRacuna(?);";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("datum", datum);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText, datum);
       return lDataSet;
     }
 
@@ -1254,10 +1158,7 @@ namespace Alnenor.CPop97.FOP {
         if (valutadok != "") {
           cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          OdbcCommand valutadokCommand = new OdbcCommand(cmdText, dbConn);
-          valutadokCommand.Parameters.AddWithValue("valutadok", valutadok);
-          o = valutadokCommand.ExecuteScalar();
-          if (o == DBNull.Value) o = null;
+          o = DBData.UzmiScalar(dbConn, cmdText, valutadok);
           if (o != null) valutadok = o.ToString(); else valutadok = "NULL";
         } else valutadok = "NULL";
         if (kn == "") kn = "K";
@@ -1266,10 +1167,7 @@ namespace Alnenor.CPop97.FOP {
         if (vrstadok != "") {
           cmdText = "select vrstadoksk from dba.vrstadok where brojbpref=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          OdbcCommand vrstadokCommand = new OdbcCommand(cmdText, dbConn);
-          vrstadokCommand.Parameters.AddWithValue("vrstadok", vrstadok);
-          o = vrstadokCommand.ExecuteScalar();
-          if (o == DBNull.Value) o = null;
+          o = DBData.UzmiScalar(dbConn, cmdText, vrstadok);
           if (o != null) vrstadok = o.ToString(); else vrstadok = "NULL";
         } else vrstadok = "NULL";
        
@@ -1277,20 +1175,17 @@ namespace Alnenor.CPop97.FOP {
             valutadok + ",?,?,?,?," + vrstadok + ",?);";
         DBData.UpisiUDBLog(dbConn, cmdText);
         // prazna vrednost ide kao NULL
-        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-        command.Parameters.AddWithValue("datumod", datumod);
-        command.Parameters.AddWithValue("datumdo", datumdo);
-        command.Parameters.AddWithValue("agent", agent == "" ? (object)DBNull.Value : agent);
-        command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
-        command.Parameters.AddWithValue("klaskom", klaskom == "" ? (object)DBNull.Value : klaskom);
-        command.Parameters.AddWithValue("grupakom", grupakom == "" ? (object)DBNull.Value : grupakom);
-        command.Parameters.AddWithValue("kn", kn);
-        command.Parameters.AddWithValue("statusdok", statusdok == "" ? (object)DBNull.Value : statusdok);
-        command.Parameters.AddWithValue("poslovanje", poslovanje);
-        command.Parameters.AddWithValue("fapf", fapf == "" ? (object)DBNull.Value : fapf);
-        command.Parameters.AddWithValue("negsal", negsal);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText,
+        datumod, datumdo,
+        agent == "" ? (object)DBNull.Value : agent,
+        komitent == "" ? (object)DBNull.Value : komitent,
+        klaskom == "" ? (object)DBNull.Value : klaskom,
+        grupakom == "" ? (object)DBNull.Value : grupakom,
+        kn,
+        statusdok == "" ? (object)DBNull.Value : statusdok,
+        poslovanje,
+        fapf == "" ? (object)DBNull.Value : fapf,
+        negsal);
       return lDataSet;
     }
 
@@ -1304,10 +1199,7 @@ namespace Alnenor.CPop97.FOP {
         if (valutadok != "") {
           cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          OdbcCommand valutadokCommand = new OdbcCommand(cmdText, dbConn);
-          valutadokCommand.Parameters.AddWithValue("valutadok", valutadok);
-          o = valutadokCommand.ExecuteScalar();
-          if (o == DBNull.Value) o = null;
+          o = DBData.UzmiScalar(dbConn, cmdText, valutadok);
           if (o != null) valutadok = o.ToString(); else valutadok = "NULL";
         } else valutadok = "NULL";
         if (kn == "") kn = "K";
@@ -1316,10 +1208,7 @@ namespace Alnenor.CPop97.FOP {
         if (vrstadok != "") {
           cmdText = "select vrstadoksk from dba.vrstadok where brojbpref=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          OdbcCommand vrstadokCommand = new OdbcCommand(cmdText, dbConn);
-          vrstadokCommand.Parameters.AddWithValue("vrstadok", vrstadok);
-          o = vrstadokCommand.ExecuteScalar();
-          if (o == DBNull.Value) o = null;
+          o = DBData.UzmiScalar(dbConn, cmdText, vrstadok);
           if (o != null) vrstadok = o.ToString(); else vrstadok = "NULL";
         } else vrstadok = "NULL";
 
@@ -1327,19 +1216,16 @@ namespace Alnenor.CPop97.FOP {
             valutadok + ",?,?,?,?," + vrstadok + ",?);";
         DBData.UpisiUDBLog(dbConn, cmdText);
         // prazna vrednost ide kao NULL
-        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-        command.Parameters.AddWithValue("datumod", datumod);
-        command.Parameters.AddWithValue("datumdo", datumdo);
-        command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
-        command.Parameters.AddWithValue("klaskom", klaskom == "" ? (object)DBNull.Value : klaskom);
-        command.Parameters.AddWithValue("grupakom", grupakom == "" ? (object)DBNull.Value : grupakom);
-        command.Parameters.AddWithValue("kn", kn);
-        command.Parameters.AddWithValue("statusdok", statusdok == "" ? (object)DBNull.Value : statusdok);
-        command.Parameters.AddWithValue("poslovanje", poslovanje);
-        command.Parameters.AddWithValue("fapf", fapf == "" ? (object)DBNull.Value : fapf);
-        command.Parameters.AddWithValue("negsal", negsal);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText,
+        datumod, datumdo,
+        komitent == "" ? (object)DBNull.Value : komitent,
+        klaskom == "" ? (object)DBNull.Value : klaskom,
+        grupakom == "" ? (object)DBNull.Value : grupakom,
+        kn,
+        statusdok == "" ? (object)DBNull.Value : statusdok,
+        poslovanje,
+        fapf == "" ? (object)DBNull.Value : fapf,
+        negsal);
       return lDataSet;
     }
 
@@ -1353,19 +1239,13 @@ namespace Alnenor.CPop97.FOP {
         if (valdok != "") {
           cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          OdbcCommand valdokCommand = new OdbcCommand(cmdText, dbConn);
-          valdokCommand.Parameters.AddWithValue("valdok", valdok);
-          o = valdokCommand.ExecuteScalar();
-          if (o == DBNull.Value) o = null;
+          o = DBData.UzmiScalar(dbConn, cmdText, valdok);
           if (o != null) valdok = o.ToString(); else valdok = "NULL";
         } else valdok = "NULL";
         if (valprik != "") {
           cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
           DBData.UpisiUDBLog(dbConn, cmdText);
-          OdbcCommand valprikCommand = new OdbcCommand(cmdText, dbConn);
-          valprikCommand.Parameters.AddWithValue("valprik", valprik);
-          o = valprikCommand.ExecuteScalar();
-          if (o == DBNull.Value) o = null;
+          o = DBData.UzmiScalar(dbConn, cmdText, valprik);
           if (o != null) valprik = o.ToString(); else valprik = "NULL";
         } else valprik = "NULL";
         if (kojacena == "") kojacena = "V";
@@ -1377,19 +1257,16 @@ namespace Alnenor.CPop97.FOP {
             "?,'" + zr + "');";
         DBData.UpisiUDBLog(dbConn, cmdText);
         // prazna vrednost ide kao NULL
-        OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-        command.Parameters.AddWithValue("vrstedok", vrstedok == "" ? (object)DBNull.Value : vrstedok);
-        command.Parameters.AddWithValue("kreator", kreator == "" ? (object)DBNull.Value : kreator);
-        command.Parameters.AddWithValue("datumod", datumod);
-        command.Parameters.AddWithValue("datumdo", datumdo);
-        command.Parameters.AddWithValue("kursprik", kursprik == "" ? (object)DBNull.Value : kursprik);
-        command.Parameters.AddWithValue("kojacena", kojacena);
-        command.Parameters.AddWithValue("primalac", primalac == "" ? (object)DBNull.Value : primalac);
-        command.Parameters.AddWithValue("agent", agent == "" ? (object)DBNull.Value : agent);
-        command.Parameters.AddWithValue("komercijalista", komercijalista == "" ? (object)DBNull.Value : komercijalista);
-        command.Parameters.AddWithValue("statusdok", statusdok);
-      DataSet lDataSet = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lDataSet);
+      DataSet lDataSet = DBData.UzmiDataSet(dbConn, cmdText,
+        vrstedok == "" ? (object)DBNull.Value : vrstedok,
+        kreator == "" ? (object)DBNull.Value : kreator,
+        datumod, datumdo,
+        kursprik == "" ? (object)DBNull.Value : kursprik,
+        kojacena,
+        primalac == "" ? (object)DBNull.Value : primalac,
+        agent == "" ? (object)DBNull.Value : agent,
+        komercijalista == "" ? (object)DBNull.Value : komercijalista,
+        statusdok);
       return lDataSet;
     }
 
@@ -1415,8 +1292,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      komitenti = DBData.UzmiDataSet(command);
 
       return komitenti;
     }
@@ -1438,8 +1314,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      stavke = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(stavke);
+      stavke = DBData.UzmiDataSet(command);
 
       return stavke;
     }
@@ -1462,8 +1337,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      DataSet komitenti = DBData.UzmiDataSet(command);
       return komitenti;
     }
 
@@ -1487,8 +1361,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      DataSet komitenti = DBData.UzmiDataSet(command);
       return komitenti;
     }
    
@@ -1632,8 +1505,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      DataSet komitenti = DBData.UzmiDataSet(command);
       return komitenti;
     }
 
@@ -1662,8 +1534,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet prodaja = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(prodaja);
+      DataSet prodaja = DBData.UzmiDataSet(command);
       return prodaja;
     }
     
@@ -1692,8 +1563,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet prodaja = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(prodaja);
+      DataSet prodaja = DBData.UzmiDataSet(command);
       return prodaja;
     }
     
@@ -1734,8 +1604,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet radnici = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(radnici);
+      DataSet radnici = DBData.UzmiDataSet(command);
       return radnici;
     }
 
@@ -1766,8 +1635,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet radnici = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(radnici);
+      DataSet radnici = DBData.UzmiDataSet(command);
       return radnici;
     }
 
@@ -1906,8 +1774,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet rsati = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(rsati);
+      DataSet rsati = DBData.UzmiDataSet(command);
       return rsati;
     }
     
@@ -1923,8 +1790,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet kritobr = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(kritobr);
+      DataSet kritobr = DBData.UzmiDataSet(command);
       return kritobr;
     }
 
@@ -1950,18 +1816,14 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet komitenti = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(komitenti);
+      DataSet komitenti = DBData.UzmiDataSet(command);
       return komitenti;
     }
 
     public static DataSet DajWebQRScanKorisnik(System.Data.Odbc.OdbcConnection dbConn, String QRScanKorisnikSK = "") {
       String cmdText = "select WebQRScanKorisnik.QRScanKorisnikSK, WebQRScanKorisnik.email, WebQRScanKorisnik.pib, WebQRScanKorisnik.nazivfirme, WebQRScanKorisnik.Kontakt, WebQRScanKorisnik.SessionToken, list(WebQRScanBaza.SerijskiBroj||'-'||WebQRScanBaza.Naziv) from dba.WebQRScanKorisnik key join dba.WebQRScanBazeKorisnika key join dba.WebQRScanBaza where WebQRScanKorisnik.QRScanKorisnikSK = ? group by WebQRScanKorisnik.QRScanKorisnikSK, WebQRScanKorisnik.email, WebQRScanKorisnik.pib, WebQRScanKorisnik.nazivfirme, WebQRScanKorisnik.Kontakt, WebQRScanKorisnik.SessionToken ;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("QRScanKorisnikSK", QRScanKorisnikSK);
-      DataSet korisnik = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(korisnik);
+      DataSet korisnik = DBData.UzmiDataSet(dbConn, cmdText, QRScanKorisnikSK);
       return korisnik;
     }
     
@@ -1971,11 +1833,7 @@ namespace Alnenor.CPop97.FOP {
                         "\r\n                        key join dba.WebQRScanBazeKorisnika key join dba.WebQRScanKorisnik where WebQRScanUcitaniRacuni.Ucitano = 'N'" +
                         "\r\n                        and WebQRScanBaza.SerijskiBroj = ? and WebQRScanKorisnik.email = ?;";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("sbbaze", sbbaze);
-      command.Parameters.AddWithValue("email", email);
-      DataSet ucitaniracuni = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(ucitaniracuni);
+      DataSet ucitaniracuni = DBData.UzmiDataSet(dbConn, cmdText, sbbaze, email);
       return ucitaniracuni;
     }
     
@@ -2244,10 +2102,7 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "select WebQRScanObavestenje.Naslov, WebQRScanObavestenje.Opis, WebQRScanObavestenje.DatumOd, WebQRScanObavestenje.DatumDo, WebQrScanObavestenjeKorisnika.Procitano\r\n                        from dba.WebQRScanObavestenje key join dba.WebQRScanObavestenjeKorisnika where WebQRScanObavestenjeKorisnika.QRScanKorisnikSK = ?" +
                         " and WebQRScanObavestenje.Tip = 'U' and WebQRScanObavestenje.DatumOd <= now();";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("korisniksk", korisniksk);
-      DataSet obavestenje = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(obavestenje);
+      DataSet obavestenje = DBData.UzmiDataSet(dbConn, cmdText, korisniksk);
       return obavestenje;
     }
 
@@ -2270,8 +2125,7 @@ namespace Alnenor.CPop97.FOP {
       DBData.UpisiUDBLog(dbConn, cmdText);
       command.CommandText = cmdText;
       command.Connection = dbConn;
-      DataSet lKol = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lKol);
+      DataSet lKol = DBData.UzmiDataSet(command);
       return lKol;
     }
 
@@ -2279,11 +2133,7 @@ namespace Alnenor.CPop97.FOP {
       String cmdText = "call dba.SP_WSDajWebQRScanObavestenja(?,?);";
       DBData.UpisiUDBLog(dbConn, cmdText);
       // prazan korisnik ide kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("korisniksk", korisniksk == "" ? (object)DBNull.Value : korisniksk);
-      command.Parameters.AddWithValue("token", token);
-      DataSet lObavestenja = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(lObavestenja);
+      DataSet lObavestenja = DBData.UzmiDataSet(dbConn, cmdText, korisniksk == "" ? (object)DBNull.Value : korisniksk, token);
       return lObavestenja;
     }
 
@@ -2393,30 +2243,20 @@ namespace Alnenor.CPop97.FOP {
       if (valdok != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand valdokCommand = new OdbcCommand(cmdText, dbConn);
-        valdokCommand.Parameters.AddWithValue("valdok", valdok);
-        o = valdokCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, valdok);
         if (o != null) valdok = o.ToString(); else valdok = "NULL";
       } else valdok = "NULL";
       if (valprik != "") {
         cmdText = "select coalesce(valutask,SF_GlavnaValuta(*)) from dba.valuta where oznaka=?";
         DBData.UpisiUDBLog(dbConn, cmdText);
-        OdbcCommand valprikCommand = new OdbcCommand(cmdText, dbConn);
-        valprikCommand.Parameters.AddWithValue("valprik", valprik);
-        o = valprikCommand.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, valprik);
         if (o != null) valprik = o.ToString(); else valprik = "NULL";
       } else valprik = "NULL";
       if (kd != "D") kd = "K";
       if (zr != "R") zr = "Z";
       cmdText = "call dba.SP_RocValuteBrDanaNaplate('" + zr + "','" + kd + "',?,?," + valprik + "," + valdok + ");";
       DBData.UpisiUDBLog(dbConn, cmdText);
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("datumod", datumod);
-      command.Parameters.AddWithValue("datumdo", datumdo);
-      DataSet rocvaluta = new DataSet();
-      using (OdbcDataAdapter adapter = new OdbcDataAdapter(command)) adapter.Fill(rocvaluta);
+      DataSet rocvaluta = DBData.UzmiDataSet(dbConn, cmdText, datumod, datumdo);
       return rocvaluta;
     }
     
