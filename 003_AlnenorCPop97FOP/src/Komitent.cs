@@ -1378,27 +1378,8 @@ namespace Alnenor.CPop97.FOP {
         return "Nedozvoljeni argumenti !!!";
       }
       // prazni komitent i mesto idu kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("tip", tip);
-      command.Parameters.AddWithValue("sifra", sifra);
-      command.Parameters.AddWithValue("barkod", barkod);
-      command.Parameters.AddWithValue("naziv", naziv);
-      command.Parameters.AddWithValue("aktivna", aktivna);
-      command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
-      command.Parameters.AddWithValue("datrodj", datrodj);
-      command.Parameters.AddWithValue("prezime", prezime);
-      command.Parameters.AddWithValue("ime", ime);
-      command.Parameters.AddWithValue("imeoca", imeoca);
-      command.Parameters.AddWithValue("mesto", mesto == "" ? (object)DBNull.Value : mesto);
-      command.Parameters.AddWithValue("adresa", adresa);
-      command.Parameters.AddWithValue("tel", tel);
-      command.Parameters.AddWithValue("tel2", tel2);
-      command.Parameters.AddWithValue("email", email);
-      command.Parameters.AddWithValue("pol", pol);
-      command.Parameters.AddWithValue("jmbg", jmbg);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, tip, sifra, barkod, naziv, aktivna, komitent == "" ? (object)DBNull.Value : komitent, datrodj, prezime, ime, imeoca, mesto == "" ? (object)DBNull.Value : mesto, adresa, tel, tel2, email, pol, jmbg);
         returnStr = o.ToString();
         }
       catch (Exception e) {
@@ -1418,28 +1399,8 @@ namespace Alnenor.CPop97.FOP {
         return "Nedozvoljeni argumenti !!!";
       }
       // prazni komitent i mesto idu kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("kljuc", kljuc);
-      command.Parameters.AddWithValue("tip", tip);
-      command.Parameters.AddWithValue("sifra", sifra);
-      command.Parameters.AddWithValue("barkod", barkod);
-      command.Parameters.AddWithValue("naziv", naziv);
-      command.Parameters.AddWithValue("aktivna", aktivna);
-      command.Parameters.AddWithValue("komitent", komitent == "" ? (object)DBNull.Value : komitent);
-      command.Parameters.AddWithValue("datrodj", datrodj);
-      command.Parameters.AddWithValue("prezime", prezime);
-      command.Parameters.AddWithValue("ime", ime);
-      command.Parameters.AddWithValue("imeoca", imeoca);
-      command.Parameters.AddWithValue("mesto", mesto == "" ? (object)DBNull.Value : mesto);
-      command.Parameters.AddWithValue("adresa", adresa);
-      command.Parameters.AddWithValue("tel", tel);
-      command.Parameters.AddWithValue("tel2", tel2);
-      command.Parameters.AddWithValue("email", email);
-      command.Parameters.AddWithValue("pol", pol);
-      command.Parameters.AddWithValue("jmbg", jmbg);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, kljuc, tip, sifra, barkod, naziv, aktivna, komitent == "" ? (object)DBNull.Value : komitent, datrodj, prezime, ime, imeoca, mesto == "" ? (object)DBNull.Value : mesto, adresa, tel, tel2, email, pol, jmbg);
         kljuc = o.ToString();
         }
       catch (Exception e) {
@@ -1456,11 +1417,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, kljuc))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("kljuc", kljuc);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, kljuc);
         kljuc = o.ToString();
         }
       catch (Exception e) {
@@ -1848,16 +1806,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, email, lozinka, pib, nazivfirme, kontakt, token))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("email", email);
-      command.Parameters.AddWithValue("lozinka", lozinka);
-      command.Parameters.AddWithValue("pib", pib);
-      command.Parameters.AddWithValue("nazivfirme", nazivfirme);
-      command.Parameters.AddWithValue("kontakt", kontakt);
-      command.Parameters.AddWithValue("token", token);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, email, lozinka, pib, nazivfirme, kontakt, token);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -1879,19 +1829,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, korisniksk, email, lozinka, novalozinka, pib, nazivfirme, kontakt, token, tipazur))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("korisniksk", korisniksk);
-      command.Parameters.AddWithValue("email", email);
-      command.Parameters.AddWithValue("lozinka", lozinka);
-      command.Parameters.AddWithValue("novalozinka", novalozinka);
-      command.Parameters.AddWithValue("pib", pib);
-      command.Parameters.AddWithValue("nazivfirme", nazivfirme);
-      command.Parameters.AddWithValue("kontakt", kontakt);
-      command.Parameters.AddWithValue("token", token);
-      command.Parameters.AddWithValue("tipazur", tipazur);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, korisniksk, email, lozinka, novalozinka, pib, nazivfirme, kontakt, token, tipazur);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -1910,11 +1849,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, korisniksk))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("korisniksk", korisniksk);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, korisniksk);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -1933,14 +1869,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sbbaze, racuni, korisniksk, token))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("sbbaze", sbbaze);
-      command.Parameters.AddWithValue("racuni", racuni);
-      command.Parameters.AddWithValue("korisniksk", korisniksk);
-      command.Parameters.AddWithValue("token", token);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, sbbaze, racuni, korisniksk, token);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -1959,13 +1889,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, ucitaniracunsk, racuni, ucitano))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("ucitaniracunsk", ucitaniracunsk);
-      command.Parameters.AddWithValue("racuni", racuni);
-      command.Parameters.AddWithValue("ucitano", ucitano);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, ucitaniracunsk, racuni, ucitano);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -1984,11 +1909,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sbbaze))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("sbbaze", sbbaze);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, sbbaze);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2005,12 +1927,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, serijskibroj, naziv))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("serijskibroj", serijskibroj);
-      command.Parameters.AddWithValue("naziv", naziv);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, serijskibroj, naziv);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2029,11 +1947,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, sbbaze))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("sbbaze", sbbaze);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, sbbaze);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2051,12 +1966,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, bazask, korisniksk))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("bazask", bazask);
-      command.Parameters.AddWithValue("korisniksk", korisniksk);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, bazask, korisniksk);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2076,13 +1987,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, obavestenjesk, korisniksk, procitano))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("obavestenjesk", obavestenjesk);
-      command.Parameters.AddWithValue("korisniksk", korisniksk);
-      command.Parameters.AddWithValue("procitano", procitano);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, obavestenjesk, korisniksk, procitano);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2149,14 +2055,8 @@ namespace Alnenor.CPop97.FOP {
         return "Nedozvoljeni argumenti !!!";
       }
       // prazni kljucevi idu kao NULL
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("obavestenjesk", obavestenjesk == "" ? (object)DBNull.Value : obavestenjesk);
-      command.Parameters.AddWithValue("korisniksk", korisniksk == "" ? (object)DBNull.Value : korisniksk);
-      command.Parameters.AddWithValue("token", token);
-      command.Parameters.AddWithValue("procitano", procitano);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, obavestenjesk == "" ? (object)DBNull.Value : obavestenjesk, korisniksk == "" ? (object)DBNull.Value : korisniksk, token, procitano);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2174,13 +2074,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, nazivvrste, sifra, naziv))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("nazivvrste", nazivvrste);
-      command.Parameters.AddWithValue("sifra", sifra);
-      command.Parameters.AddWithValue("naziv", naziv);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, nazivvrste, sifra, naziv);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2199,13 +2094,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, analsk, sifra, naziv))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("analsk", analsk);
-      command.Parameters.AddWithValue("sifra", sifra);
-      command.Parameters.AddWithValue("naziv", naziv);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, analsk, sifra, naziv);
         returnStr = o.ToString();
       }
       catch (Exception e) {
@@ -2224,11 +2114,8 @@ namespace Alnenor.CPop97.FOP {
       if (DBData.ProveriInsDelUpd(String.Join(" ", cmdText, analsk))) {
         return "Nedozvoljeni argumenti !!!";
       }
-      OdbcCommand command = new OdbcCommand(cmdText, dbConn);
-      command.Parameters.AddWithValue("analsk", analsk);
       try {
-        o = command.ExecuteScalar();
-        if (o == DBNull.Value) o = null;
+        o = DBData.UzmiScalar(dbConn, cmdText, analsk);
         returnStr = o.ToString();
       }
       catch (Exception e) {
