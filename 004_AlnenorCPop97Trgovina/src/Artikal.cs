@@ -14,10 +14,7 @@ namespace Alnenor.CPop97.Trgovina
             String sqlstring = " call dba.SP_WSPronadjiBarkod(?);";
             
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            OdbcDataAdapter adapter = new OdbcDataAdapter(sqlstring, dbConn);
-            adapter.SelectCommand.Parameters.AddWithValue("barkod", barkod);
-            DataSet dsItem = new DataSet();
-            adapter.Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring, barkod);
 
             return dsItem;
         }
@@ -119,8 +116,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -171,8 +167,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -197,9 +192,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("tipcen", tipcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, tipcen);
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -212,9 +205,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("valcen", valcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, valcen);
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -235,9 +226,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("ojcen", ojcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, ojcen);
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
@@ -246,9 +235,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("sifmag", sifmag);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, sifmag);
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -342,8 +329,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -372,9 +358,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("tipcen", tipcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, tipcen);
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -387,9 +371,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("valcen", valcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, valcen);
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -410,9 +392,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("ojcen", ojcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, ojcen);
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
@@ -421,9 +401,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("sifmag", sifmag);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, sifmag);
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -515,8 +493,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -539,9 +516,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("sifmag", sifmag);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, sifmag);
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -599,8 +574,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -669,8 +643,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -742,8 +715,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -762,9 +734,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.sifra=? and kom.tip='I';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("sifmag", sifmag);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, sifmag);
                 if (objekat != null)
                     sifmag = objekat.ToString();
                 else
@@ -775,9 +745,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select artikal.artikalsk from dba.artikal where artikal.sifra=? and artikal.tip='A';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("sifart", sifart);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, sifart);
                 if (objekat != null)
                     sifart = objekat.ToString();
                 else
@@ -788,9 +756,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select artikal.artikalsk from dba.artikal where artikal.naziv=? and artikal.tip='A';";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("nazart", nazart);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, nazart);
                 if (objekat != null)
                     sifart = objekat.ToString();
                 else
@@ -829,8 +795,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -910,8 +875,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -971,8 +935,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1017,8 +980,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1037,8 +999,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1073,9 +1034,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select tipcensk from dba.tipcen where sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("tipcen", tipcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, tipcen);
                 if (objekat != null)
                     tipcen = objekat.ToString();
             }
@@ -1088,9 +1047,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("valcen", valcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, valcen);
                 if (objekat != null)
                     valcen = objekat.ToString();
             }
@@ -1108,9 +1065,7 @@ namespace Alnenor.CPop97.Trgovina
                 {
                     sqlstring = "select coalesce(baznavaluta,sf_glavnavaluta()) from dba.tipcen where tipcensk=?;";
                     DBData.UpisiUDBLog(dbConn, sqlstring);
-                    command = new OdbcCommand(sqlstring, dbConn);
-                    command.Parameters.AddWithValue("tipcen", tipcen);
-                    objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                    objekat = DBData.UzmiScalar(dbConn, sqlstring, tipcen);
                     if (objekat != null)
                         valcen = objekat.ToString();
                 }
@@ -1121,9 +1076,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("valprikaz", valprikaz);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, valprikaz);
                 if (objekat != null)
                     valprikaz = objekat.ToString();
             }
@@ -1140,9 +1093,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select kom.komsk from dba.kom where tip='I' and kom.sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("ojcen", ojcen);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, ojcen);
                 if (objekat != null)
                     ojcen = objekat.ToString();
             }
@@ -1186,8 +1137,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1206,71 +1156,49 @@ namespace Alnenor.CPop97.Trgovina
             String kolona = "";
 
             Object objekat = null;
-            OdbcCommand command;
             String sqlstring;
             if (zr != "R") zr = "Z";
 
             sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command = new OdbcCommand(sqlstring, dbConn);
-            command.Parameters.AddWithValue("magacin", magacin);
-            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; magsk = objekat.ToString(); }
+            try { objekat = DBData.UzmiScalar(dbConn, sqlstring, magacin); magsk = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
             sqlstring = "select kom.vodisepoceni from dba.kom where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command = new OdbcCommand(sqlstring, dbConn);
-            command.Parameters.AddWithValue("magacin", magacin);
-            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; vodioceni = objekat.ToString(); }
+            try { objekat = DBData.UzmiScalar(dbConn, sqlstring, magacin); vodioceni = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
             sqlstring = "select (if ?='N' and kom.vodisepoceni<>'N' then kom.formnabcene else kom.formcene endif) from dba.kom where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command = new OdbcCommand(sqlstring, dbConn);
-            command.Parameters.AddWithValue("kojacena", kojacena);
-            command.Parameters.AddWithValue("magacin", magacin);
-            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; kolona = objekat.ToString(); }
+            try { objekat = DBData.UzmiScalar(dbConn, sqlstring, kojacena, magacin); kolona = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
             if (sifart != "")
             {
                 sqlstring = "select artikalsk from dba.artikal where tip='A' and sifra=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("sifart", sifart);
-                try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; artsk = objekat.ToString(); }
+                try { objekat = DBData.UzmiScalar(dbConn, sqlstring, sifart); artsk = objekat.ToString(); }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
             if (nazivart != "" || artsk == "")
             {
                 sqlstring = "select artikalsk from dba.artikal where tip='A' and naziv=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("nazivart", nazivart);
-                try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; artsk = objekat.ToString(); }
+                try { objekat = DBData.UzmiScalar(dbConn, sqlstring, nazivart); artsk = objekat.ToString(); }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
 
             if (nadan == "") sqlstring = "select dateformat(today(), 'yyyymmdd')||'99999999999' from sys.dummy;";
             else sqlstring = "select dateformat(cast(? as date), 'yyyymmdd')||'99999999999' from sys.dummy;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command = new OdbcCommand(sqlstring, dbConn);
-            if (nadan != "") command.Parameters.AddWithValue("nadan", nadan);
-            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; datum = objekat.ToString(); }
+            try { objekat = nadan != "" ? DBData.UzmiScalar(dbConn, sqlstring, nadan) : DBData.UzmiScalar(dbConn, sqlstring); datum = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
 
             sqlstring = "select sf_cenazalihe(?, ?, ?, ?, ?, ?, ?) from sys.dummy;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command = new OdbcCommand(sqlstring, dbConn);
-            command.Parameters.AddWithValue("kojacena", kojacena);
-            command.Parameters.AddWithValue("zr", zr);
-            command.Parameters.AddWithValue("datum", datum);
-            command.Parameters.AddWithValue("artsk", artsk);
-            command.Parameters.AddWithValue("magsk", magsk);
-            command.Parameters.AddWithValue("vodioceni", vodioceni);
-            command.Parameters.AddWithValue("kolona", kolona);
-            try { objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; vrednost = objekat.ToString(); }
+            try { objekat = DBData.UzmiScalar(dbConn, sqlstring, kojacena, zr, datum, artsk, magsk, vodioceni, kolona); vrednost = objekat.ToString(); }
             catch (Exception exc) { vrednost = exc.Message; }
 
             return vrednost;                        
@@ -1295,8 +1223,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1332,8 +1259,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1359,8 +1285,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1382,8 +1307,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1415,8 +1339,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1464,8 +1387,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
 
@@ -1610,8 +1532,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1648,8 +1569,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1685,8 +1605,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1761,8 +1680,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -1770,18 +1688,13 @@ namespace Alnenor.CPop97.Trgovina
 
         public static DataSet RecepturaArtikla(OdbcConnection dbConn, String art = "")
         {
-            OdbcCommand command = new OdbcCommand();
             String sqlstring = "select podsk IDSastojka, (select artikal.naziv from dba.artikal where artikal.artikalsk=strartikal.podsk) NazivSastojka," +
                                 "formula Kolicina, grupaartsk IDGrupeSastojka, (select grupaart.naziv from dba.grupaart where grupaart.grupaartsk=strartikal.grupaartsk) NazivGrupeSastojka," +
                                 "fazaproizvodnjesk IDFazeProizvodnje, pozicija Pozicija, rbrpozicije RBRPozicije " +
                                 "from dba.strartikal where nadsk = ?;";
-            command.Parameters.AddWithValue("art", art);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command.CommandText = sqlstring;
-            command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring, art);
 
             return dsItem;
         }
@@ -2041,8 +1954,7 @@ namespace Alnenor.CPop97.Trgovina
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -2054,7 +1966,6 @@ namespace Alnenor.CPop97.Trgovina
             String kojacena = "", String prok = "", String valprik = "", String sifnaz = "", String zr = "")
         {
             Object objekat = null;
-            OdbcCommand command;
             string sqlstring;
 
             if (grupaart == "") grupaart = "NULL";
@@ -2069,9 +1980,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("magacin", magacin);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, magacin);
                 if (objekat != null)
                     magacin = objekat.ToString();
                 else
@@ -2083,9 +1992,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select tipmagsk from dba.tipmag where sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("tipmag", tipmag);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, tipmag);
                 if (objekat != null)
                     tipmag = objekat.ToString();
                 else
@@ -2104,9 +2011,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select valutask from dba.valuta where oznaka=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("valprik", valprik);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, valprik);
                 if (objekat != null)
                     valprik = objekat.ToString();
                 else
@@ -2123,20 +2028,9 @@ namespace Alnenor.CPop97.Trgovina
             }
 
             sqlstring = "call dba.SP_WSPromArtPoMesGr(?,?," + grupaart + "," + proizvodjac + "," + klaskom + "," + grupakom + "," + komitent + ",?," + magacin + "," + tipmag + "," + artikal + ",?,?,?," + valprik + ",?,'" + zr + "','');";
-            command = new OdbcCommand();
-            command.Parameters.AddWithValue("datumod", datumod);
-            command.Parameters.AddWithValue("datumdo", datumdo);
-            command.Parameters.AddWithValue("sifrakom", sifrakompar);
-            command.Parameters.AddWithValue("prodnab", prodnab);
-            command.Parameters.AddWithValue("kojacena", kojacena);
-            command.Parameters.AddWithValue("prok", prok);
-            command.Parameters.AddWithValue("sifnaz", sifnaz);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command.CommandText = sqlstring;
-            command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring, datumod, datumdo, sifrakompar, prodnab, kojacena, prok, sifnaz);
 
             return dsItem;
         }
@@ -2147,7 +2041,6 @@ namespace Alnenor.CPop97.Trgovina
         String prok = "", String valprik = "", String zr = "")
         {
             Object objekat = null;
-            OdbcCommand command;
             string sqlstring;
 
             object grupaartpar = grupaart;
@@ -2159,9 +2052,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select anal.analsk from dba.anal key join dba.kom where tipmag is not null and kom.sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("magacin", magacin);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, magacin);
                 if (objekat != null)
                     magacin = objekat.ToString();
                 else
@@ -2173,9 +2064,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select tipmagsk from dba.tipmag where sifra=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("tipmag", tipmag);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, tipmag);
                 if (objekat != null)
                     tipmag = objekat.ToString();
                 else
@@ -2195,9 +2084,7 @@ namespace Alnenor.CPop97.Trgovina
             {
                 sqlstring = "select valutask from dba.valuta where oznaka=?";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("valprik", valprik);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, valprik);
                 if (objekat != null)
                     valprik = objekat.ToString();
                 else
@@ -2214,22 +2101,9 @@ namespace Alnenor.CPop97.Trgovina
             sqlstring = "call dba.SP_WSNajprodavanijiArtikli(?,?,?,?," +
             "?,?,?," + magacin + "," + tipmag + "," +
             "?,?," + valprik + ",'" + zr + "');";
-            command = new OdbcCommand();
-            command.Parameters.AddWithValue("prodnab", prodnab);
-            command.Parameters.AddWithValue("kojacena", kojacena);
-            command.Parameters.AddWithValue("datumod", datumod);
-            command.Parameters.AddWithValue("datumdo", datumdo);
-            command.Parameters.AddWithValue("kojikurs", kojikurspar);
-            command.Parameters.AddWithValue("grupaart", grupaartpar);
-            command.Parameters.AddWithValue("proizvodjac", proizvodjacpar);
-            command.Parameters.AddWithValue("artikal", artikalpar);
-            command.Parameters.AddWithValue("prok", prok);
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command.CommandText = sqlstring;
-            command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(dbConn, sqlstring, prodnab, kojacena, datumod, datumdo, kojikurspar, grupaartpar, proizvodjacpar, artikalpar, prok);
 
             return dsItem;
         }
@@ -2271,8 +2145,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -2342,8 +2215,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -2368,8 +2240,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -2393,8 +2264,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -2433,8 +2303,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -2454,9 +2323,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             {
                 sqlstring = "select valutask from dba.valuta where oznaka=?;";
                 DBData.UpisiUDBLog(dbConn, sqlstring);
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("valprikaz", valprikaz);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, valprikaz);
                 if (objekat != null)
                     valprikaz = objekat.ToString();
             }
@@ -2525,9 +2392,7 @@ command.Parameters.AddWithValue("jezik", jezik);
                 {
                     sqlstring = "select grupaartsk from dba.grupaart where naziv=?;";
                     DBData.UpisiUDBLog(dbConn, sqlstring);
-                    OdbcCommand upit = new OdbcCommand(sqlstring, dbConn);
-                    upit.Parameters.AddWithValue("klasifikacija", klasifikacija);
-                    objekat = upit.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                    objekat = DBData.UzmiScalar(dbConn, sqlstring, klasifikacija);
                     if (objekat != null)
                         uslovsql1 = objekat.ToString();
                 }
@@ -2549,8 +2414,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -2565,16 +2429,13 @@ command.Parameters.AddWithValue("jezik", jezik);
             String magsk = "";
             
             Object objekat = null;
-            OdbcCommand command;
             String sqlstring;
 
             sqlstring = "select anal.analsk from dba.anal join dba.kom on anal.komsk=kom.komsk where kom.tipmag is not null and kom.sifra=?;";
             DBData.UpisiUDBLog(dbConn, sqlstring);
             try
             {
-                command = new OdbcCommand(sqlstring, dbConn);
-                command.Parameters.AddWithValue("magacin", magacin);
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; 
+                objekat = DBData.UzmiScalar(dbConn, sqlstring, magacin); 
                 if (objekat != null) magsk = objekat.ToString();
             }
             catch (Exception exc) { vrednost = exc.Message; return vrednost; }
@@ -2585,9 +2446,7 @@ command.Parameters.AddWithValue("jezik", jezik);
                 DBData.UpisiUDBLog(dbConn, sqlstring);
                 try 
                 { 
-                    command = new OdbcCommand(sqlstring, dbConn);
-                    command.Parameters.AddWithValue("sifart", sifart);
-                    objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; 
+                    objekat = DBData.UzmiScalar(dbConn, sqlstring, sifart); 
                     if (objekat != null) artsk = objekat.ToString(); }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
             }
@@ -2597,9 +2456,7 @@ command.Parameters.AddWithValue("jezik", jezik);
                 DBData.UpisiUDBLog(dbConn, sqlstring);
                 try 
                 { 
-                    command = new OdbcCommand(sqlstring, dbConn);
-                    command.Parameters.AddWithValue("nazivart", nazivart);
-                    objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null; 
+                    objekat = DBData.UzmiScalar(dbConn, sqlstring, nazivart); 
                     if (objekat != null) artsk = objekat.ToString(); 
                 }
                 catch (Exception exc) { vrednost = exc.Message; return vrednost; }
@@ -2614,11 +2471,9 @@ command.Parameters.AddWithValue("jezik", jezik);
             " and prokknj='P' and operdok.CB<>'C' and vremesort < DateFormat( " + nadan + ", 'yyyymmdd' ) || '99999999999' and dugpotr='D' order by vremesort desc;";
 
             DBData.UpisiUDBLog(dbConn, sqlstring);
-            command = new OdbcCommand(sqlstring, dbConn);
-            if (nadanpar != "") command.Parameters.AddWithValue("nadan", nadanpar);
             try
             {
-                objekat = command.ExecuteScalar(); if (objekat == DBNull.Value) objekat = null;
+                objekat = nadanpar != "" ? DBData.UzmiScalar(dbConn, sqlstring, nadanpar) : DBData.UzmiScalar(dbConn, sqlstring);
                 if (objekat != null) vrednost = objekat.ToString();
             }
             catch (Exception exc) { vrednost = exc.Message; }
@@ -2773,8 +2628,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -3056,8 +2910,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -3209,8 +3062,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }
@@ -3246,8 +3098,7 @@ command.Parameters.AddWithValue("jezik", jezik);
             DBData.UpisiUDBLog(dbConn, sqlstring);
             command.CommandText = sqlstring;
             command.Connection = dbConn;
-            DataSet dsItem = new DataSet();
-            new OdbcDataAdapter(command).Fill(dsItem);
+            DataSet dsItem = DBData.UzmiDataSet(command);
 
             return dsItem;
         }

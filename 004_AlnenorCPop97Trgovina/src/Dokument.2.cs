@@ -190,11 +190,7 @@ namespace Alnenor.CPop97.Trgovina
                                 where operdok.operdoksk = ?;";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
-            Cmd.Parameters.AddWithValue("kljuc", kljuc);
-            DataSet ds = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
-                adapter.Fill(ds);
+            DataSet ds = DBData.UzmiDataSet(dbConn, StrKomanda, kljuc);
             return ds;
         }
 
@@ -349,13 +345,9 @@ namespace Alnenor.CPop97.Trgovina
             string sOut = "OK";
             if (DBData.ProveriInsDelUpd(String.Join(" ", StrKomanda, kljuc)))
                 return "Nedozvoljeni argumenti !!!";
-            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
-            Cmd.Parameters.AddWithValue("kljuc", kljuc);
             try
             {
-                DataSet sqlData = new DataSet();
-                using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
-                    adapter.Fill(sqlData);
+                DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda, kljuc);
             }
             catch (Exception e)
             {
@@ -369,12 +361,7 @@ namespace Alnenor.CPop97.Trgovina
             string StrKomanda = "call dba.SP_SviVezaniDokOperDokPreg(?,?, 'P');";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
-            Cmd.Parameters.AddWithValue("kljuc", kljuc);
-            Cmd.Parameters.AddWithValue("kljuc", kljuc);
-            DataSet sqlData = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
-                adapter.Fill(sqlData);
+            DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda, kljuc, kljuc);
             return sqlData;
         }
 
@@ -565,19 +552,7 @@ namespace Alnenor.CPop97.Trgovina
             string StrKomanda = "call dba.SP_WSDajStavZahZaServis(?,?,?,?,?,?,?,?,?);";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
-            Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
-            Cmd.Parameters.AddWithValue("brojdokb", brojdokb);
-            Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
-            Cmd.Parameters.AddWithValue("vrsta", vrsta);
-            Cmd.Parameters.AddWithValue("datum", datum);
-            Cmd.Parameters.AddWithValue("sifra", sifra);
-            Cmd.Parameters.AddWithValue("naziv", naziv);
-            Cmd.Parameters.AddWithValue("mesto", mesto);
-            Cmd.Parameters.AddWithValue("dokkupca", dokkupca);
-            DataSet sqlData = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
-                adapter.Fill(sqlData);
+            DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda, kljucdok, brojdokb, kljucstav, vrsta, datum, sifra, naziv, mesto, dokkupca);
             return sqlData;
         }
 
@@ -586,19 +561,7 @@ namespace Alnenor.CPop97.Trgovina
             string StrKomanda = "call dba.SP_WSDajZakStavZahZaServis(?,?,?,?,?,?,?,?,?);";
             // upisi u DBLog
             DBData.UpisiUDBLog(dbConn, StrKomanda);
-            OdbcCommand Cmd = new OdbcCommand(StrKomanda, dbConn);
-            Cmd.Parameters.AddWithValue("kljucdok", kljucdok);
-            Cmd.Parameters.AddWithValue("brojdokb", brojdokb);
-            Cmd.Parameters.AddWithValue("kljucstav", kljucstav);
-            Cmd.Parameters.AddWithValue("vrsta", vrsta);
-            Cmd.Parameters.AddWithValue("datum", datum);
-            Cmd.Parameters.AddWithValue("sifra", sifra);
-            Cmd.Parameters.AddWithValue("naziv", naziv);
-            Cmd.Parameters.AddWithValue("mesto", mesto);
-            Cmd.Parameters.AddWithValue("dokkupca", dokkupca);
-            DataSet sqlData = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(Cmd))
-                adapter.Fill(sqlData);
+            DataSet sqlData = DBData.UzmiDataSet(dbConn, StrKomanda, kljucdok, brojdokb, kljucstav, vrsta, datum, sifra, naziv, mesto, dokkupca);
             return sqlData;
         }
 

@@ -33,18 +33,7 @@ namespace Alnenor.CPop97.Trgovina
             if (samosastanjem == "") { samosastanjem = "D"; };
             komanda = "call dba.SP_SerBrojArtiklaStanje(?,?,?,?,?,?,?,?);";
             DBData.UpisiUDBLog(dbConn, komanda);
-            OdbcCommand cmd = new OdbcCommand(komanda, dbConn);
-            cmd.Parameters.AddWithValue("ZR", ZR);
-            cmd.Parameters.AddWithValue("prokmag", prokmag);
-            cmd.Parameters.AddWithValue("prokknj", prokknj);
-            cmd.Parameters.AddWithValue("nadan", nadan == "" ? (object)DBNull.Value : nadan);
-            cmd.Parameters.AddWithValue("bezstavke", bezstavke == "" ? (object)DBNull.Value : bezstavke);
-            cmd.Parameters.AddWithValue("pomag", pomag);
-            cmd.Parameters.AddWithValue("samosastanjem", samosastanjem);
-            cmd.Parameters.AddWithValue("uslov", uslov == "" ? (object)DBNull.Value : uslov);
-            ds = new DataSet();
-            using (OdbcDataAdapter adapter = new OdbcDataAdapter(cmd))
-                adapter.Fill(ds);
+            ds = DBData.UzmiDataSet(dbConn, komanda, ZR, prokmag, prokknj, nadan == "" ? (object)DBNull.Value : nadan, bezstavke == "" ? (object)DBNull.Value : bezstavke, pomag, samosastanjem, uslov == "" ? (object)DBNull.Value : uslov);
             return ds;
         }
 
